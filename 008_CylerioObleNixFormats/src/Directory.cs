@@ -1,0 +1,14 @@
+namespace Cylerio.ObleNix.Formats
+{
+	public class Directory
+	{
+		public FileCollection Files;
+
+		/// <summary>
+		/// Files is not created here, so it stays null until assigned.
+		/// </summary>
+		public Directory()
+		{
+		}
+	}
+}
