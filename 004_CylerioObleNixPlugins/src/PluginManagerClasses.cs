@@ -16,7 +16,20 @@ namespace Cylerio.ObleNix.Plugins
 	{
 		Ignore,
 		Notify,
-		Critical
+		Critical,
+		Warning,
+		Error,
+		Information,
+		AppQuit,
+		Medium,
+		Minor,
+		Normal,
+		Low,
+		Non_Fatal,
+		Warn,
+		caution,
+		SilentError,
+		CRITICAL
 	}
 	
 	/// <summary>
@@ -69,5 +82,67 @@ namespace Cylerio.ObleNix.Plugins
 		void ResetSettings();
 		void Attach(IMainForm mainForm);
 		void Detach();
+	}
+
+	/// <summary>
+	/// A project format (MSI, MSM, PCP, CUB, UPD): makes new projects, attaches its menus and
+	/// tree while a project of its format is open, and creates the build system for it.
+	/// </summary>
+	public interface IFormatPlugin
+	{
+		string Format {get;}
+		string DisplayName {get;}
+		string Description {get;}
+		System.Drawing.Icon Icon {get;}
+		IBuildSystem CreateBuildSystem();
+		DataSet CreateNewProject(string projectDir, string projectName);
+		void AssignProject(DataSet prj);
+		void ProjectAttach();
+		void ProjectDetach();
+	}
+
+	/// <summary>
+	/// A page of the Project Explorer: its node, its image and the page it shows when selected.
+	/// </summary>
+	public interface ITreePlugin
+	{
+		string ShortName {get;}
+		string LongName {get;}
+		string Category {get;}
+		string Description {get;}
+		System.Drawing.Image Image {get;}
+		void AttachTree();
+		void DetachTree();
+		void Selected(object sender, EventArgs e);
+	}
+
+	/// <summary>
+	/// Builds a project of one format, per configuration or as a batch, reporting messages,
+	/// progress and the end of the build through its events.
+	/// </summary>
+	public interface IBuildSystem
+	{
+		event EventHandler Message;
+		event EventHandler ProgressChanged;
+		event EventHandler BuildDone;
+
+		DataSet Project {get;set;}
+		string Configuration {get;set;}
+		string[] Configurations {get;}
+		int Progress {get;}
+		bool IsRunning {get;}
+		bool IsBatch {get;set;}
+		string[] BatchConfigs {get;set;}
+		bool Succeeded {get;}
+		NETXP.Library.StringCollection Messages {get;}
+		DateTime StartTime {get;}
+		DateTime EndTime {get;}
+		System.Collections.Specialized.StringCollection MergeModuleSearchPaths {get;set;}
+
+		string GetDefaultConfig();
+		string GetOutputPath(string config);
+		string GetOutputFile(string config);
+		void StartBuild();
+		void StopBuild();
 	}
 }
