@@ -18,7 +18,7 @@ namespace ObleNix.Tests
 			foreach (string sub in new string[] { "Installer", "Support", "Plugins", "Redist" })
 			{
 				string target = Path.Combine(Application.StartupPath, sub);
-				if (!Directory.Exists(target) && Directory.Exists(Path.Combine(App, sub)))
+				if (Directory.Exists(Path.Combine(App, sub)))
 					Process.Start("ln", "-sfn \"" + Path.Combine(App, sub) + "\" \"" + target + "\"").WaitForExit();
 			}
 		}
