@@ -83,16 +83,16 @@ namespace NETXP.Win32
 				{
 				}
 			}
-			IntPtr error;
-			IntPtr h = LibMsi.libmsi_database_new(LibMsi.U8(native), flags, LibMsi.U8(nativePersist), out error);
+			IntPtr error = IntPtr.Zero;
+			IntPtr h = LibMsi.libmsi_database_new(LibMsi.U8(native), flags, LibMsi.U8(nativePersist), ref error);
 			if (h == IntPtr.Zero)
 			{
 				string message;
-				LibMsi.TakeError(error, out message);
+				LibMsi.TakeError(ref error, out message);
 				lastError = message;
 				return null;
 			}
-			LibMsi.DropError(error);
+			LibMsi.DropError(ref error);
 			MsiObject db = new MsiObject();
 			db.Kind = MsiHandleKind.Database;
 			db.Native = h;
@@ -107,9 +107,9 @@ namespace NETXP.Win32
 		{
 			if (db == null || !db.Direct)
 				return ERROR_SUCCESS;
-			IntPtr error;
-			int ok = LibMsi.libmsi_database_commit(db.Native, out error);
-			return Result(ok, error, ERROR_FUNCTION_FAILED);
+			IntPtr error = IntPtr.Zero;
+			int ok = LibMsi.libmsi_database_commit(db.Native, ref error);
+			return Result(ok, ref error, ERROR_FUNCTION_FAILED);
 		}
 
 		/// <summary>
@@ -122,9 +122,9 @@ namespace NETXP.Win32
 				return ERROR_INVALID_HANDLE;
 			if (LibMsi.libmsi_database_is_readonly(db.Native) != 0)
 				return ERROR_SUCCESS;
-			IntPtr error;
-			int ok = LibMsi.libmsi_database_commit(db.Native, out error);
-			return Result(ok, error, ERROR_FUNCTION_FAILED);
+			IntPtr error = IntPtr.Zero;
+			int ok = LibMsi.libmsi_database_commit(db.Native, ref error);
+			return Result(ok, ref error, ERROR_FUNCTION_FAILED);
 		}
 
 		/// <summary>
@@ -148,9 +148,9 @@ namespace NETXP.Win32
 				{
 					// libmsi resolves the stream files an .idt names against the process folder
 					Directory.SetCurrentDirectory(folder);
-					IntPtr error;
-					int ok = LibMsi.libmsi_database_import(db.Native, LibMsi.U8(Path.GetFileName(file)), out error);
-					int ret = Result(ok, error, ERROR_FUNCTION_FAILED);
+					IntPtr error = IntPtr.Zero;
+					int ok = LibMsi.libmsi_database_import(db.Native, LibMsi.U8(Path.GetFileName(file)), ref error);
+					int ret = Result(ok, ref error, ERROR_FUNCTION_FAILED);
 					if (ret == ERROR_SUCCESS)
 						ret = CommitDirect(db);
 					return ret;
@@ -187,9 +187,9 @@ namespace NETXP.Win32
 					fd = LibMsi.open(LibMsi.U8(Path.Combine(folder, szFileName)), LibMsi.O_WRONLY | LibMsi.O_CREAT | LibMsi.O_TRUNC, 420);
 					if (fd < 0)
 						return ERROR_OPEN_FAILED;
-					IntPtr error;
-					int ok = LibMsi.libmsi_database_export(db.Native, LibMsi.U8(szTableName), fd, out error);
-					return Result(ok, error, ERROR_FUNCTION_FAILED);
+					IntPtr error = IntPtr.Zero;
+					int ok = LibMsi.libmsi_database_export(db.Native, LibMsi.U8(szTableName), fd, ref error);
+					return Result(ok, ref error, ERROR_FUNCTION_FAILED);
 				}
 				finally
 				{
@@ -213,9 +213,9 @@ namespace NETXP.Win32
 			MsiObject merge = GetDatabase(hDatabaseMerge);
 			if (db == null || merge == null)
 				return ERROR_INVALID_HANDLE;
-			IntPtr error;
-			int ok = LibMsi.libmsi_database_merge(db.Native, merge.Native, LibMsi.U8(szTableName), out error);
-			int ret = Result(ok, error, ERROR_FUNCTION_FAILED);
+			IntPtr error = IntPtr.Zero;
+			int ok = LibMsi.libmsi_database_merge(db.Native, merge.Native, LibMsi.U8(szTableName), ref error);
+			int ret = Result(ok, ref error, ERROR_FUNCTION_FAILED);
 			CommitDirect(db);
 			return ret;
 		}
@@ -228,9 +228,9 @@ namespace NETXP.Win32
 			MsiObject db = GetDatabase(hDatabase);
 			if (db == null || szTableName == null)
 				return 3;
-			IntPtr error;
-			int ok = LibMsi.libmsi_database_is_table_persistent(db.Native, LibMsi.U8(szTableName), out error);
-			if (LibMsi.DropError(error))
+			IntPtr error = IntPtr.Zero;
+			int ok = LibMsi.libmsi_database_is_table_persistent(db.Native, LibMsi.U8(szTableName), ref error);
+			if (LibMsi.DropError(ref error))
 				return 2;
 			return ok != 0 ? 1 : 0;
 		}
@@ -243,11 +243,11 @@ namespace NETXP.Win32
 			MsiObject db = GetDatabase(hDatabase);
 			if (db == null)
 				return ERROR_INVALID_HANDLE;
-			IntPtr error;
-			IntPtr rec = LibMsi.libmsi_database_get_primary_keys(db.Native, LibMsi.U8(szTableName), out error);
+			IntPtr error = IntPtr.Zero;
+			IntPtr rec = LibMsi.libmsi_database_get_primary_keys(db.Native, LibMsi.U8(szTableName), ref error);
 			if (rec == IntPtr.Zero)
-				return Result(0, error, ERROR_INVALID_TABLE);
-			LibMsi.DropError(error);
+				return Result(0, ref error, ERROR_INVALID_TABLE);
+			LibMsi.DropError(ref error);
 			phRecord = NewRecordHandle(rec);
 			return ERROR_SUCCESS;
 		}
@@ -276,11 +276,11 @@ namespace NETXP.Win32
 				phView = NewHandle(view);
 				return ERROR_SUCCESS;
 			}
-			IntPtr error;
-			IntPtr q = LibMsi.libmsi_query_new(db.Native, LibMsi.U8(szQuery), out error);
+			IntPtr error = IntPtr.Zero;
+			IntPtr q = LibMsi.libmsi_query_new(db.Native, LibMsi.U8(szQuery), ref error);
 			if (q == IntPtr.Zero)
-				return Result(0, error, ERROR_BAD_QUERY_SYNTAX);
-			LibMsi.DropError(error);
+				return Result(0, ref error, ERROR_BAD_QUERY_SYNTAX);
+			LibMsi.DropError(ref error);
 			view.Native = q;
 			phView = NewHandle(view);
 			return ERROR_SUCCESS;
@@ -307,9 +307,9 @@ namespace NETXP.Win32
 					return ERROR_INVALID_HANDLE;
 				rec = r.Native;
 			}
-			IntPtr error;
-			int ok = LibMsi.libmsi_query_execute(view.Native, rec, out error);
-			int ret = Result(ok, error, ERROR_FUNCTION_FAILED);
+			IntPtr error = IntPtr.Zero;
+			int ok = LibMsi.libmsi_query_execute(view.Native, rec, ref error);
+			int ret = Result(ok, ref error, ERROR_FUNCTION_FAILED);
 			if (ret == ERROR_SUCCESS && !view.Query.TrimStart().StartsWith("SELECT", StringComparison.OrdinalIgnoreCase))
 				ret = CommitDirect(view.Database);
 			return ret;
@@ -332,17 +332,17 @@ namespace NETXP.Win32
 				phRecord = NewRecordHandle(MakeRecord(view.Rows[view.RowIndex++]));
 				return ERROR_SUCCESS;
 			}
-			IntPtr error;
-			IntPtr rec = LibMsi.libmsi_query_fetch(view.Native, out error);
+			IntPtr error = IntPtr.Zero;
+			IntPtr rec = LibMsi.libmsi_query_fetch(view.Native, ref error);
 			if (rec == IntPtr.Zero)
 			{
 				// libmsi ends a result set with NULL and no error
 				if (error == IntPtr.Zero)
 					return ERROR_NO_MORE_ITEMS;
-				int ret = Result(0, error, ERROR_FUNCTION_FAILED);
+				int ret = Result(0, ref error, ERROR_FUNCTION_FAILED);
 				return ret == ERROR_NOT_FOUND ? ERROR_NO_MORE_ITEMS : ret;
 			}
-			LibMsi.DropError(error);
+			LibMsi.DropError(ref error);
 			phRecord = NewRecordHandle(rec);
 			return ERROR_SUCCESS;
 		}
@@ -360,9 +360,9 @@ namespace NETXP.Win32
 				view.RowIndex = -1;
 				return ERROR_SUCCESS;
 			}
-			IntPtr error;
-			int ok = LibMsi.libmsi_query_close(view.Native, out error);
-			return Result(ok, error, ERROR_FUNCTION_FAILED);
+			IntPtr error = IntPtr.Zero;
+			int ok = LibMsi.libmsi_query_close(view.Native, ref error);
+			return Result(ok, ref error, ERROR_FUNCTION_FAILED);
 		}
 
 		/// <summary>
@@ -382,11 +382,11 @@ namespace NETXP.Win32
 				phRecord = NewRecordHandle(MakeRecord(info));
 				return ERROR_SUCCESS;
 			}
-			IntPtr error;
-			IntPtr rec = LibMsi.libmsi_query_get_column_info(view.Native, eColumnInfo, out error);
+			IntPtr error = IntPtr.Zero;
+			IntPtr rec = LibMsi.libmsi_query_get_column_info(view.Native, eColumnInfo, ref error);
 			if (rec == IntPtr.Zero)
-				return Result(0, error, ERROR_INVALID_PARAMETER);
-			LibMsi.DropError(error);
+				return Result(0, ref error, ERROR_INVALID_PARAMETER);
+			LibMsi.DropError(ref error);
 			phRecord = NewRecordHandle(rec);
 			return ERROR_SUCCESS;
 		}
@@ -629,9 +629,9 @@ namespace NETXP.Win32
 			byte[] buf = new byte[65536];
 			while (true)
 			{
-				IntPtr error;
-				long n = LibMsi.g_input_stream_read(stream, buf, new UIntPtr((uint)buf.Length), IntPtr.Zero, out error).ToInt64();
-				if (LibMsi.DropError(error) || n <= 0)
+				IntPtr error = IntPtr.Zero;
+				long n = LibMsi.g_input_stream_read(stream, buf, new UIntPtr((uint)buf.Length), IntPtr.Zero, ref error).ToInt64();
+				if (LibMsi.DropError(ref error) || n <= 0)
 					break;
 				ms.Write(buf, 0, (int)n);
 			}
@@ -673,14 +673,14 @@ namespace NETXP.Win32
 				db = owned;
 			}
 			uint count = LibMsi.libmsi_database_is_readonly(db.Native) != 0 ? 0 : (uint)Math.Max(uiUpdateCount, 0);
-			IntPtr error;
-			IntPtr si = LibMsi.libmsi_summary_info_new(db.Native, count, out error);
+			IntPtr error = IntPtr.Zero;
+			IntPtr si = LibMsi.libmsi_summary_info_new(db.Native, count, ref error);
 			if (si == IntPtr.Zero)
 			{
 				ReleaseObject(owned);
-				return Result(0, error, ERROR_FUNCTION_FAILED);
+				return Result(0, ref error, ERROR_FUNCTION_FAILED);
 			}
-			LibMsi.DropError(error);
+			LibMsi.DropError(ref error);
 			MsiObject o = new MsiObject();
 			o.Kind = MsiHandleKind.SummaryInfo;
 			o.Native = si;
@@ -725,27 +725,27 @@ namespace NETXP.Win32
 				return ERROR_INVALID_HANDLE;
 			if (uiProperty < 0 || uiProperty > 19)
 				return ERROR_UNKNOWN_PROPERTY;
-			IntPtr error;
-			int type = LibMsi.libmsi_summary_info_get_property_type(o.Native, uiProperty, out error);
-			if (LibMsi.DropError(error))
+			IntPtr error = IntPtr.Zero;
+			int type = LibMsi.libmsi_summary_info_get_property_type(o.Native, uiProperty, ref error);
+			if (LibMsi.DropError(ref error))
 				type = LibMsi.PROPERTY_TYPE_EMPTY;
 			switch (type)
 			{
 				case LibMsi.PROPERTY_TYPE_INT:
-					piValue = LibMsi.libmsi_summary_info_get_int(o.Native, uiProperty, out error);
-					LibMsi.DropError(error);
+					piValue = LibMsi.libmsi_summary_info_get_int(o.Native, uiProperty, ref error);
+					LibMsi.DropError(ref error);
 					puiDataType = SummaryPropertyType(uiProperty) == VT_I2 ? VT_I2 : VT_I4;
 					return ERROR_SUCCESS;
 				case LibMsi.PROPERTY_TYPE_FILETIME:
-					ulong ft = LibMsi.libmsi_summary_info_get_filetime(o.Native, uiProperty, out error);
-					LibMsi.DropError(error);
+					ulong ft = LibMsi.libmsi_summary_info_get_filetime(o.Native, uiProperty, ref error);
+					LibMsi.DropError(ref error);
 					pftValue.dwLowDateTime = (int)(ft & 0xFFFFFFFF);
 					pftValue.dwHighDateTime = (int)(ft >> 32);
 					puiDataType = VT_FILETIME;
 					return ERROR_SUCCESS;
 				case LibMsi.PROPERTY_TYPE_STRING:
-					string s = LibMsi.FromU8(LibMsi.libmsi_summary_info_get_string(o.Native, uiProperty, out error));
-					LibMsi.DropError(error);
+					string s = LibMsi.FromU8(LibMsi.libmsi_summary_info_get_string(o.Native, uiProperty, ref error));
+					LibMsi.DropError(ref error);
 					puiDataType = VT_LPSTR;
 					return CopyOut(s == null ? "" : s, szValueBuf, ref pcchValueBuf);
 				default:
@@ -766,25 +766,25 @@ namespace NETXP.Win32
 				return ERROR_UNKNOWN_PROPERTY;
 			if (uiDataType != VT_EMPTY && uiDataType != SummaryPropertyType(uiProperty))
 				return ERROR_DATATYPE_MISMATCH;
-			IntPtr error;
+			IntPtr error = IntPtr.Zero;
 			int ok;
 			switch (uiDataType)
 			{
 				case VT_I2:
 				case VT_I4:
-					ok = LibMsi.libmsi_summary_info_set_int(o.Native, uiProperty, iValue, out error);
+					ok = LibMsi.libmsi_summary_info_set_int(o.Native, uiProperty, iValue, ref error);
 					break;
 				case VT_FILETIME:
 					ulong ft = ((ulong)(uint)pftValue.dwHighDateTime << 32) | (uint)pftValue.dwLowDateTime;
-					ok = LibMsi.libmsi_summary_info_set_filetime(o.Native, uiProperty, ft, out error);
+					ok = LibMsi.libmsi_summary_info_set_filetime(o.Native, uiProperty, ft, ref error);
 					break;
 				case VT_LPSTR:
-					ok = LibMsi.libmsi_summary_info_set_string(o.Native, uiProperty, LibMsi.U8(szValue == null ? "" : szValue), out error);
+					ok = LibMsi.libmsi_summary_info_set_string(o.Native, uiProperty, LibMsi.U8(szValue == null ? "" : szValue), ref error);
 					break;
 				default:
 					return ERROR_DATATYPE_MISMATCH;
 			}
-			return Result(ok, error, ERROR_FUNCTION_FAILED);
+			return Result(ok, ref error, ERROR_FUNCTION_FAILED);
 		}
 
 		/// <summary>
@@ -796,9 +796,9 @@ namespace NETXP.Win32
 			MsiObject o = GetHandle(hSummaryInfo, MsiHandleKind.SummaryInfo);
 			if (o == null)
 				return ERROR_INVALID_HANDLE;
-			IntPtr error;
-			int ok = LibMsi.libmsi_summary_info_persist(o.Native, out error);
-			int ret = Result(ok, error, ERROR_FUNCTION_FAILED);
+			IntPtr error = IntPtr.Zero;
+			int ok = LibMsi.libmsi_summary_info_persist(o.Native, ref error);
+			int ret = Result(ok, ref error, ERROR_FUNCTION_FAILED);
 			if (ret == ERROR_SUCCESS)
 				ret = CommitDirect(o.Database);
 			return ret;

@@ -174,10 +174,10 @@ namespace NETXP.Win32
 		/// Turns a libmsi result (gboolean and GError) into a Win32 code; fallback is used when the
 		/// call failed without a known code.
 		/// </summary>
-		internal static int Result(int ok, IntPtr error, int fallback)
+		internal static int Result(int ok, ref IntPtr error, int fallback)
 		{
 			string message;
-			int code = LibMsi.TakeError(error, out message);
+			int code = LibMsi.TakeError(ref error, out message);
 			if (code < 0)
 				return ok != 0 ? ERROR_SUCCESS : fallback;
 			lastError = message;

@@ -35,23 +35,23 @@ namespace NETXP.Win32
 		#endregion
 
 		#region Database
-		[DllImport(Msi)] public static extern IntPtr libmsi_database_new(byte[] path, uint flags, byte[] persist, out IntPtr error);
+		[DllImport(Msi)] public static extern IntPtr libmsi_database_new(byte[] path, uint flags, byte[] persist, ref IntPtr error);
 		[DllImport(Msi)] public static extern int libmsi_database_is_readonly(IntPtr db);
-		[DllImport(Msi)] public static extern IntPtr libmsi_database_get_primary_keys(IntPtr db, byte[] table, out IntPtr error);
-		[DllImport(Msi)] public static extern int libmsi_database_apply_transform(IntPtr db, byte[] file, out IntPtr error);
-		[DllImport(Msi)] public static extern int libmsi_database_export(IntPtr db, byte[] table, int fd, out IntPtr error);
-		[DllImport(Msi)] public static extern int libmsi_database_import(IntPtr db, byte[] path, out IntPtr error);
-		[DllImport(Msi)] public static extern int libmsi_database_is_table_persistent(IntPtr db, byte[] table, out IntPtr error);
-		[DllImport(Msi)] public static extern int libmsi_database_merge(IntPtr db, IntPtr merge, byte[] table, out IntPtr error);
-		[DllImport(Msi)] public static extern int libmsi_database_commit(IntPtr db, out IntPtr error);
+		[DllImport(Msi)] public static extern IntPtr libmsi_database_get_primary_keys(IntPtr db, byte[] table, ref IntPtr error);
+		[DllImport(Msi)] public static extern int libmsi_database_apply_transform(IntPtr db, byte[] file, ref IntPtr error);
+		[DllImport(Msi)] public static extern int libmsi_database_export(IntPtr db, byte[] table, int fd, ref IntPtr error);
+		[DllImport(Msi)] public static extern int libmsi_database_import(IntPtr db, byte[] path, ref IntPtr error);
+		[DllImport(Msi)] public static extern int libmsi_database_is_table_persistent(IntPtr db, byte[] table, ref IntPtr error);
+		[DllImport(Msi)] public static extern int libmsi_database_merge(IntPtr db, IntPtr merge, byte[] table, ref IntPtr error);
+		[DllImport(Msi)] public static extern int libmsi_database_commit(IntPtr db, ref IntPtr error);
 		#endregion
 
 		#region Query
-		[DllImport(Msi)] public static extern IntPtr libmsi_query_new(IntPtr db, byte[] query, out IntPtr error);
-		[DllImport(Msi)] public static extern IntPtr libmsi_query_fetch(IntPtr query, out IntPtr error);
-		[DllImport(Msi)] public static extern int libmsi_query_execute(IntPtr query, IntPtr rec, out IntPtr error);
-		[DllImport(Msi)] public static extern int libmsi_query_close(IntPtr query, out IntPtr error);
-		[DllImport(Msi)] public static extern IntPtr libmsi_query_get_column_info(IntPtr query, int info, out IntPtr error);
+		[DllImport(Msi)] public static extern IntPtr libmsi_query_new(IntPtr db, byte[] query, ref IntPtr error);
+		[DllImport(Msi)] public static extern IntPtr libmsi_query_fetch(IntPtr query, ref IntPtr error);
+		[DllImport(Msi)] public static extern int libmsi_query_execute(IntPtr query, IntPtr rec, ref IntPtr error);
+		[DllImport(Msi)] public static extern int libmsi_query_close(IntPtr query, ref IntPtr error);
+		[DllImport(Msi)] public static extern IntPtr libmsi_query_get_column_info(IntPtr query, int info, ref IntPtr error);
 		#endregion
 
 		#region Record
@@ -68,16 +68,16 @@ namespace NETXP.Win32
 		#endregion
 
 		#region Summary information
-		[DllImport(Msi)] public static extern IntPtr libmsi_summary_info_new(IntPtr db, uint updateCount, out IntPtr error);
-		[DllImport(Msi)] public static extern int libmsi_summary_info_get_property_type(IntPtr si, int prop, out IntPtr error);
-		[DllImport(Msi)] public static extern IntPtr libmsi_summary_info_get_string(IntPtr si, int prop, out IntPtr error);
-		[DllImport(Msi)] public static extern int libmsi_summary_info_get_int(IntPtr si, int prop, out IntPtr error);
-		[DllImport(Msi)] public static extern ulong libmsi_summary_info_get_filetime(IntPtr si, int prop, out IntPtr error);
-		[DllImport(Msi)] public static extern int libmsi_summary_info_set_string(IntPtr si, int prop, byte[] value, out IntPtr error);
-		[DllImport(Msi)] public static extern int libmsi_summary_info_set_int(IntPtr si, int prop, int value, out IntPtr error);
-		[DllImport(Msi)] public static extern int libmsi_summary_info_set_filetime(IntPtr si, int prop, ulong value, out IntPtr error);
-		[DllImport(Msi)] public static extern int libmsi_summary_info_persist(IntPtr si, out IntPtr error);
-		[DllImport(Msi)] public static extern int libmsi_summary_info_save(IntPtr si, IntPtr db, out IntPtr error);
+		[DllImport(Msi)] public static extern IntPtr libmsi_summary_info_new(IntPtr db, uint updateCount, ref IntPtr error);
+		[DllImport(Msi)] public static extern int libmsi_summary_info_get_property_type(IntPtr si, int prop, ref IntPtr error);
+		[DllImport(Msi)] public static extern IntPtr libmsi_summary_info_get_string(IntPtr si, int prop, ref IntPtr error);
+		[DllImport(Msi)] public static extern int libmsi_summary_info_get_int(IntPtr si, int prop, ref IntPtr error);
+		[DllImport(Msi)] public static extern ulong libmsi_summary_info_get_filetime(IntPtr si, int prop, ref IntPtr error);
+		[DllImport(Msi)] public static extern int libmsi_summary_info_set_string(IntPtr si, int prop, byte[] value, ref IntPtr error);
+		[DllImport(Msi)] public static extern int libmsi_summary_info_set_int(IntPtr si, int prop, int value, ref IntPtr error);
+		[DllImport(Msi)] public static extern int libmsi_summary_info_set_filetime(IntPtr si, int prop, ulong value, ref IntPtr error);
+		[DllImport(Msi)] public static extern int libmsi_summary_info_persist(IntPtr si, ref IntPtr error);
+		[DllImport(Msi)] public static extern int libmsi_summary_info_save(IntPtr si, IntPtr db, ref IntPtr error);
 		#endregion
 
 		#region GLib, GObject, GIO, libc
@@ -85,7 +85,7 @@ namespace NETXP.Win32
 		[DllImport(GObject)] public static extern void g_object_unref(IntPtr obj);
 		[DllImport(GLib)] public static extern void g_free(IntPtr mem);
 		[DllImport(GLib)] public static extern void g_error_free(IntPtr error);
-		[DllImport(Gio)] public static extern IntPtr g_input_stream_read(IntPtr stream, byte[] buffer, UIntPtr count, IntPtr cancellable, out IntPtr error);
+		[DllImport(Gio)] public static extern IntPtr g_input_stream_read(IntPtr stream, byte[] buffer, UIntPtr count, IntPtr cancellable, ref IntPtr error);
 		[DllImport(LibC, SetLastError=true)] public static extern int open(byte[] path, int flags, int mode);
 		[DllImport(LibC)] public static extern int close(int fd);
 		public const int O_WRONLY = 1;
@@ -108,10 +108,10 @@ namespace NETXP.Win32
 		[DllImport(Msi)] static extern uint libmsi_result_error_quark();
 
 		/// <summary>
-		/// Reads and frees a GError; returns its code (-1 when there was no error, 0 when it is
+		/// Reads and frees a GError (and clears the variable); returns its code (-1 when there was no error, 0 when it is
 		/// not a libmsi result error, e.g. a GIO one) and message.
 		/// </summary>
-		public static int TakeError(IntPtr error, out string message)
+		public static int TakeError(ref IntPtr error, out string message)
 		{
 			message = null;
 			if (error == IntPtr.Zero)
@@ -119,16 +119,18 @@ namespace NETXP.Win32
 			GError e = (GError)Marshal.PtrToStructure(error, typeof(GError));
 			message = FromU8(e.message);
 			g_error_free(error);
+			// the variable is passed again to the next call, which needs it NULL
+			error = IntPtr.Zero;
 			return e.domain == libmsi_result_error_quark() ? e.code : 0;
 		}
 
 		/// <summary>
 		/// Frees a GError the caller has no use for; returns true when there was one.
 		/// </summary>
-		public static bool DropError(IntPtr error)
+		public static bool DropError(ref IntPtr error)
 		{
 			string message;
-			return TakeError(error, out message) >= 0;
+			return TakeError(ref error, out message) >= 0;
 		}
 		#endregion
 
