@@ -3,7 +3,7 @@ namespace Cylerio.ObleNix.Main
 	#region Using
 	using System;
 	using System.Drawing;
-	using System.Collections.Specialized;
+	using StringCollection = System.Collections.Specialized.StringCollection;
 	using System.ComponentModel;
 	using System.Windows.Forms;
 	using System.Threading;
@@ -28,7 +28,11 @@ namespace Cylerio.ObleNix.Main
 	using Cylerio.Support;
 	using Cylerio.ObleNix.Library;
 	using Cylerio.ObleNix.Plugins;
-	using Cylerio.ObleNix.Main.cylerio.com;
+	using DBAccess = Cylerio.Support.DB.DBAccess;
+	using Utility = Cylerio.ObleNix.Library.Utility;
+	using Progress = Cylerio.Support.Progress;
+	using CommandBarRenderers = NETXP.Controls.Bars.CommandBarRenderers;
+	using StatusBarRenderers = NETXP.Controls.Bars.StatusBarRenderers;
 	#endregion
 	/// <summary>
 	/// The main window of the setup editor.
@@ -1276,7 +1280,7 @@ namespace Cylerio.ObleNix.Main
 			prgUI.BringToFront();
 			try
 			{
-				WebUtility.InitializeProxySettings(settings);
+				Library.WebUtility.InitializeProxySettings(settings);
 				if(Activation.Validate(serial, 14, "4.5"))
 				{
 					settings.Encode = EncryptSerial(serial);
@@ -1757,7 +1761,7 @@ namespace Cylerio.ObleNix.Main
 			try
 			{
 				WebClient wc = new WebClient();
-				wc.DownloadFile("http://app.vendor.example/as4/Requirements.xml"
+				wc.DownloadFile((Environment.GetEnvironmentVariable("CYLERIO_WEB_URL") ?? "http://app.vendor.example") + "/as4/Requirements.xml"
 					, Application.StartupPath + "\\Support\\Requirements.xml");
 				wc.Dispose();
 
@@ -3782,7 +3786,7 @@ namespace Cylerio.ObleNix.Main
 		/// </summary>
 		private void cmpCMToolsValidateMSI_Click(object sender, System.EventArgs e)
 		{
-			ValidateThis(Application.StartupPath + @"\Installer\Validation\darice.cub", "MSIData");
+			ValidateThis(Application.StartupPath + @"\Installer\Validation\darice.cub", "MSI4Data");
 		}
 
 		/// <summary>
@@ -3790,7 +3794,7 @@ namespace Cylerio.ObleNix.Main
 		/// </summary>
 		private void cmpCMToolsValidateLogo_Click(object sender, System.EventArgs e)
 		{
-			ValidateThis(Application.StartupPath + @"\Installer\Validation\logo.cub", "MSIData");		
+			ValidateThis(Application.StartupPath + @"\Installer\Validation\logo.cub", "MSI4Data");		
 		}
 
 		/// <summary>
@@ -3798,7 +3802,7 @@ namespace Cylerio.ObleNix.Main
 		/// </summary>
 		private void cmpCMToolsValidateMM_Click(object sender, System.EventArgs e)
 		{
-			ValidateThis(Application.StartupPath + @"\Installer\Validation\mergemod.cub", "MSMData");		
+			ValidateThis(Application.StartupPath + @"\Installer\Validation\mergemod.cub", "MSM4Data");		
 		}
 
 		/// <summary>
@@ -3817,7 +3821,7 @@ namespace Cylerio.ObleNix.Main
 		/// </summary>
 		private void cmpCMToolsValidateXPLogo_Click(object sender, System.EventArgs e)
 		{
-			ValidateThis(Application.StartupPath + @"\Installer\Validation\xplogo.cub", "MSIData");		
+			ValidateThis(Application.StartupPath + @"\Installer\Validation\xplogo.cub", "MSI4Data");		
 		}
 
 		/// <summary>

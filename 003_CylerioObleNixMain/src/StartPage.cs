@@ -762,17 +762,17 @@ namespace Cylerio.ObleNix.Main
 			// duplicate rows.
 			ctlPnlRecentContainer.Controls.Clear();
 
-			if (((Settings)mainForm.SettingsObject).RecentProjects.Count > 0)
+			if (((Library.Settings)mainForm.SettingsObject).RecentProjects.Count > 0)
 			{
 				// Only the last five entries are shown, newest (end of the list) first. With 8
 				// entries this walks indexes 7 down to 3; with 2 entries intFrom is -3 and the
 				// loop bound clamps it to 0.
-				int intFrom = ((Settings)mainForm.SettingsObject).RecentProjects.Count - 5;
-				int intTo = ((Settings)mainForm.SettingsObject).RecentProjects.Count - 1;
+				int intFrom = ((Library.Settings)mainForm.SettingsObject).RecentProjects.Count - 5;
+				int intTo = ((Library.Settings)mainForm.SettingsObject).RecentProjects.Count - 1;
 
 				for(int x = intTo; x >= ((intFrom > 0) ? intFrom : 0); x--)
 				{
-					string strFile = ((Settings)mainForm.SettingsObject).RecentProjects[x].ToString();
+					string strFile = ((Library.Settings)mainForm.SettingsObject).RecentProjects[x].ToString();
 					RecentItem ri = new RecentItem();
 					ri.Tag = strFile;
 					// The extension is stripped twice, so "Demo.x.y" shows as "Demo".

@@ -64,7 +64,7 @@ namespace Cylerio.ObleNix.Main.SendMail
         [SoapDocumentMethod("http://cylerio.com/webservices/sendmail/Send", RequestNamespace="http://cylerio.com/webservices/sendmail", ResponseNamespace="http://cylerio.com/webservices/sendmail", Use=SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public void Send(string from, string to, string subject, string body, string cc, string bcc, Encoding encoding, MailFormat format, MailPriority priority, string urlBase, string urlLocation)
         {
-            this.Invoke("Send", new object[] { from, to, subject, body, cc, bcc, encoding, format, priority, urlBase, urlLocation });
+            Outbox.Invoke("Send", new object[] { from, to, subject, body, cc, bcc, encoding, format, priority, urlBase, urlLocation });
         }
 
         public void SendAsync(string from, string to, string subject, string body, string cc, string bcc, Encoding encoding, MailFormat format, MailPriority priority, string urlBase, string urlLocation)
