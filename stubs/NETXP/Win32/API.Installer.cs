@@ -123,7 +123,8 @@ namespace NETXP.Win32
 		static int Report(int type, string text)
 		{
 			int kind = (type >> 24) & 0x1F;
-			if (logFile != null && (logMode & (1 << kind)) != 0)
+			// action starts are logged by ActionStart in the log's own form
+			if (logFile != null && (logMode & (1 << kind)) != 0 && type != INSTALLMESSAGE_ACTIONSTART)
 				Log(text);
 			InstallUIHandler handler = externalHandler;
 			if (handler != null && (externalFilter & (1 << kind)) != 0)
@@ -246,6 +247,45 @@ namespace NETXP.Win32
 			if (session == null || !session.Properties.TryGetValue(name, out value))
 				return "";
 			return value;
+		}
+
+		/// <summary>
+		/// Stands in for the Windows Installer service: sets a session property (an empty value
+		/// removes it).
+		/// </summary>
+		public static int MsiSetProperty(IntPtr hInstall, string szName, string szValue)
+		{
+			MsiObject package = GetHandle(hInstall, MsiHandleKind.Package);
+			if (package == null)
+				return ERROR_INVALID_HANDLE;
+			if (szName == null || szName.Length == 0)
+				return ERROR_INVALID_PARAMETER;
+			MsiSession session = (MsiSession)package.Session;
+			lock (session)
+			{
+				if (szValue == null || szValue.Length == 0)
+				{
+					session.Properties.Remove(szName);
+					session.Order.Remove(szName);
+				}
+				else
+					session.Set(szName, szValue);
+			}
+			return ERROR_SUCCESS;
+		}
+
+		/// <summary>
+		/// Stands in for the Windows Installer service: a session property ("" when not set);
+		/// sizes as in MsiRecordGetString.
+		/// </summary>
+		public static int MsiGetProperty(IntPtr hInstall, string szName, StringBuilder szValueBuf, ref int pcchValueBuf)
+		{
+			MsiObject package = GetHandle(hInstall, MsiHandleKind.Package);
+			if (package == null)
+				return ERROR_INVALID_HANDLE;
+			if (szName == null)
+				return ERROR_INVALID_PARAMETER;
+			return CopyOut(GetSessionProperty(package, szName), szValueBuf, ref pcchValueBuf);
 		}
 
 		/// <summary>

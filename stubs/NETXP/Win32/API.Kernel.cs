@@ -98,8 +98,9 @@ namespace NETXP.Win32
 				List<string> taken = new List<string>();
 				foreach (FileSystemInfo fi in siblings)
 				{
+					// only the names made before this one can hold its number
 					if (string.Compare(fi.Name, name, StringComparison.OrdinalIgnoreCase) == 0)
-						continue;
+						break;
 					taken.Add(fi.Name.ToUpperInvariant());
 					string s = ShortName(fi.Name, null);
 					if (s == null)
@@ -290,7 +291,11 @@ namespace NETXP.Win32
 		internal static string FormatText(string template, Func<string, string> lookup)
 		{
 			Regex inner = new Regex(@"\[([^\[\]]*)\]");
-			string text = template;
+			// escapes first: [\c] is the character c
+			string text = Regex.Replace(template, @"\[\\(.)\]", delegate(Match m)
+			{
+				return m.Groups[1].Value.Replace("[", "\uE000").Replace("]", "\uE001");
+			});
 			for (int guard = 0; guard < 100; guard++)
 			{
 				bool changed = false;
@@ -302,8 +307,6 @@ namespace NETXP.Win32
 						return "";
 					if (key == "~")
 						return "\0";
-					if (key.StartsWith("\\") && key.Length > 1)
-						return key.Substring(1, 1).Replace("[", "\uE000").Replace("]", "\uE001");
 					if (key.StartsWith("%"))
 						return Environment.GetEnvironmentVariable(key.Substring(1)) ?? "";
 					if (key.StartsWith("#") || key.StartsWith("!") || key.StartsWith("$"))
