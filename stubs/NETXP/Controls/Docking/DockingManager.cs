@@ -340,9 +340,10 @@ namespace NETXP.Controls.Docking
 			zone.Dock = DockStyle.None;
 			if(zone.Parent != container)
 				container.Controls.Add(zone);
-			zone.Bounds = r;
+			// Shown before it is sized: some controls do not lay out again when resized hidden.
 			zone.Visible = true;
 			zone.BringToFront();
+			zone.Bounds = r;
 			zone.FocusContent();
 			strip.Invalidate();
 		}

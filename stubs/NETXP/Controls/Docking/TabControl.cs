@@ -104,7 +104,7 @@ namespace NETXP.Controls.Docking
 
 		public TabControl()
 		{
-			SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.UserPaint | ControlStyles.SupportsTransparentBackColor, true);
+			SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.ResizeRedraw | ControlStyles.UserPaint | ControlStyles.SupportsTransparentBackColor, true);
 			pages = new TabPageCollection(this);
 		}
 
@@ -218,7 +218,7 @@ namespace NETXP.Controls.Docking
 		internal void PageAdded(TabPage page)
 		{
 			page.Visible = false;
-			page.Dock = DockStyle.None;
+			page.Dock = DockStyle.Fill;
 			if(!Controls.Contains(page))
 				Controls.Add(page);
 			if(selected == null)
@@ -251,9 +251,10 @@ namespace NETXP.Controls.Docking
 			selected = page;
 			if(selected != null)
 			{
-				selected.Bounds = PageArea;
 				selected.Visible = true;
 				selected.BringToFront();
+				// Controls that were hidden with the page do not all repaint by themselves.
+				selected.Invalidate(true);
 			}
 			if(old != null && old != selected)
 				old.Visible = false;
@@ -297,13 +298,17 @@ namespace NETXP.Controls.Docking
 			}
 		}
 
+		/// <summary>
+		/// The pages fill what the headers leave.
+		/// </summary>
+		public override Rectangle DisplayRectangle
+		{
+			get { return PageArea; }
+		}
+
 		protected override void OnLayout(LayoutEventArgs levent)
 		{
-			Rectangle area = PageArea;
-			foreach(TabPage page in pages)
-				page.Bounds = area;
-			if(selected != null)
-				selected.Visible = true;
+			base.OnLayout(levent);
 			Invalidate();
 		}
 
