@@ -155,6 +155,23 @@ namespace NETXP.Controls.Bars
 			}
 		}
 
+		/// <summary>
+		/// The dock shows the bar-area colours of its manager's renderer.
+		/// </summary>
+		protected override void OnPaintBackground(PaintEventArgs e)
+		{
+			CommandBarRenderer r = manager != null ? manager.Renderer : null;
+			ProfessionalColorTable colors = r != null && r.ToolStripRenderer is ToolStripProfessionalRenderer
+				? ((ToolStripProfessionalRenderer)r.ToolStripRenderer).ColorTable : null;
+			if(colors == null || Width <= 0 || Height <= 0)
+			{
+				base.OnPaintBackground(e);
+				return;
+			}
+			using(System.Drawing.Drawing2D.LinearGradientBrush b = new System.Drawing.Drawing2D.LinearGradientBrush(ClientRectangle, colors.ToolStripPanelGradientBegin, colors.ToolStripPanelGradientEnd, IsVertical ? 90f : 0f))
+				e.Graphics.FillRectangle(b, ClientRectangle);
+		}
+
 		protected override void OnSizeChanged(EventArgs e)
 		{
 			base.OnSizeChanged(e);
@@ -246,6 +263,9 @@ namespace NETXP.Controls.Bars
 				renderer = value;
 				foreach(CommandBar bar in GetCommandBars())
 					bar.Renderer = renderer;
+				foreach(CommandBarDock dock in Docks)
+					if(dock != null)
+						dock.Invalidate();
 			}
 		}
 		#endregion
