@@ -326,6 +326,11 @@ namespace NETXP.Controls.Docking
 				floatForm.Controls.Add(this);
 			}
 			Visible = true;
+			if(FloatBounds.Width < 60 || FloatBounds.Height < 60)
+			{
+				Rectangle c = manager.Container.RectangleToScreen(manager.Container.ClientRectangle);
+				FloatBounds = new Rectangle(c.X + c.Width / 3, c.Y + c.Height / 4, Math.Max(Extent, 200), Math.Max(Extent, 240));
+			}
 			floatForm.Bounds = FloatBounds;
 			UpdateFloatText();
 			if(!floatForm.Visible)
