@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using Cylerio.ObleNix.Win;
 using Cylerio.ObleNix.Library;
 namespace Cylerio.ObleNix.Library
 {

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Specialized;
-using Cylerio.Support.Web;
+using static Cylerio.Support.Web;
 using System.ComponentModel;
-using Plugins;
+using Cylerio.ObleNix.Plugins;
 namespace Cylerio.ObleNix.Library
 {
 	/// <summary>

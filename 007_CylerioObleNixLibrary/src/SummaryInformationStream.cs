@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
-using Plugins;
+using Cylerio.ObleNix.Plugins;
 using MsmMergeTypeLib;
 namespace Cylerio.ObleNix.Library
 {

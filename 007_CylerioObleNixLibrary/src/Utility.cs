@@ -13,6 +13,7 @@ using System.Collections;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using System.Collections.Specialized;
+using StringCollection = System.Collections.Specialized.StringCollection;
 using NETXP.Controls.Bars;
 using Cylerio.ObleNix.Plugins;
 using Cylerio.Support;
@@ -21,7 +22,7 @@ using MSIXML;
 
 namespace Cylerio.ObleNix.Library
 {
-	public class Utility
+	public partial class Utility
 	{
 		#region HtmlHelp
 		[DllImport("hhctrl.ocx", CharSet=CharSet.Ansi)]

@@ -1,7 +1,8 @@
 using System;
 using Cylerio.ObleNix.Library;
 using NETXP.Library;
-using Cylerio.Support.Web;
+using Cylerio.Support;
+using static Cylerio.Support.Web;
 namespace Cylerio.ObleNix.Library
 {
 	/// <summary>
