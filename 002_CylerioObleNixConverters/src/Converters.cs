@@ -12,6 +12,7 @@ using NETXP.Controls;
 using NETXP.Forms;
 using NETXP.Win32;
 using Cylerio.ObleNix.Library;
+using Utility = Cylerio.ObleNix.Library.Utility;
 using Cylerio.ObleNix.Plugins;
 
 namespace Cylerio.ObleNix.Converters

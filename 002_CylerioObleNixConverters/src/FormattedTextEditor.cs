@@ -45,7 +45,7 @@ namespace Cylerio.ObleNix.Converters
 
 			// The insert shortcuts stay enabled only when the project's data set name is one of
 			// these three; any other project disables the whole group.
-			if (Utility.CurrentProject.DataSetName.Equals("MSIData") || Utility.CurrentProject.DataSetName.Equals("MSMData") || Utility.CurrentProject.DataSetName.Equals("CUBData")) 
+			if (Utility.CurrentProject.DataSetName.Equals("MSI4Data") || Utility.CurrentProject.DataSetName.Equals("MSM4Data") || Utility.CurrentProject.DataSetName.Equals("CUB4Data")) 
 			{}
 			else 
 			{

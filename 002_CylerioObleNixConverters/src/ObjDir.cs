@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using Cylerio.ObleNix.Library;
+using Utility = Cylerio.ObleNix.Library.Utility;
 using NETXP.Forms;
 using NETXP.Library;
 using System.Windows.Forms;
