@@ -7,6 +7,7 @@ using NETXP.Controls.Bars;
 using Cylerio.ObleNix.Plugins;
 using Cylerio.ObleNix.Library;
 using NETXP.Library;
+using Utility = Cylerio.ObleNix.Library.Utility;
 
 namespace Cylerio.ObleNix.Formats
 {

@@ -8,6 +8,7 @@ using Cylerio.ObleNix.Plugins;
 using System.Diagnostics;
 using NETXP.Win32;
 using NETXP.Library;
+using Utility = Cylerio.ObleNix.Library.Utility;
 using System.Data.OleDb;
 using System.Security.Cryptography;
 using System.Runtime.InteropServices;

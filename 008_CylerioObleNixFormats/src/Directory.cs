@@ -1,4 +1,4 @@
-namespace Cylerio.ObleNix.Formats
+namespace Cylerio.ObleNix.Formats.Wizard
 {
 	public class Directory
 	{

@@ -6,6 +6,7 @@ using System.Data;
 using System.Diagnostics;
 using System.Collections.Specialized;
 using NETXP.Library;
+using StringCollection = System.Collections.Specialized.StringCollection;
 using NETXP.Controls.Bars;
 using NETXP.Controls.Docking;
 using Cylerio.ObleNix.Plugins;

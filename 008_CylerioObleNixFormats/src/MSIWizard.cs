@@ -7,6 +7,9 @@ using System.Drawing;
 using System.Globalization;
 using System.Data;
 using System.Xml.Serialization;
+using File = Cylerio.ObleNix.Formats.Wizard.File;
+using Directory = Cylerio.ObleNix.Formats.Wizard.Directory;
+using TabPage = System.Windows.Forms.TabPage;
 
 using NETXP.Library;
 using NETXP.Controls;

@@ -8,6 +8,7 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
 using Cylerio.ObleNix.Library;
+using Cylerio.ObleNix.Plugins;
 using MSIXML;
 using NETXP.Win32;
 
@@ -970,7 +971,7 @@ namespace Cylerio.ObleNix.Formats
 
 						sw.Close();
 
-						System.Diagnostics.ProcessStartInfo pi = new System.Diagnostics.ProcessStartInfo(Application.StartupPath + @"\MakeCab.Exe", @"/f SETUP.DDF");
+						System.Diagnostics.ProcessStartInfo pi = new System.Diagnostics.ProcessStartInfo(Path.Combine(Application.StartupPath, "MakeCab.exe"), @"/f SETUP.DDF");
 						// MakeCab gets the relative "/f SETUP.DDF", so the process-wide current
 						// directory must be buildTemp while it runs; it is reset to the startup
 						// path afterwards.

@@ -10,10 +10,10 @@ using NETXP.Controls;
 using NETXP.Controls.Bars;
 using NETXP.Controls.Docking;
 
-using Plugins;
+using Cylerio.ObleNix.Plugins;
 using Cylerio.ObleNix.Library;
 using Cylerio.ObleNix.Converters;
-using Cylerio.ObleNix.Forms;
+// using Cylerio.ObleNix.Forms; (no such namespace is built)
 using System.Xml.XPath;
 
 using MSIXML;

@@ -8,6 +8,7 @@ using Cylerio.ObleNix.Library;
 using NETXP.Controls;
 using NETXP.Controls.Bars;
 using NETXP.Library;
+using Utility = Cylerio.ObleNix.Library.Utility;
 using NETXP.Win32;
 using NETXP.Controls.Docking;
 

@@ -9,10 +9,11 @@ using System.Runtime.InteropServices;
 using Cylerio.ObleNix.Library;
 using Cylerio.ObleNix.Plugins;
 using Cylerio.ObleNix.Converters;
-using ICSharpCode.SharpZipLib;
+// using ICSharpCode.SharpZipLib; (nothing of it is used)
 using System.Data.Odbc;
 
 using NETXP.Library;
+using Utility = Cylerio.ObleNix.Library.Utility;
 using NETXP.Win32;
 
 namespace Cylerio.ObleNix.Formats
@@ -545,7 +546,7 @@ namespace Cylerio.ObleNix.Formats
 
 				messages.Add("Info: Building patch package (MSP)..."); 
 
-				string file = Application.StartupPath + "\\MsiMsp.Exe";
+				string file = Path.Combine(Application.StartupPath, "MsiMsp.exe");
 
 				// Paths are quoted so folders with spaces reach MsiMsp as single arguments.
 				ProcessStartInfo ps = new ProcessStartInfo(file,

@@ -10,6 +10,7 @@ namespace Cylerio.ObleNix.Formats
 	using System.Collections.Specialized;
 	using System.Xml;
 	using Cylerio.ObleNix.Library;
+	using Cylerio.ObleNix.Plugins;
 
 	/// <summary>
 	/// Builds one update catalog per language of the current project on a thread-pool thread,
