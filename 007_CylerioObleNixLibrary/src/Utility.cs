@@ -2382,13 +2382,13 @@ namespace Cylerio.ObleNix.Library
 		}
 
 		/// <summary>
-		/// Rounds a string length up to a multiple of 4, with 4 as the minimum: 0 gives 4, 5 gives
-		/// 8, 8 gives 8. The two writing passes rely on this same size.
+		/// Rounds a string length with its terminating null up to a multiple of 4: 0 gives 4, 5
+		/// gives 8, 8 gives 12. The two writing passes rely on this same size.
 		/// </summary>
 		private static int GetStringLength(object s)
 		{
 			string str = (string)s;
-			int len = str.Length;
+			int len = str.Length + 1;
 			while(len % 4 != 0) len++;
 			if(len == 0) len = 4;
 			return len;
