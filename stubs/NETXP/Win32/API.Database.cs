@@ -44,28 +44,6 @@ namespace NETXP.Win32
 		}
 
 		/// <summary>
-		/// Opens a database read-only and writes it, on commit, to the file szPersist names.
-		/// </summary>
-		public static int MsiOpenDatabase(string szDatabasePath, string szPersist, ref IntPtr phDatabase)
-		{
-			if (szDatabasePath == null || szPersist == null)
-				return ERROR_INVALID_PARAMETER;
-			MsiObject db = OpenDatabase(szDatabasePath, LibMsi.DB_FLAGS_TRANSACT, szPersist);
-			if (db == null)
-				return ERROR_OPEN_FAILED;
-			phDatabase = NewHandle(db);
-			return ERROR_SUCCESS;
-		}
-
-		/// <summary>
-		/// The persist argument as a pointer-sized mode (MSIDBOPEN_* cast to IntPtr).
-		/// </summary>
-		public static int MsiOpenDatabase(string szDatabasePath, IntPtr szPersist, ref IntPtr phDatabase)
-		{
-			return MsiOpenDatabase(szDatabasePath, szPersist.ToInt32(), ref phDatabase);
-		}
-
-		/// <summary>
 		/// Opens a libmsi database; null when it cannot be opened.
 		/// </summary>
 		internal static MsiObject OpenDatabase(string path, uint flags, string persist)
@@ -218,21 +196,6 @@ namespace NETXP.Win32
 			int ret = Result(ok, ref error, ERROR_FUNCTION_FAILED);
 			CommitDirect(db);
 			return ret;
-		}
-
-		/// <summary>
-		/// Whether a table exists and is persistent: MSICONDITION_FALSE 0, TRUE 1, NONE 2, ERROR 3.
-		/// </summary>
-		public static int MsiDatabaseIsTablePersistent(IntPtr hDatabase, string szTableName)
-		{
-			MsiObject db = GetDatabase(hDatabase);
-			if (db == null || szTableName == null)
-				return 3;
-			IntPtr error = IntPtr.Zero;
-			int ok = LibMsi.libmsi_database_is_table_persistent(db.Native, LibMsi.U8(szTableName), ref error);
-			if (LibMsi.DropError(ref error))
-				return 2;
-			return ok != 0 ? 1 : 0;
 		}
 
 		/// <summary>
@@ -576,35 +539,6 @@ namespace NETXP.Win32
 			Buffer.BlockCopy(data, pos, szDataBuf, 0, n);
 			r.StreamPos[iField] = pos + n;
 			pcbDataBuf = n;
-			return ERROR_SUCCESS;
-		}
-
-		/// <summary>
-		/// The size of a field: string length, 4 for an integer, stream size, 0 for null.
-		/// </summary>
-		public static int MsiRecordDataSize(IntPtr hRecord, int iField)
-		{
-			MsiObject r = GetHandle(hRecord, MsiHandleKind.Record);
-			if (r == null || LibMsi.libmsi_record_is_null(r.Native, (uint)iField) != 0)
-				return 0;
-			byte[] data = StreamField(r, iField);
-			if (data != null)
-				return data.Length;
-			string s = LibMsi.TakeU8(LibMsi.libmsi_record_get_string(r.Native, (uint)iField));
-			return s == null ? 0 : s.Length;
-		}
-
-		/// <summary>
-		/// Sets every field of a record to null.
-		/// </summary>
-		public static int MsiRecordClearData(IntPtr hRecord)
-		{
-			MsiObject r = GetHandle(hRecord, MsiHandleKind.Record);
-			if (r == null)
-				return ERROR_INVALID_HANDLE;
-			LibMsi.libmsi_record_clear(r.Native);
-			r.Streams = null;
-			r.StreamPos = null;
 			return ERROR_SUCCESS;
 		}
 

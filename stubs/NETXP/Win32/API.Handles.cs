@@ -143,18 +143,6 @@ namespace NETXP.Win32
 			return ERROR_SUCCESS;
 		}
 
-		/// <summary>
-		/// Closes every handle still open.
-		/// </summary>
-		public static int MsiCloseAllHandles()
-		{
-			List<int> open;
-			lock (handleLock)
-				open = new List<int>(handles.Keys);
-			foreach (int h in open)
-				MsiCloseHandle(new IntPtr(h));
-			return open.Count;
-		}
 		#endregion
 
 		#region libmsi results

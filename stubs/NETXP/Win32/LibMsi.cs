@@ -41,7 +41,6 @@ namespace NETXP.Win32
 		[DllImport(Msi)] public static extern int libmsi_database_apply_transform(IntPtr db, byte[] file, ref IntPtr error);
 		[DllImport(Msi)] public static extern int libmsi_database_export(IntPtr db, byte[] table, int fd, ref IntPtr error);
 		[DllImport(Msi)] public static extern int libmsi_database_import(IntPtr db, byte[] path, ref IntPtr error);
-		[DllImport(Msi)] public static extern int libmsi_database_is_table_persistent(IntPtr db, byte[] table, ref IntPtr error);
 		[DllImport(Msi)] public static extern int libmsi_database_merge(IntPtr db, IntPtr merge, byte[] table, ref IntPtr error);
 		[DllImport(Msi)] public static extern int libmsi_database_commit(IntPtr db, ref IntPtr error);
 		#endregion
@@ -56,7 +55,6 @@ namespace NETXP.Win32
 
 		#region Record
 		[DllImport(Msi)] public static extern IntPtr libmsi_record_new(uint count);
-		[DllImport(Msi)] public static extern int libmsi_record_clear(IntPtr rec);
 		[DllImport(Msi)] public static extern uint libmsi_record_get_field_count(IntPtr rec);
 		[DllImport(Msi)] public static extern int libmsi_record_is_null(IntPtr rec, uint field);
 		[DllImport(Msi)] public static extern int libmsi_record_set_int(IntPtr rec, uint field, int val);
@@ -77,7 +75,6 @@ namespace NETXP.Win32
 		[DllImport(Msi)] public static extern int libmsi_summary_info_set_int(IntPtr si, int prop, int value, ref IntPtr error);
 		[DllImport(Msi)] public static extern int libmsi_summary_info_set_filetime(IntPtr si, int prop, ulong value, ref IntPtr error);
 		[DllImport(Msi)] public static extern int libmsi_summary_info_persist(IntPtr si, ref IntPtr error);
-		[DllImport(Msi)] public static extern int libmsi_summary_info_save(IntPtr si, IntPtr db, ref IntPtr error);
 		#endregion
 
 		#region GLib, GObject, GIO, libc
