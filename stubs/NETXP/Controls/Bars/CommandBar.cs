@@ -288,7 +288,7 @@ namespace NETXP.Controls.Bars
 			strip.AutoSize = false;
 			strip.CanOverflow = !IsMenu;
 			strip.GripStyle = showGripper ? ToolStripGripStyle.Visible : ToolStripGripStyle.Hidden;
-			strip.ShowItemToolTips = true;
+			strip.ShowItemToolTips = !IsMenu;
 			strip.Stretch = true;
 			if(vertical)
 				strip.LayoutStyle = ToolStripLayoutStyle.VerticalStackWithOverflow;

@@ -178,10 +178,14 @@ namespace NETXP.Controls.Bars
 		{
 			view.Available = visible;
 			view.Enabled = enabled;
-			string tip = toolTipText;
-			if(tip == null || tip.Length == 0)
-				tip = PlainText;
-			view.ToolTipText = tip;
+			// Only bar buttons show tooltips; menu entries show their text.
+			if(!(view is ToolStripMenuItem))
+			{
+				string tip = toolTipText;
+				if(tip == null || tip.Length == 0)
+					tip = PlainText;
+				view.ToolTipText = tip;
+			}
 		}
 
 		protected void UpdateViews()
@@ -480,6 +484,7 @@ namespace NETXP.Controls.Bars
 			view.DropDownItems.Clear();
 			foreach(CommandBarItem item in items)
 				view.DropDownItems.Add(item.CreateView(ItemPlace.Menu));
+			view.DropDown.ShowItemToolTips = false;
 			if(view.Owner != null && view.Owner.Renderer != null)
 				view.DropDown.Renderer = view.Owner.Renderer;
 		}

@@ -25,6 +25,15 @@ namespace NETXP.Controls.Bars
 		{
 			SetStyle(ControlStyles.SupportsTransparentBackColor | ControlStyles.ResizeRedraw, true);
 			this.TabStop = false;
+			// A dock is at the top unless set otherwise.
+			this.Dock = DockStyle.Top;
+		}
+
+		[DefaultValue(DockStyle.Top)]
+		public override DockStyle Dock
+		{
+			get { return base.Dock; }
+			set { base.Dock = value; }
 		}
 
 		public CommandBarManager Manager

@@ -50,13 +50,23 @@ namespace NETXP.Controls.Bars
 				menu.Renderer = renderer.ToolStripRenderer;
 			foreach(CommandBarItem item in items)
 				menu.Items.Add(item.CreateView(ItemPlace.Menu));
+			menu.Closed += new ToolStripDropDownClosedEventHandler(Menu_Closed);
 			menu.Show(control, point);
+		}
+
+		private void Menu_Closed(object sender, ToolStripDropDownClosedEventArgs e)
+		{
+			// Released once the click that closed it has run.
+			ContextMenuStrip closed = (ContextMenuStrip)sender;
+			if(closed.IsHandleCreated)
+				closed.BeginInvoke(new MethodInvoker(delegate { if(closed == menu) ReleaseMenu(); }));
 		}
 
 		private void ReleaseMenu()
 		{
 			if(menu == null)
 				return;
+			menu.Closed -= new ToolStripDropDownClosedEventHandler(Menu_Closed);
 			ArrayList old = new ArrayList(menu.Items);
 			menu.Items.Clear();
 			foreach(ToolStripItem view in old)
