@@ -102,6 +102,7 @@ namespace NETXP.Forms
 			this.Controls.Add(this.EtchedLine);
 			this.Controls.Add(this.LowerPanel);
 			this.Controls.Add(this.TitlePanel);
+			this.AcceptButton = this.NextButton;
 			this.CancelButton = this.CancelBtn;
 			this.FormBorderStyle = FormBorderStyle.FixedDialog;
 			this.MaximizeBox = false;
