@@ -2373,7 +2373,7 @@ namespace Cylerio.ObleNix.Main
 					Support supp = new Support();
 					supp.ctlProblemTxt.Text = x.Message;
 					supp.ctlStepsTxt.Text = x.StackTrace;
-					supp.ShowDialog();
+					supp.ShowDialog(this);
 				}
 			}
 		}
@@ -3373,7 +3373,7 @@ namespace Cylerio.ObleNix.Main
 					Directory.CreateDirectory(projectFolder + @"\Files");
 					string codir = Environment.CurrentDirectory;
 					Environment.CurrentDirectory = projectFolder + @"\Files";
-					ProcessStartInfo psi = new ProcessStartInfo( Application.StartupPath + @"\CabArc.Exe"
+					ProcessStartInfo psi = new ProcessStartInfo( Path.Combine(Application.StartupPath, "CabArc.exe")
 						, "x \"" + Path.GetTempPath() + "MSM.CAB\" *.*");
 					psi.WindowStyle = ProcessWindowStyle.Hidden;
 					psi.ErrorDialog = false;
@@ -3575,7 +3575,7 @@ namespace Cylerio.ObleNix.Main
 		private void cmpCMHelpSupport_Click(object sender, System.EventArgs e)
 		{
 			Support supp = new Support();
-			supp.ShowDialog();
+			supp.ShowDialog(this);
 		}
 
 		private void cmpDockMan_Closed(object sender, System.EventArgs e)

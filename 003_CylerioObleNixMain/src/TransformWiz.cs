@@ -1457,7 +1457,7 @@ namespace Cylerio.ObleNix.Main
 			// open the updated installation
 
 			result = NETXP.Win32.API.MsiOpenDatabase(
-				this.ctlTxtMSIFileSave.Text,
+				temp,
 				NETXP.Win32.MSI.MSIDBOPEN_DIRECT,
 				ref UpdHandle);
 

@@ -749,7 +749,7 @@ namespace Cylerio.ObleNix.Library
 			catch(Exception){}
 			try
 			{
-				Process.Start("MSIEXEC", "/a \"" + msi + "\" /qb! TARGETDIR=\"" + dir + "\"").WaitForExit();
+				Process.Start(Path.Combine(Application.StartupPath, "msiexec.exe"), "/a \"" + msi + "\" /qb! TARGETDIR=\"" + dir + "\"").WaitForExit();
 			}
 			catch(Exception){}
 

@@ -577,7 +577,7 @@ namespace Cylerio.ObleNix.Formats
 			{
 				// /L*! logs everything and flushes each line, so the timer can show the log while
 				// msiexec is still running.
-				ProcessStartInfo pinfo = new ProcessStartInfo("MSIEXEC", "/I \""+output+"\" /L*! \""+Path.GetTempPath()+"MSILOG.TXT\"");
+				ProcessStartInfo pinfo = new ProcessStartInfo(Path.Combine(Application.StartupPath, "msiexec.exe"), "/I \""+output+"\" /L*! \""+Path.GetTempPath()+"MSILOG.TXT\"");
 				Process proc = Process.Start(pinfo);
 				debugInstance = proc;
 
