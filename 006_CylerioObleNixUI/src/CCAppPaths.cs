@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using NETXP.Controls.Docking;
 using NETXP.Controls.Bars;
 using NETXP.Library;
+using Utility = Cylerio.ObleNix.Library.Utility;
 
 using Cylerio.ObleNix.Plugins;
 using Cylerio.ObleNix.Library;

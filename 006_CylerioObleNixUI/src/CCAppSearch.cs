@@ -753,7 +753,7 @@ namespace Cylerio.ObleNix.UI
 			}
 			catch (Exception ex)
 			{
-				Support.Trace.AddException(ex);
+				Cylerio.Support.Trace.AddException(ex);
 				return;
 			}
 

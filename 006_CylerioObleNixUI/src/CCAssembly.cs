@@ -8,6 +8,7 @@ using System.ComponentModel;
 using Cylerio.ObleNix.Library;
 using Cylerio.ObleNix.Plugins;
 using NETXP.Library;
+using StringCollection = System.Collections.Specialized.StringCollection;
 using NETXP.Controls;
 
 namespace Cylerio.ObleNix.UI

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Data;
 using NETXP.Controls.Bars;
 using NETXP.Library;
+using Utility = Cylerio.ObleNix.Library.Utility;
 using Cylerio.ObleNix.Library;
 using Cylerio.ObleNix.Plugins;
 

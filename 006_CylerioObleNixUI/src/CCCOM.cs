@@ -6,6 +6,7 @@ using System.Data;
 using Cylerio.ObleNix.Library;
 using Cylerio.ObleNix.Plugins;
 using NETXP.Library;
+using Utility = Cylerio.ObleNix.Library.Utility;
 using NETXP.Win32;
 using NETXP.Controls.Bars;
 using NETXP.Controls.Docking;

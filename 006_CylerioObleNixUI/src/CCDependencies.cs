@@ -8,9 +8,11 @@ namespace Cylerio.ObleNix.UI
 	using Cylerio.ObleNix.Library;
 	using System.Windows.Forms;
 	using System.Collections.Specialized;
+	using StringCollection = System.Collections.Specialized.StringCollection;
 	using System.ComponentModel;
 	using NETXP.Win32;
 	using NETXP.Library;
+	using Utility = Cylerio.ObleNix.Library.Utility;
 	using NETXP.Forms;
 	using NETXP.Controls;
 

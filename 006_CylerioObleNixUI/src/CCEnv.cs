@@ -6,6 +6,7 @@ using Cylerio.ObleNix.Plugins;
 using Cylerio.ObleNix.Converters;
 using Cylerio.ObleNix.Library;
 using NETXP.Library;
+using Utility = Cylerio.ObleNix.Library.Utility;
 using System;
 
 namespace Cylerio.ObleNix.UI

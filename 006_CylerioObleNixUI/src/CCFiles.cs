@@ -11,6 +11,8 @@ using Cylerio.ObleNix.Converters;
 using Cylerio.ObleNix.Plugins;
 using Cylerio.ObleNix.Library;
 using NETXP.Library;
+using Utility = Cylerio.ObleNix.Library.Utility;
+using StringCollection = System.Collections.Specialized.StringCollection;
 using NETXP.Controls.Bars;
 using NETXP.Win32;
 

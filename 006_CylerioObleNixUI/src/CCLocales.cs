@@ -9,6 +9,7 @@ using System.Resources;
 using Cylerio.ObleNix.Library;
 using Cylerio.ObleNix.Plugins;
 using NETXP.Library;
+using Utility = Cylerio.ObleNix.Library.Utility;
 using NETXP.Controls;
 
 namespace Cylerio.ObleNix.UI

@@ -12,6 +12,7 @@ namespace Cylerio.ObleNix.UI
 	using MSIXML;
 	using NETXP.Controls.Bars;
 	using NETXP.Library;
+	using Utility = Cylerio.ObleNix.Library.Utility;
 	using NETXP.Win32;
 
 	/// <summary>

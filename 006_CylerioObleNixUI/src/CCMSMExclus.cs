@@ -12,6 +12,7 @@ using Cylerio.ObleNix.Plugins;
 using NETXP.Win32;
 using NETXP.Controls.Bars;
 using NETXP.Library;
+using Utility = Cylerio.ObleNix.Library.Utility;
 
 namespace Cylerio.ObleNix.UI
 {

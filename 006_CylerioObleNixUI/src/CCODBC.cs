@@ -9,6 +9,8 @@ using System.Windows.Forms;
 using Microsoft.Win32;
 using NETXP.Win32;
 using NETXP.Library;
+using Utility = Cylerio.ObleNix.Library.Utility;
+using StringCollection = System.Collections.Specialized.StringCollection;
 using Cylerio.ObleNix.Plugins;
 using Cylerio.ObleNix.Library;
 
@@ -62,7 +64,7 @@ namespace Cylerio.ObleNix.UI {
 		public CCODBC() {
 			InitializeComponent();
 			// Changes committed in the attribute collection editor are routed to this control.
-			this.ODBCAttributeCollectionTypeEditor.ValueChanged += new EventHandler(this.ODBCAttributeCollectionTypeEditor_ValueChanged);
+			ODBCAttributeCollectionTypeEditor.ValueChanged += new EventHandler(this.ODBCAttributeCollectionTypeEditor_ValueChanged);
 		}
 
 		/// <summary> 
@@ -1138,7 +1140,7 @@ namespace Cylerio.ObleNix.UI {
 					project.Tables["FeatureComponents"].Rows.Add(new Object[]{feature,drvKey});
 				}
 				string odbcKey = CreateDriverKey(drvName);
-				RegistryKey driverKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\ODBC\\ODBCINST.INI\\"+drvName);
+				RegistryKey driverKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\ODBC\\ODBCINST.INI\\"+drvName);
 				string drvFile = driverKey.GetValue("Driver").ToString();
 				string setupFile = driverKey.GetValue("Setup").ToString();
 				driverKey.Close();
@@ -1322,10 +1324,10 @@ namespace Cylerio.ObleNix.UI {
 				string odbcKey = CreateDSNKey(dsnName);
 				// A DSN is treated as a user DSN when the current-user key has it; otherwise it is
 				// read from the machine key and registered as a system DSN.
-				RegistryKey dsnKey2 = Registry.CurrentUser.OpenSubKey("SOFTWARE\\ODBC\\ODBC.INI\\"+dsnName);
+				RegistryKey dsnKey2 = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("SOFTWARE\\ODBC\\ODBC.INI\\"+dsnName);
 				if (dsnKey2 == null) {
 					isSystemDSN = true;
-					dsnKey2 = Registry.LocalMachine.OpenSubKey("SOFTWARE\\ODBC\\ODBC.INI\\"+dsnName);
+					dsnKey2 = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\ODBC\\ODBC.INI\\"+dsnName);
 				}
 				project.Tables["ODBCDataSource"].Rows.Add(new Object[]{
 																																odbcKey,
@@ -1501,7 +1503,7 @@ namespace Cylerio.ObleNix.UI {
 					project.Tables["FeatureComponents"].Rows.Add(new Object[]{feature,xlatorKey});
 				}
 				string odbcKey = CreateXlatorKey(xlatorName);
-				RegistryKey xlatorKey2 = Registry.LocalMachine.OpenSubKey("SOFTWARE\\ODBC\\ODBCINST.INI\\"+xlatorName);
+				RegistryKey xlatorKey2 = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\ODBC\\ODBCINST.INI\\"+xlatorName);
 				string xlatorFile = xlatorKey2.GetValue("Translator").ToString();
 				string setupFile = xlatorKey2.GetValue("Setup").ToString();
 				xlatorKey2.Close();

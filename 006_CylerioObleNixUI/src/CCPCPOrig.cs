@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Data;
 using System.Globalization;
 using NETXP.Library;
+using Utility = Cylerio.ObleNix.Library.Utility;
 using NETXP.Controls;
 using NETXP.Controls.Bars;
 using Cylerio.ObleNix.Plugins;

@@ -7,6 +7,7 @@ namespace Cylerio.ObleNix.UI
 	using System.ComponentModel;
 	using System.Windows.Forms;
 	using NETXP.Library;
+	using Utility = Cylerio.ObleNix.Library.Utility;
 	using NETXP.Controls;
 	using NETXP.Controls.Bars;
 	using NETXP.Controls.TaskPane;

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Collections.Specialized;
+using StringCollection = System.Collections.Specialized.StringCollection;
 using System.Drawing;
 using System.IO;
 using System.ComponentModel;

@@ -7,6 +7,7 @@ using System.Data;
 using System.Windows.Forms;
 using System.Runtime.CompilerServices;
 using NETXP.Library;
+using StringCollection = System.Collections.Specialized.StringCollection;
 using NETXP.Win32;
 using NETXP.Controls;
 using NETXP.Controls.Bars;

@@ -280,7 +280,7 @@ namespace Cylerio.ObleNix.UI
 				// The icon row is found by the name held in ARPPRODUCTICON. If that property is
 				// missing, the exception leaves Icon unset.
 				MemoryStream st = new MemoryStream(new BinaryData((byte[])Cylerio.ObleNix.Library.Utility.MapMSIField(project, "Icon", "Data", "Name", needle)).Data);
-				obj.Icon = new Icon(st);
+				obj.Icon = new System.Drawing.Icon(st);
 				st.Close();
 			}
 			catch(Exception)

@@ -9,6 +9,8 @@ using System.Globalization;
 using System.Security;
 using System.Xml;
 using NETXP.Library;
+using Utility = Cylerio.ObleNix.Library.Utility;
+using StringCollection = System.Collections.Specialized.StringCollection;
 using NETXP.Forms;
 using NETXP.Controls.Bars;
 using NETXP.Controls.Docking;

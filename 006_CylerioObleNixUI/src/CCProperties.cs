@@ -8,6 +8,7 @@ using Cylerio.ObleNix.Library;
 using Cylerio.ObleNix.Plugins;
 
 using NETXP.Library;
+using Utility = Cylerio.ObleNix.Library.Utility;
 using NETXP.Controls.Bars;
 
 namespace Cylerio.ObleNix.UI {

@@ -6,8 +6,9 @@ using System.Windows.Forms;
 using System.Resources;
 using System.Diagnostics;
 using Cylerio.ObleNix.Library;
-using Cylerio.ObleNix.ObjectModel;
+using ObjectModel = NETXP.Library;
 using NETXP.Library;
+using Utility = Cylerio.ObleNix.Library.Utility;
 using NETXP.Controls.Bars;
 using Cylerio.ObleNix.Plugins;
 

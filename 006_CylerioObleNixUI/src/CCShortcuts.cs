@@ -4,6 +4,7 @@ using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 using NETXP.Library;
+using Utility = Cylerio.ObleNix.Library.Utility;
 using Cylerio.ObleNix.Library;
 using Cylerio.ObleNix.Plugins;
 using Cylerio.ObleNix.UI;

@@ -11,6 +11,7 @@ using NETXP.Controls.Docking;
 using NETXP.Controls.TaskPane;
 using NETXP.Library;
 using Cylerio.ObleNix.Library;
+using Utility = Cylerio.ObleNix.Library.Utility;
 using Cylerio.ObleNix.Plugins;
 
 namespace Cylerio.ObleNix.UI

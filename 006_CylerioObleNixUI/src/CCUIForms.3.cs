@@ -11,6 +11,8 @@ using System.IO.IsolatedStorage;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 using Cylerio.ObleNix.Library;
+using Utility = Cylerio.ObleNix.Library.Utility;
+using StringCollection = System.Collections.Specialized.StringCollection;
 using Cylerio.ObleNix.Plugins;
 using NETXP.Controls.Bars;
 using NETXP.Controls.Compatibility;

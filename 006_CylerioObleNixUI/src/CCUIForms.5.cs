@@ -387,7 +387,7 @@ namespace Cylerio.ObleNix.UI
 				// order.
 				foreach(DataRow listViewRow in project.Tables["ListView"].Select("Property='" + listCtl.Property + "'", "Order ASC"))
 				{
-					ListViewItem listItem = new ListViewItem();
+					MsiItems.ListViewItem listItem = new MsiItems.ListViewItem();
 					listItem.Value = listViewRow["Value"].ToString();
 
 					try{listItem.Text = new Library.LocalizableString(listViewRow["Text"].ToString());}

@@ -497,7 +497,7 @@ namespace Cylerio.ObleNix.UI
 				rows = project.Tables["ListView"].Select("Property='" + originalProperty + "'");
 			}
 			int i = 1;
-			foreach (ListViewItem item in ctl.ListItems)
+			foreach (MsiItems.ListViewItem item in ctl.ListItems)
 			{
 				// The column order is Property, Order, Value, Text, Icon, and it must match the
 				// ListView table's layout.

@@ -322,7 +322,7 @@ namespace Cylerio.ObleNix.UI
 						{
 						string error=ctl.Name+" is set as the FirstControl of this form. Please set another FirstControl before removing this control.";
 						MessageBox.Show (mainForm.FormObject,"Error: "+error,Application.ProductName,MessageBoxButtons.OK,MessageBoxIcon.Asterisk);
-						Support.Trace.AddException(new Exception(error));
+						Cylerio.Support.Trace.AddException(new Exception(error));
 						return false;
 						}
 

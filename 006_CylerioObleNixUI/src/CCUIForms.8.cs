@@ -769,7 +769,7 @@ namespace Cylerio.ObleNix.UI
 				}
 			}
 			// The second argument keeps the data on the clipboard after the application exits.
-			Clipboard.SetDataObject(export, true);
+			Clipboard.SetDataObject(new DataObject(export), true);
 		}
 
 		private void menuService_ItemCut(object sender, System.EventArgs e)

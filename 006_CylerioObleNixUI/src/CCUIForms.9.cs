@@ -8,16 +8,20 @@ using System.ComponentModel.Design.Serialization;
 using System.Drawing.Design;
 using System.Security.Cryptography;
 using Microsoft.Win32;
+#if OBSOLETE_ALIASES // names of an older layout that no longer exist and that nothing here uses
 using FormatInfo = Cylerio.ObleNix.Formats.FormatInfo;
+#endif
 using Cylerio.ObleNix.Plugins;
 using NETXP.Controls.TreeViewDragNDrop;
 using NETXP.Controls.Design;
 using Library=Cylerio.ObleNix.Library;
+using Cylerio.ObleNix.Library;
 using Cylerio.ObleNix.Library.Design;
 using NETXP.Controls;
 using NETXP.Controls.Bars;
 using NETXP.Library;
 using NETXP.Forms.Design;
+#if OBSOLETE_ALIASES
 using SetupToolMsi = Cylerio.ObleNix.SetupToolMsi;
 using Cylerio.ObleNix.Domain;
 using ObjBMP=Cylerio.ObleNix.Library.Obj.Bmp;
@@ -43,6 +47,7 @@ using ObjPushbutton=Cylerio.ObleNix.Library.Obj.PushButton;
 using ObjRadio=Cylerio.ObleNix.Library.Obj.RadioButtonGroup;
 using ObjSelectionTree=Cylerio.ObleNix.Library.Obj.SelectionTree;
 using ObjText=Cylerio.ObleNix.Library.Obj.Text;
+#endif
 
 namespace Cylerio.ObleNix.UI
 {
@@ -249,8 +254,12 @@ namespace Cylerio.ObleNix.UI
 					orow["Dialog"] = name;
 				}
 				// The new name is pushed into the rows that refer to the dialog, so the imported
-				// controls and events follow the rename.
+				// controls and events follow the rename. UpdFKey finds those rows through
+				// _Validation, which an exported form carries empty: the project's rows are lent
+				// and dropped again, as that table has no key and Merge would add them twice.
+				ds.Merge(project.Tables["_Validation"]);
 				Library.Utility.UpdFKey(ds, "Dialog", 1, origname, name);
+				ds.Tables["_Validation"].Clear();
 			}
 
 			if (ds.Tables.Contains("ASString")) 
@@ -417,7 +426,7 @@ namespace Cylerio.ObleNix.UI
 		{
 			DataSet ds = ExportForm(ctlTreeView.SelectedNode.Text);
 			// Passing true keeps the clipboard data available after the application exits.
-			System.Windows.Forms.Clipboard. SetDataObject(ds, true );
+			System.Windows.Forms.Clipboard. SetDataObject(new DataObject(ds), true );
 		}
 
 		private void cmpCMPaste_Click(object sender, EventArgs e)

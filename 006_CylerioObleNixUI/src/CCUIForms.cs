@@ -71,7 +71,7 @@ namespace Cylerio.ObleNix.UI
 		private CommandBarButtonItem cmpCMCenterVert;
 		private RealPanel ctlEventsPanel;
 		private Label ctlControlsLabel;
-		private ComboBox ctlEventsControlsList;
+		private System.Windows.Forms.ComboBox ctlEventsControlsList;
 		private RealPanel ctlEventsBottomPanel;
 		private NETXP.Controls.Docking.TabControl ctlEventsTabControl;
 		private NETXP.Controls.Docking.TabPage ctlEventsTab;

@@ -6,8 +6,9 @@ using System.Data;
 
 using Cylerio.ObleNix.Library;
 using NETXP.Library;
+using Utility = Cylerio.ObleNix.Library.Utility;
 using NETXP.Forms;
-using NETXP.Win32.API;
+using static NETXP.Win32.API;
 using Cylerio.ObleNix.Support.Converters;
 using Microsoft.Win32.Msm;
 using NETXP.Controls;

@@ -3,6 +3,7 @@ using System.Resources;
 using System.Windows.Forms;
 using NETXP.Controls.Bars;
 using NETXP.Library;
+using Utility = Cylerio.ObleNix.Library.Utility;
 using Cylerio.ObleNix.Library;
 using Cylerio.ObleNix.Plugins;
 using System.Data;

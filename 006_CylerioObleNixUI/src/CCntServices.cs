@@ -11,6 +11,7 @@ using Cylerio.ObleNix.Plugins;
 
 using NETXP.Controls.Bars;
 using NETXP.Library;
+using Utility = Cylerio.ObleNix.Library.Utility;
 
 
 

@@ -36,7 +36,9 @@ namespace Cylerio.ObleNix.UI {
 	public enum CompressionType {
 		LZX = 0,
 		MSZIP = 1,
-		None = 2
+		None = 2,
+		[Browsable(false)] ieCmpCAB = LZX,
+		[Browsable(false)] ieCmpOptimized = MSZIP
 	}
 
 	public enum DSNType {
@@ -56,7 +58,8 @@ namespace Cylerio.ObleNix.UI {
 	public enum EnmInstallAction {
 		Set = 0,
 		Create = 1,
-		Remove = 2
+		Remove = 2,
+		[Browsable(false)] None = Set
 	}
 
 	public enum EnmPlacement : int {
@@ -184,6 +187,7 @@ namespace Cylerio.ObleNix.UI {
 	[Flags]
 	public enum SymbolFlags
 	{
+		None = 0,
 		[Description("Don't use Imagehlp.dll")] NoImagehlp = 1,
 		[Description("Don't fail patch due to Imagehlp.dll failure")] IgnoreImagehlpFailures = 2,
 		[Description("Include undecorated files")] IncludeUndecorated = 4
@@ -220,6 +224,8 @@ namespace Cylerio.ObleNix.UI {
 	{
 		[Description("Compressed, in MSI file")] CompressedInMSI = 0,
 		[Description("Compressed, in external CAB files")] CompressedInCABFiles = 1,
-		[Description("Uncompressed, loose files")] UncompressedExternal = 2
+		[Description("Uncompressed, loose files")] UncompressedExternal = 2,
+		[Browsable(false)] CABs = CompressedInCABFiles,
+		[Browsable(false)] Uncompressed = UncompressedExternal
 	}
 }

@@ -122,7 +122,7 @@ namespace Cylerio.ObleNix.UI
 			}
 		}
 
-		public ComboBox CmpCombo
+		public System.Windows.Forms.ComboBox CmpCombo
 		{
 			get 
 			{

@@ -152,6 +152,7 @@ namespace Cylerio.ObleNix.UI
 			// The cast assumes the header sits on a form that implements IMainForm; on any other
 			// form, or before it is parented, this throws when painting.
 			IMainForm f = (IMainForm)this.FindForm();
+			if (f == null) return; // taken off the center area: Mono may still paint it
 			System.Drawing.Drawing2D.LinearGradientBrush lgb;
 			// The Office2003 renderer supplies its own colour table; every other renderer falls
 			// back to the shared dynamic table, so the header follows the main window's theme.
@@ -169,6 +170,7 @@ namespace Cylerio.ObleNix.UI
 		private void ctlLblLineTop_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{
 			IMainForm f = (IMainForm)this.FindForm();
+			if (f == null) return; // taken off the center area: Mono may still paint it
 			System.Drawing.Drawing2D.LinearGradientBrush lgb;
 			// The brush is sized from the panel's rectangle rather than the line's, so the line's
 			// gradient runs across the same width as the panel above it.
@@ -183,6 +185,7 @@ namespace Cylerio.ObleNix.UI
 		private void ctlLblTitle_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{
 			IMainForm f = (IMainForm)this.FindForm();
+			if (f == null) return; // taken off the center area: Mono may still paint it
 			Color c = NETXP.Library.ColorTables.Dynamic.Colors[NETXP.Library.TableColor.CaptionBlueFillBorder];
 			if (f.CommandBarManager.Renderer is NETXP.Controls.Bars.CommandBarRenderers.Office2003)
 				c = (f.CommandBarManager.Renderer as NETXP.Controls.Bars.CommandBarRenderers.Office2003).ColorTable.Colors[NETXP.Library.TableColor.CaptionBlueFillBorder];
@@ -195,6 +198,7 @@ namespace Cylerio.ObleNix.UI
 		private void ctlHelp_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{
 			IMainForm f = (IMainForm)this.FindForm();
+			if (f == null) return; // taken off the center area: Mono may still paint it
 			Color c = NETXP.Library.ColorTables.Dynamic.Colors[NETXP.Library.TableColor.CaptionBlueFillBorder];
 			if (f.CommandBarManager.Renderer is NETXP.Controls.Bars.CommandBarRenderers.Office2003)
 				c = (f.CommandBarManager.Renderer as NETXP.Controls.Bars.CommandBarRenderers.Office2003).ColorTable.Colors[NETXP.Library.TableColor.CaptionBlueFillBorder];

@@ -11,6 +11,7 @@ using NETXP.Controls;
 using NETXP.Controls.TaskPane;
 using NETXP.Controls.Bars;
 using NETXP.Library;
+using Utility = Cylerio.ObleNix.Library.Utility;
 
 using Cylerio.ObleNix.Converters;
 using Cylerio.ObleNix.Library;
@@ -526,7 +527,7 @@ namespace Cylerio.ObleNix.UI
 		private Label ctlTopDesc;
 		public ListBox ctlList;
 		private Label label1;
-		public ComboBox ctlLocation;
+		public System.Windows.Forms.ComboBox ctlLocation;
 		private System.ComponentModel.IContainer components;
 
 		public NewReqFromTemplate()

@@ -2,7 +2,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;
 
-namespace Cylerio.ObleNix.UI
+namespace Cylerio.ObleNix.UI.MsiItems
 {
 	/// <summary>Represents a single item in a list view.</summary>
 	/// <remarks>

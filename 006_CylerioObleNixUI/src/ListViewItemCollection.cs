@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using Cylerio.ObleNix.UI.MsiItems;
 
 namespace Cylerio.ObleNix.UI
 {

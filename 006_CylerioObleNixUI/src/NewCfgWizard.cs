@@ -40,9 +40,9 @@ namespace Cylerio.ObleNix.UI
 		private Label ctlLblNet;
 		private Label ctlLblCD;
 		private Label ctlLblDist;
-		private RadioButton ctlRadCD;
-		private RadioButton ctlRadNet;
-		private RadioButton ctlRadWeb;
+		private System.Windows.Forms.RadioButton ctlRadCD;
+		private System.Windows.Forms.RadioButton ctlRadNet;
+		private System.Windows.Forms.RadioButton ctlRadWeb;
 		private TabPage ctlTPReq;
 		private ListView ctlLVReq;
 		private Label ctlLblReq;

@@ -3,6 +3,7 @@ using System.ComponentModel.Design;
 using System.Windows.Forms;
 using System.ComponentModel;
 using System.Collections.Specialized;
+using StringCollection = System.Collections.Specialized.StringCollection;
 using System.Net;
 using System.Threading;
 using Cylerio.ObleNix.Library;
@@ -160,7 +161,7 @@ namespace Cylerio.ObleNix.UI
                 }
                 catch (Exception ex)
                 {
-                    Support.Trace.AddException(ex);
+                    Cylerio.Support.Trace.AddException(ex);
                     return base.CreateInstance(itemType);
                 }
 

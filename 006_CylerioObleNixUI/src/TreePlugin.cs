@@ -257,12 +257,12 @@ namespace Cylerio.ObleNix.UI
 		private System.Drawing.Image GetImage()
 		{
 			Image bmp;
-			Assembly assembly = Assembly.GetAssembly(typeof(TreePlugin));
+			System.Reflection.Assembly assembly = System.Reflection.Assembly.GetAssembly(typeof(TreePlugin));
 			// The image is read from an embedded resource named Images.<ItemImg>.png next to this
 			// type's namespace; a missing resource gives a null stream and Image.FromStream fails.
 			Stream mstream = assembly.GetManifestResourceStream(typeof(TreePlugin), "Images." + ItemImg
 				+ ".png");
-			bmp = (Bitmap)Image.FromStream(mstream);
+			bmp = (System.Drawing.Bitmap)Image.FromStream(mstream);
 			return bmp;
 		}
 
