@@ -2,6 +2,10 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
+using Xunit;
+
+// The code under test keeps the open project and its forms in static state: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace ObleNix.Tests
 {
