@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using System.ComponentModel.Design;
+using System.Windows.Forms;
 
 namespace Cylerio.ObleNix.UI
 {
@@ -34,6 +35,19 @@ namespace Cylerio.ObleNix.UI
 			surfaceHost = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
 			Publish(typeof(ISelectionService));
 			Publish(typeof(IComponentChangeService));
+			((IComponentChangeService)surface.GetService(typeof(IComponentChangeService))).ComponentAdded += new ComponentEventHandler(OnComponentAdded);
+		}
+
+		/// <summary>
+		/// A control created by the designer (from the toolbox) is named after its site, as the
+		/// page reads Control.Name for the Control row; under Mono, Control.Name does not fall back
+		/// to the site's name by itself.
+		/// </summary>
+		private void OnComponentAdded(object sender, ComponentEventArgs e)
+		{
+			Control ctl = e.Component as Control;
+			if (ctl != null && ctl.Site != null && (ctl.Name == null || ctl.Name.Length == 0))
+				ctl.Name = ctl.Site.Name;
 		}
 
 		private void Publish(Type serviceType)
