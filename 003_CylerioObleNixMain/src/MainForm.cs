@@ -1953,15 +1953,15 @@ namespace Cylerio.ObleNix.Main
 			redoList = new StringCollection();
 			if(filePath != null)
 			{
-				if(!settings.RecentProjects.Contains(filePath.ToLower()))
+				if(!settings.RecentProjects.Contains(filePath))
 				{
-					settings.RecentProjects.Add(filePath.ToLower());
+					settings.RecentProjects.Add(filePath);
 					UpdateRecent();
 				}
 				else
 				{
-					settings.RecentProjects.Remove(filePath.ToLower());
-					settings.RecentProjects.Add(filePath.ToLower());
+					settings.RecentProjects.Remove(filePath);
+					settings.RecentProjects.Add(filePath);
 					UpdateRecent();
 				}
 			}				

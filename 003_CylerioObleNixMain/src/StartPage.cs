@@ -828,7 +828,7 @@ namespace Cylerio.ObleNix.Main
 		private void ctlLnkSupport_Click(object sender, System.EventArgs e)
 		{
 			Support s = new Support();
-			s.ShowDialog();
+			s.ShowDialog(mainForm.FormObject);
 		}
 		private void ctlLnkFeedback_Click(object sender, System.EventArgs e)
 		{

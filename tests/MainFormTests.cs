@@ -1,0 +1,368 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Cylerio.ObleNix.Main;
+using Xunit;
+
+namespace ObleNix.Tests
+{
+	/// <summary>
+	/// One thread that runs a message loop for the forms of the tests in the UI collection, with a
+	/// watcher that answers the dialogs the code opens (by form type name) and closes any other.
+	/// </summary>
+	public sealed class UiThread : IDisposable
+	{
+		private readonly Thread thread;
+		private Form host;
+		private System.Windows.Forms.Timer watcher;
+		private readonly HashSet<Form> handled = new HashSet<Form>();
+
+		/// <summary>Answers for dialogs by form type name; an answer returns true once it closed the form.</summary>
+		public readonly Dictionary<string, Func<Form, bool>> Answers = new Dictionary<string, Func<Form, bool>>();
+		/// <summary>Type name and text of every dialog the watcher saw.</summary>
+		public readonly List<string> Seen = new List<string>();
+		/// <summary>Exceptions raised in event handlers.</summary>
+		public readonly List<Exception> Errors = new List<Exception>();
+
+		public UiThread()
+		{
+			ManualResetEvent ready = new ManualResetEvent(false);
+			thread = new Thread(delegate()
+			{
+				Application.ThreadException += delegate(object s, ThreadExceptionEventArgs e) { lock (Errors) Errors.Add(e.Exception); };
+				host = new Form();
+				IntPtr h = host.Handle;
+				watcher = new System.Windows.Forms.Timer();
+				watcher.Interval = 150;
+				watcher.Tick += Watch;
+				watcher.Start();
+				ready.Set();
+				Application.Run();
+			});
+			thread.SetApartmentState(ApartmentState.STA);
+			thread.IsBackground = true;
+			thread.Start();
+			ready.WaitOne();
+		}
+
+		private void Watch(object sender, EventArgs e)
+		{
+			List<Form> forms = new List<Form>();
+			foreach (Form f in Application.OpenForms)
+				forms.Add(f);
+			foreach (Form f in forms)
+			{
+				if (f == host || !f.Visible || !f.Modal || handled.Contains(f))
+					continue;
+				handled.Add(f);
+				string name = f.GetType().Name;
+				lock (Seen) Seen.Add(name + ": " + TextOf(f));
+				// Answered after the tick returns: an answer may open a nested dialog of its own.
+				Form form = f;
+				Func<Form, bool> answer;
+				if (Answers.TryGetValue(name, out answer))
+					host.BeginInvoke((MethodInvoker)delegate { answer(form); });
+				else
+					host.BeginInvoke((MethodInvoker)delegate { form.Close(); });
+			}
+		}
+
+		/// <summary>The texts of a form and its controls, for assertions on what a dialog showed.</summary>
+		public static string TextOf(Control c)
+		{
+			string s = c.Text;
+			foreach (Control child in c.Controls)
+				s += " | " + TextOf(child);
+			return s;
+		}
+
+		public void Run(Action action)
+		{
+			Exception error = null;
+			host.Invoke((MethodInvoker)delegate
+			{
+				try { action(); }
+				catch (Exception x) { error = x; }
+			});
+			if (error != null)
+				throw new Exception("On the UI thread: " + error.Message, error);
+		}
+
+		public T Run<T>(Func<T> func)
+		{
+			T result = default(T);
+			Run(delegate { result = func(); });
+			return result;
+		}
+
+		public void Dispose()
+		{
+		}
+
+		#region Reflection helpers
+		public static object Call(object target, string method, params object[] args)
+		{
+			Type t = target as Type ?? target.GetType();
+			MethodInfo m = null;
+			foreach (MethodInfo mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				if (mi.Name == method && mi.GetParameters().Length == args.Length)
+					m = mi;
+			try
+			{
+				return m.Invoke(target is Type ? null : target, args);
+			}
+			catch (TargetInvocationException x)
+			{
+				throw x.InnerException;
+			}
+		}
+
+		public static object Get(object target, string field)
+		{
+			Type t = target as Type ?? target.GetType();
+			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+			return f.GetValue(target is Type ? null : target);
+		}
+
+		public static void Set(object target, string field, object value)
+		{
+			Type t = target as Type ?? target.GetType();
+			t.GetField(field, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target is Type ? null : target, value);
+		}
+		#endregion
+	}
+
+	/// <summary>
+	/// The IDE started the way Main starts it, on a fresh user profile (empty isolated storage),
+	/// with the web services pointed at the stand-ins in the install folder.
+	/// </summary>
+	public sealed class IdeFixture : IDisposable
+	{
+		public readonly UiThread Ui;
+		public MainForm Form;
+		public string TrialText;
+		public string Diag;
+		public readonly string Work;
+
+		public IdeFixture()
+		{
+			AppFolder.Link();
+			Work = Path.Combine(Path.GetTempPath(), "oblenix-ide-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(Work);
+			// A fresh profile: the settings live in isolated storage below XDG_CONFIG_HOME.
+			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Work, "config"));
+			Environment.SetEnvironmentVariable("CYLERIO_WEB_URL", "file://" + Path.Combine(AppFolder.App, "WebServer"));
+			Ui = new UiThread();
+			Ui.Answers["Trial"] = delegate(Form f)
+			{
+				TrialText = UiThread.TextOf(f);
+				((Button)UiThread.Get(f, "ctlBtnTrial")).PerformClick();
+				return true;
+			};
+			Start();
+		}
+
+		/// <summary>Starts the IDE as Main does: splash first, then the main window.</summary>
+		public void Start()
+		{
+			TrialText = null;
+			Ui.Run(delegate
+			{
+				Type splash = typeof(MainForm).Assembly.GetType("Cylerio.ObleNix.Main.Splash");
+				Form s = (Form)Activator.CreateInstance(splash, true);
+				s.Show();
+				UiThread.Set(typeof(MainForm), "splash", s);
+				Form = new MainForm();
+				Form.Show();
+			});
+		}
+
+		/// <summary>A new project of the updater format (no wizard) made through File > New.</summary>
+		public string NewUpdProject(string name)
+		{
+			string loc = Path.Combine(Work, "Projects");
+			Ui.Answers["NewProject"] = delegate(Form f)
+			{
+				ListView list = (ListView)UiThread.Get(f, "ctlListView");
+				foreach (ListViewItem item in list.Items)
+					if (item.Text == "Updater Project")
+						item.Selected = true;
+				Diag = list.Items.Count + " items, " + list.SelectedItems.Count + " selected";
+				((TextBox)UiThread.Get(f, "ctlTxtName")).Text = name;
+				((TextBox)UiThread.Get(f, "ctlTxtLocation")).Text = loc;
+				f.DialogResult = DialogResult.OK;
+				return true;
+			};
+			try
+			{
+				Ui.Run(delegate { Form.CreateNewProject(); });
+			}
+			catch (Exception x)
+			{
+				throw new Exception(Diag, x);
+			}
+			return Path.Combine(loc, name, name + ".asproj.xml");
+		}
+
+		public void Dispose()
+		{
+		}
+	}
+
+	[CollectionDefinition("UI")]
+	public class UiCollection : ICollectionFixture<IdeFixture>
+	{
+	}
+
+	[Collection("UI")]
+	public class MainFormTests
+	{
+		private readonly IdeFixture ide;
+
+		public MainFormTests(IdeFixture ide)
+		{
+			this.ide = ide;
+		}
+
+		private DataSet Project
+		{
+			get { return ide.Ui.Run(delegate { return ide.Form.Project; }); }
+		}
+
+		private void Close()
+		{
+			ide.Ui.Answers["MessageBoxForm"] = delegate(Form f) { f.DialogResult = DialogResult.No; return true; };
+			ide.Ui.Run(delegate { UiThread.Call(ide.Form, "DeactivateProject", true); });
+		}
+
+		[Fact]
+		public void Start_ShowsTheTrialReminderWith30DaysAndTheStartPage()
+		{
+			Assert.NotNull(ide.TrialText);
+			Assert.Contains("Trial Reminder", ide.TrialText);
+			Assert.Contains("30 days", ide.TrialText);
+			Assert.Equal("StartPage", ide.Ui.Run(delegate { return ide.Form.CentralControl.Controls[0].GetType().Name; }));
+		}
+
+		[Fact]
+		public void FileNew_WritesTheProjectOfTheChosenFormatAndOpensIt()
+		{
+			string file = ide.NewUpdProject("NewUpd");
+			Assert.True(File.Exists(file));
+			Assert.Equal("UPD4Data", Project.DataSetName);
+			Assert.Equal("NewUpd - ObleNix", ide.Ui.Run(delegate { return ide.Form.Text; }));
+			Close();
+		}
+
+		[Fact]
+		public void OpenSaveAsClose_WritesTheCopyAndListsItAmongTheRecentProjects()
+		{
+			string file = ide.NewUpdProject("Opened");
+			Close();
+			ide.Ui.Run(delegate { ide.Form.OpenProject(file); });
+			Assert.Equal("UPD4Data", Project.DataSetName);
+			string copy = Path.Combine(ide.Work, "copy.asproj.xml");
+			ide.Ui.Run(delegate { UiThread.Call(ide.Form, "SaveProject", copy); });
+			Assert.True(File.Exists(copy));
+			Assert.Equal("copy - ObleNix", ide.Ui.Run(delegate { return ide.Form.Text; }));
+			Close();
+			Cylerio.ObleNix.Library.Settings settings = (Cylerio.ObleNix.Library.Settings)ide.Ui.Run(delegate { return ide.Form.SettingsObject; });
+			Assert.Contains(copy, settings.RecentProjects.Cast());
+			Assert.Null(Project);
+			Assert.Equal("StartPage", ide.Ui.Run(delegate { return ide.Form.CentralControl.Controls[0].GetType().Name; }));
+		}
+
+		[Fact]
+		public void UndoAndRedo_RestoreTheProjectBeforeAndAfterAnEdit()
+		{
+			ide.NewUpdProject("Undo");
+			DataTable config = Project.Tables["ASConfig"];
+			string before = (string)config.Rows[0]["Value"];
+			ide.Ui.Run(delegate
+			{
+				config.Rows[0]["Value"] = "edited";
+				ide.Form.ProjectChanged();
+				UiThread.Call(ide.Form, "cmpCMEditUndo_Click", null, EventArgs.Empty);
+			});
+			Assert.Equal(before, Project.Tables["ASConfig"].Rows[0]["Value"]);
+			ide.Ui.Run(delegate { UiThread.Call(ide.Form, "cmpCMEditRedo_Click", null, EventArgs.Empty); });
+			Assert.Equal("edited", Project.Tables["ASConfig"].Rows[0]["Value"]);
+			Close();
+		}
+
+		[Fact]
+		public void Autosave_WritesTheProjectToTheTempFolderWhenItsMinutesHavePassed()
+		{
+			ide.NewUpdProject("Auto");
+			string file = null;
+			ide.Ui.Run(delegate
+			{
+				Cylerio.ObleNix.Library.Settings settings = (Cylerio.ObleNix.Library.Settings)ide.Form.SettingsObject;
+				settings.AutoSave = true;
+				settings.AutoSaveMinutes = 1;
+				file = Path.Combine(Path.GetTempPath(), ide.Form.Project.GetHashCode() + ".autosave");
+				UiThread.Call(ide.Form, "cmpAutoSaveTimer_Tick", null, EventArgs.Empty);
+			});
+			Assert.True(File.Exists(file));
+			DataSet saved = new DataSet();
+			saved.ReadXmlSchema(file);
+			Assert.Equal("Auto", saved.ExtendedProperties["Name"]);
+			Close();
+			Assert.False(File.Exists(file));
+		}
+
+		[Fact]
+		public void SupportRequest_WritesTheMessageToTheOutbox()
+		{
+			string outbox = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Outbox");
+			int before = Directory.Exists(outbox) ? Directory.GetFiles(outbox).Length : 0;
+			ide.Ui.Answers["Support"] = delegate(Form f)
+			{
+				((TextBox)UiThread.Get(f, "ctlNameTxt")).Text = "Tess Tester";
+				((TextBox)UiThread.Get(f, "ctlEmailTxt")).Text = "tess@example.org";
+				((TextBox)UiThread.Get(f, "ctlProblemTxt")).Text = "The build stops.";
+				((TextBox)UiThread.Get(f, "ctlStepsTxt")).Text = "Press F7.";
+				f.DialogResult = DialogResult.OK;
+				return true;
+			};
+			ide.Ui.Run(delegate { UiThread.Call(ide.Form, "cmpCMHelpSupport_Click", null, EventArgs.Empty); });
+			string[] mails = Directory.GetFiles(outbox, "*.eml");
+			Assert.Equal(before + 1, mails.Length);
+			Array.Sort(mails);
+			string mail = File.ReadAllText(mails[mails.Length - 1]);
+			Assert.Contains("To: contact@vendor.example", mail);
+			Assert.Contains("The build stops.", mail);
+		}
+
+		[Fact]
+		public void ExitAndNextStart_KeepTheRecentProjectsTheTrialStartAndTheDockingLayout()
+		{
+			string file = ide.NewUpdProject("Kept");
+			Close();
+			ide.Ui.Run(delegate { ide.Form.Close(); });
+			string config = Path.Combine(ide.Work, "config");
+			string[] settings = Directory.GetFiles(config, "Settings.xml", SearchOption.AllDirectories);
+			Assert.NotEmpty(settings);
+			Assert.Contains("<Balloon>", File.ReadAllText(settings[0]));
+			Assert.NotEmpty(Directory.GetFiles(config, "OBLENIX45_*", SearchOption.AllDirectories));
+
+			ide.Start();
+			Assert.Contains("30 days", ide.TrialText);
+			Cylerio.ObleNix.Library.Settings loaded = (Cylerio.ObleNix.Library.Settings)ide.Ui.Run(delegate { return ide.Form.SettingsObject; });
+			Assert.Contains(file, loaded.RecentProjects.Cast());
+		}
+	}
+
+	internal static class CollectionExtensions
+	{
+		public static IEnumerable<string> Cast(this System.Collections.IEnumerable items)
+		{
+			foreach (object o in items)
+				yield return o.ToString().Replace('\\', '/');
+		}
+	}
+}
