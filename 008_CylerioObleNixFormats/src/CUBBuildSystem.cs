@@ -44,18 +44,31 @@ namespace Cylerio.ObleNix.Formats
 		protected virtual void OnProgressChanged(object sender, EventArgs e)
 		{
 			if (progressChangedHandler != null)
-				progressChangedHandler(sender, e);
+				Raise(progressChangedHandler, sender, e);
 		}
 
 		protected virtual void OnBuildDone(object sender, EventArgs e)
 		{
 			if (buildDoneHandler != null)
-				buildDoneHandler(sender, e);
+				Raise(buildDoneHandler, sender, e);
 		}
 
 		protected virtual void OnMessage(object sender, EventArgs e)
 		{
-			if (messageHandler != null) messageHandler(sender, e);
+			if (messageHandler != null) Raise(messageHandler, sender, e);
+		}
+
+		/// <summary>
+		/// The build runs on a thread-pool thread: its events are handed to the thread that started the
+		/// build (the IDE's UI thread, whose handlers fill the Output pane and the Task List), or raised
+		/// on the build thread when the starting thread has no synchronization context (BLDCMD).
+		/// </summary>
+		private void Raise(EventHandler handler, object sender, EventArgs e)
+		{
+			if (context != null)
+				context.Send(delegate { handler(sender, e); }, null);
+			else
+				handler(sender, e);
 		}
 
 		event EventHandler messageHandler;
@@ -218,7 +231,7 @@ namespace Cylerio.ObleNix.Formats
 
         /// <summary>
         /// Runs on a thread-pool thread through BeginInvoke, so every message and progress event
-        /// raised from here reaches its handlers off the UI thread.
+        /// raised from here is handed on by Raise.
         /// </summary>
         private void BuildAsync()
         {
@@ -475,8 +488,11 @@ namespace Cylerio.ObleNix.Formats
         /// <summary>
         /// Returns at once. Completion is reported through BuildDone on the worker thread.
         /// </summary>
+        private System.Threading.SynchronizationContext context;
+
         public void StartBuild()
         {
+        	context = System.Threading.SynchronizationContext.Current;
             bd.BeginInvoke(null, null);
         }
 

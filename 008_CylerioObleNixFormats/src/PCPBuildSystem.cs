@@ -146,30 +146,43 @@ namespace Cylerio.ObleNix.Formats
 		protected virtual void OnProgressChanged(object sender, EventArgs e)
 		{
 			if(progressChanged != null)
-				progressChanged(sender, e);
+				Raise(progressChanged, sender, e);
 		}
 
 		protected virtual void OnBuildDone(object sender, EventArgs e)
 		{
 			if(buildDone != null)
-				buildDone(sender, e);
+				Raise(buildDone, sender, e);
 		}
 
 		protected virtual void OnMessage(object sender, EventArgs e)
 		{
 			if(messageHandler != null)
-				messageHandler(sender, e);
+				Raise(messageHandler, sender, e);
 		}		
 		#endregion
 
 		#region Private methods (async)
 		/// <summary>
-		/// Raised on the build thread, so handlers that touch controls run off the UI thread.
+		/// Raised through Raise, so handlers that touch controls run on the thread that started the build.
 		/// </summary>
 		void UpdateProgress(int progress) 
 		{
 			this.progress = progress;
 			OnProgressChanged(this, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// The build runs on a thread-pool thread: its events are handed to the thread that started the
+		/// build (the IDE's UI thread, whose handlers fill the Output pane and the Task List), or raised
+		/// on the build thread when the starting thread has no synchronization context (BLDCMD).
+		/// </summary>
+		private void Raise(EventHandler handler, object sender, EventArgs e)
+		{
+			if (context != null)
+				context.Send(delegate { handler(sender, e); }, null);
+			else
+				handler(sender, e);
 		}
 
 		/// <summary>
@@ -655,8 +668,11 @@ namespace Cylerio.ObleNix.Formats
 		/// <summary>
 		/// Returns at once; completion is reported through BuildDone.
 		/// </summary>
+		private System.Threading.SynchronizationContext context;
+
 		public void StartBuild()
 		{
+			context = System.Threading.SynchronizationContext.Current;
 			// Async version
 			bd.BeginInvoke(null, null);
 		}

@@ -42,17 +42,30 @@ namespace Cylerio.ObleNix.Formats
 
 		protected virtual void OnProgressChanged(object sender, EventArgs e)
 		{
-			if (ProgressChanged != null) ProgressChanged(sender, e);
+			if (ProgressChanged != null) Raise(ProgressChanged, sender, e);
 		}
 
 		protected virtual void OnBuildDone(object sender, EventArgs e)
 		{
-			if (BuildDone != null) BuildDone(sender, e);
+			if (BuildDone != null) Raise(BuildDone, sender, e);
 		}
 
 		protected virtual void OnMessage(object sender, EventArgs e)
 		{
-			if (Message != null) Message(sender, e);
+			if (Message != null) Raise(Message, sender, e);
+		}
+
+		/// <summary>
+		/// The build runs on a thread-pool thread: its events are handed to the thread that started the
+		/// build (the IDE's UI thread, whose handlers fill the Output pane and the Task List), or raised
+		/// on the build thread when the starting thread has no synchronization context (BLDCMD).
+		/// </summary>
+		private void Raise(EventHandler handler, object sender, EventArgs e)
+		{
+			if (context != null)
+				context.Send(delegate { handler(sender, e); }, null);
+			else
+				handler(sender, e);
 		}
 	
 		void UpdateProgress(int progress)
@@ -338,10 +351,12 @@ namespace Cylerio.ObleNix.Formats
 		
 		public string GetOutputFile(string config) { return null; }
 
+		private System.Threading.SynchronizationContext context;
+
 		public void StartBuild()
 		{
-			// Events are raised on the thread-pool thread, so UI handlers must marshal to their
-			// own thread.
+			context = System.Threading.SynchronizationContext.Current;
+			// The build runs on a thread-pool thread; Raise hands its events to this thread.
 			bd.BeginInvoke(null, null);
 		}
 		
