@@ -23,6 +23,7 @@ namespace Cylerio.ObleNix.UI
 		/// The surface's transactions behind the MegaDesignerTransactions handed out, innermost on top.
 		/// </summary>
 		private Stack transactions = new Stack();
+		private ChangeService changeService;
 
 		#endregion
 
@@ -36,6 +37,7 @@ namespace Cylerio.ObleNix.UI
 			Publish(typeof(ISelectionService));
 			Publish(typeof(IComponentChangeService));
 			((IComponentChangeService)surface.GetService(typeof(IComponentChangeService))).ComponentAdded += new ComponentEventHandler(OnComponentAdded);
+			changeService = new ChangeService((IComponentChangeService)surface.GetService(typeof(IComponentChangeService)));
 		}
 
 		/// <summary>
@@ -185,6 +187,8 @@ namespace Cylerio.ObleNix.UI
 		{
 			if (serviceType == typeof(IDesignerHost))
 				return this;
+			if (serviceType == typeof(IComponentChangeService))
+				return changeService;
 			return surface.GetService(serviceType);
 		}
 
@@ -238,6 +242,83 @@ namespace Cylerio.ObleNix.UI
 		public void RemoveService(Type serviceType, bool promote)
 		{
 			serviceContainer.RemoveService(serviceType, promote);
+		}
+
+		#endregion
+
+		#region ChangeService
+
+		/// <summary>
+		/// The component change service as the host hands it out. Mono's designer reports a
+		/// property set to the value it already had (each step of a mouse drag until the control
+		/// moves), and the page rebuilds the design surface on every change, which would end the
+		/// drag; such changes are not passed on.
+		/// </summary>
+		private class ChangeService : IComponentChangeService
+		{
+			private IComponentChangeService surfaceService;
+
+			public ChangeService(IComponentChangeService surfaceService)
+			{
+				this.surfaceService = surfaceService;
+				surfaceService.ComponentChanged += new ComponentChangedEventHandler(OnSurfaceChanged);
+			}
+
+			public event ComponentChangedEventHandler ComponentChanged;
+
+			private void OnSurfaceChanged(object sender, ComponentChangedEventArgs e)
+			{
+				if (e.Member != null && e.OldValue != null && e.OldValue.Equals(e.NewValue))
+					return;
+				if (ComponentChanged != null)
+					ComponentChanged(this, e);
+			}
+
+			public event ComponentEventHandler ComponentAdded
+			{
+				add { surfaceService.ComponentAdded += value; }
+				remove { surfaceService.ComponentAdded -= value; }
+			}
+
+			public event ComponentEventHandler ComponentAdding
+			{
+				add { surfaceService.ComponentAdding += value; }
+				remove { surfaceService.ComponentAdding -= value; }
+			}
+
+			public event ComponentChangingEventHandler ComponentChanging
+			{
+				add { surfaceService.ComponentChanging += value; }
+				remove { surfaceService.ComponentChanging -= value; }
+			}
+
+			public event ComponentEventHandler ComponentRemoved
+			{
+				add { surfaceService.ComponentRemoved += value; }
+				remove { surfaceService.ComponentRemoved -= value; }
+			}
+
+			public event ComponentEventHandler ComponentRemoving
+			{
+				add { surfaceService.ComponentRemoving += value; }
+				remove { surfaceService.ComponentRemoving -= value; }
+			}
+
+			public event ComponentRenameEventHandler ComponentRename
+			{
+				add { surfaceService.ComponentRename += value; }
+				remove { surfaceService.ComponentRename -= value; }
+			}
+
+			public void OnComponentChanged(object component, MemberDescriptor member, object oldValue, object newValue)
+			{
+				surfaceService.OnComponentChanged(component, member, oldValue, newValue);
+			}
+
+			public void OnComponentChanging(object component, MemberDescriptor member)
+			{
+				surfaceService.OnComponentChanging(component, member);
+			}
 		}
 
 		#endregion
