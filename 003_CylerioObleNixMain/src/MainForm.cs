@@ -3929,7 +3929,7 @@ namespace Cylerio.ObleNix.Main
 		/// </summary>
 		private void cmpCMToolsMsidiff_Click(object sender, System.EventArgs e)
 		{
-			System.Diagnostics.Process.Start(Application.StartupPath + "\\MSIDiff.exe");			
+			System.Diagnostics.Process.Start(Path.Combine(Application.StartupPath, "MSIDiff.exe"));			
 		}
 
 		/// <summary>

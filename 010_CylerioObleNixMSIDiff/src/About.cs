@@ -22,7 +22,7 @@ namespace Cylerio.ObleNix.MSIDiff
 		public About()
 		{
 			InitializeComponent();
-			ctlLblVersion.Text = "Version " + Application.ProductVersion;
+			ctlLblVersion.Text = "Version " + typeof(About).Assembly.GetName().Version.ToString();
 		}
 
 		#region Layout
