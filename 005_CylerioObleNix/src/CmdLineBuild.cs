@@ -19,6 +19,7 @@ namespace Cylerio.ObleNix
 	{
 		private static PluginManager pluginMan;
 		private static IBuildSystem bldSys;
+		private static System.Threading.ManualResetEvent buildDone = new System.Threading.ManualResetEvent(false);
 
 		
 		[MTAThread]
@@ -74,7 +75,7 @@ namespace Cylerio.ObleNix
 				for(int j=i;j<args.Length;j++)
 					bldSys.MergeModuleSearchPaths.Add(args[j]);
 				bldSys.StartBuild();
-				Application.Run();
+				buildDone.WaitOne();
 			} 
             catch(Exception x)
 			{
@@ -93,7 +94,7 @@ namespace Cylerio.ObleNix
 
         private static void bldSys_BuildDone(object sender, EventArgs e)
 		{
-			Application.Exit();
+			buildDone.Set();
 		}
 
 		private static void bldSys_Message(object sender, EventArgs e)
