@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Threading;
@@ -336,6 +337,25 @@ namespace ObleNix.Tests
 			string mail = File.ReadAllText(mails[mails.Length - 1]);
 			Assert.Contains("To: contact@vendor.example", mail);
 			Assert.Contains("The build stops.", mail);
+		}
+
+		[Fact]
+		public void Validate_MergesTheSuiteRunsItAndWritesTheResultToTheOutputPane()
+		{
+			string dir = Path.Combine(ide.Work, "Validate");
+			Directory.CreateDirectory(dir);
+			File.WriteAllText(Path.Combine(dir, "Property.idt"), "Property\tValue\ns72\tl0\nProperty\tProperty\nProductName\tCheckMe\n");
+			Process p = Process.Start("sh", "-c \"cd '" + dir + "' && msibuild check.msi -s Check Cylerio ';1033' '{22222222-2222-2222-2222-222222222222}' && msibuild check.msi -i Property.idt\"");
+			p.WaitForExit();
+			string cub = Path.Combine(Application.StartupPath, "Installer", "Validation", "darice.cub");
+			string output = ide.Ui.Run(delegate
+			{
+				UiThread.Call(ide.Form, "MSIValidate", Path.Combine(dir, "check.msi"), cub);
+				return ide.Form.OutputText.Text;
+			});
+			Assert.Contains("Info: (ICE01)", output);
+			Assert.EndsWith("Validation completed with 0 error(s) and 0 warning(s).", output);
+			Assert.Equal("Validation", ide.Ui.Run(delegate { return ide.Form.OutputCombo.SelectedItem.ToString(); }));
 		}
 
 		[Fact]

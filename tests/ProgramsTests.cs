@@ -29,6 +29,7 @@ namespace ObleNix.Tests
 			psi.RedirectStandardError = true;
 			psi.WorkingDirectory = AppFolder.App;
 			psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+			psi.EnvironmentVariables.Remove("DISPLAY");
 			Process p = Process.Start(psi);
 			string output = p.StandardOutput.ReadToEndAsync().Result + p.StandardError.ReadToEnd();
 			Assert.True(p.WaitForExit(120000), exe + " did not finish: " + output);
