@@ -440,12 +440,16 @@ namespace ObleNix.Tests
 			string files = Path.Combine(ide.Work, "wizard-files");
 			Directory.CreateDirectory(files);
 			File.WriteAllText(Path.Combine(files, "App.exe"), "app");
+			string requirement = null;
 			ide.Ui.Answers["MSIWizard"] = delegate(Form f)
 			{
 				((TextBox)UiThread.Get(f, "ctlTxtCompany")).Text = "Example Ltd";
 				((TextBox)UiThread.Get(f, "ctlTxtProduct")).Text = "Example";
 				((TextBox)UiThread.Get(f, "ctlTxtVersion")).Text = "2.0.0";
 				UiThread.Call(f, "AddFilesAndFolders", (object)new string[] { Path.Combine(files, "App.exe") });
+				ListView req = (ListView)UiThread.Get(f, "ctlLVReq");
+				req.Items[0].Checked = true;
+				requirement = req.Items[0].Text;
 				f.DialogResult = DialogResult.OK;
 				return true;
 			};
@@ -466,6 +470,7 @@ namespace ObleNix.Tests
 				Assert.Single(p.Tables["ASMedia"].Select("Config_='" + cfg["Name"] + "'"));
 				Assert.Single(p.Tables["ASBootStrap"].Select("Config_='" + cfg["Name"] + "'"));
 				Assert.NotEmpty(p.Tables["ASBootStrapStrings"].Select("Config_='" + cfg["Name"] + "' AND ID='IDS_TITLE'"));
+				Assert.Single(p.Tables["ASBootStrapRequirements"].Select("Config_='" + cfg["Name"] + "' AND FriendlyName='" + requirement + "'"));
 			}
 			finally
 			{
