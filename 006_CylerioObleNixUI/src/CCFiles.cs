@@ -517,7 +517,7 @@ namespace Cylerio.ObleNix.UI
 		/// </summary>
 		private void LoadData()
 		{
-            if (ctlFilter.FeatureCombo.SelectedIndex < 0 && project.DataSetName.Equals("MSIData"))
+            if (ctlFilter.FeatureCombo.SelectedIndex < 0 && project.DataSetName.Equals("MSI4Data"))
             {
                 Msg.Notify(this, Application.ProductName, "You cannot access the Files browser because you have not yet defined any features for the setup project.");
                 this.Enabled = false;

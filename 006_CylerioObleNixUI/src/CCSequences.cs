@@ -236,7 +236,7 @@ namespace Cylerio.ObleNix.UI
 		{
 			get
 			{
-				if (project.DataSetName.Equals("MSMData"))
+				if (project.DataSetName.Equals("MSM4Data"))
 					return "Module";
 				else
 					return "";

@@ -359,7 +359,7 @@ namespace Cylerio.ObleNix.UI {
         /// tables.
         /// </summary>
         private void LoadData() {
-            if (project.Tables["FeatureComponents"].Rows.Count <= 0 && project.DataSetName.Equals("MSIData")) {
+            if (project.Tables["FeatureComponents"].Rows.Count <= 0 && project.DataSetName.Equals("MSI4Data")) {
                 Msg.Notify(this, Application.ProductName, "You cannot access the Shortcuts browser because you have not yet defined any features and components for the setup project.");
                 this.Enabled = false;
                 return;
