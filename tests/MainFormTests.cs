@@ -118,7 +118,8 @@ namespace ObleNix.Tests
 			}
 			catch (TargetInvocationException x)
 			{
-				throw x.InnerException;
+				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(x.InnerException).Throw();
+				throw;
 			}
 		}
 
@@ -356,6 +357,64 @@ namespace ObleNix.Tests
 			Assert.Contains("Info: (ICE01)", output);
 			Assert.EndsWith("Validation completed with 0 error(s) and 0 warning(s).", output);
 			Assert.Equal("Validation", ide.Ui.Run(delegate { return ide.Form.OutputCombo.SelectedItem.ToString(); }));
+		}
+
+		[Fact]
+		public void ImportConvert_MakesAProjectOfThePackageWithItsFilesExtracted()
+		{
+			string dir = Path.Combine(ide.Work, "Import");
+			Directory.CreateDirectory(dir);
+			File.WriteAllText(Path.Combine(dir, "readme.txt"), "hello");
+			File.WriteAllText(Path.Combine(dir, "app.wxs"), "<?xml version=\"1.0\"?><Wix xmlns=\"http://schemas.microsoft.com/wix/2006/wi\">"
+				+ "<Product Id=\"*\" Name=\"ImpDemo\" Language=\"1033\" Version=\"1.0.0\" Manufacturer=\"Cylerio Test\" UpgradeCode=\"33333333-3333-3333-3333-333333333333\">"
+				+ "<Package InstallerVersion=\"200\" Compressed=\"yes\" /><Media Id=\"1\" Cabinet=\"app.cab\" EmbedCab=\"yes\" />"
+				+ "<Directory Id=\"TARGETDIR\" Name=\"SourceDir\"><Directory Id=\"ProgramFilesFolder\"><Directory Id=\"INSTALLDIR\" Name=\"ImpDemo\">"
+				+ "<Component Id=\"MainComp\" Guid=\"44444444-4444-4444-4444-444444444444\"><File Id=\"ReadmeFile\" Name=\"readme.txt\" Source=\"readme.txt\" KeyPath=\"yes\" /></Component>"
+				+ "</Directory></Directory></Directory><Feature Id=\"Main\" Level=\"1\"><ComponentRef Id=\"MainComp\" /></Feature></Product></Wix>");
+			Process p = Process.Start("sh", "-c \"cd '" + dir + "' && wixl -o imp.msi app.wxs\"");
+			p.WaitForExit();
+			// The admin install runs the installer stand-in from the program folder (the test host's):
+			// a script there hands on to the one in app/, which loads its assemblies from there.
+			string msiexec = Path.Combine(Application.StartupPath, "msiexec.exe");
+			File.WriteAllText(msiexec, "#!/bin/sh\nexec mono \"" + Path.Combine(AppFolder.App, "msiexec.exe") + "\" \"$@\"\n");
+			Process.Start("chmod", "+x \"" + msiexec + "\"").WaitForExit();
+			string projects = Path.Combine(dir, "Projects");
+			ide.Ui.Run(delegate { UiThread.Call(ide.Form, "ImportProject", Path.Combine(dir, "imp.msi"), projects, "ImpDemo", "MSI4Data"); });
+			Assert.True(File.Exists(Path.Combine(projects, "ImpDemo", "ImpDemo.asproj.xml")));
+			Assert.Equal("hello", File.ReadAllText(Path.Combine(projects, "ImpDemo", "Files", "ImpDemo", "readme.txt")));
+			Assert.Equal("MSI4Data", Project.DataSetName);
+			Assert.Single(Project.Tables["ASFileSrc"].Select("File_='ReadmeFile'"));
+			Close();
+		}
+
+		[Fact]
+		public void CheckForUpdates_StartsTheUpdaterWithTheUpdateListAndProductCode()
+		{
+			string log = Path.Combine(AppFolder.App, "Installer", "Updater", "Updater.log");
+			File.Delete(log);
+			ide.Ui.Run(delegate { UiThread.Call(ide.Form, "cmpCMOnlineUpdate_Click", null, EventArgs.Empty); });
+			for (int i = 0; i < 100 && !File.Exists(log); i++)
+				Thread.Sleep(100);
+			Assert.Contains("http://app.vendor.example/update.xml {DCE13E20-9C8B-43D0-AD36-0B05A68D6DC0}", File.ReadAllText(log));
+		}
+
+		[Fact]
+		public void Activate_IsRefusedAndLeavesTheProductUnlicensed()
+		{
+			ide.Ui.Answers["Activate"] = delegate(Form f)
+			{
+				((TextBox)UiThread.Get(f, "CtlSerial")).Text = "ABCD-EFGH";
+				f.DialogResult = DialogResult.OK;
+				return true;
+			};
+			lock (ide.Ui.Seen) ide.Ui.Seen.Clear();
+			ide.Ui.Run(delegate { UiThread.Call(ide.Form, "cmpCMOnlineActivate_Click", null, EventArgs.Empty); });
+			string seen;
+			lock (ide.Ui.Seen) seen = string.Join("\n", ide.Ui.Seen.ToArray());
+			Assert.Contains("MessageBoxForm", seen);
+			Cylerio.ObleNix.Library.Settings settings = (Cylerio.ObleNix.Library.Settings)ide.Ui.Run(delegate { return ide.Form.SettingsObject; });
+			Assert.Null(settings.Encode);
+			Assert.False(Cylerio.ObleNix.Library.Utility.IsLicensed());
 		}
 
 		[Fact]
