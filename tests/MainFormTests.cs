@@ -279,6 +279,18 @@ namespace ObleNix.Tests
 		}
 
 		[Fact]
+		public void DropAProjectFileOnTheWindow_OpensIt()
+		{
+			string file = ide.NewUpdProject("Dropped");
+			Close();
+			DataObject data = new DataObject(DataFormats.FileDrop, new string[] { file });
+			ide.Ui.Run(delegate { UiThread.Call(ide.Form, "MainForm_DragDrop", null, new DragEventArgs(data, 0, 0, 0, DragDropEffects.All, DragDropEffects.Move)); });
+			Assert.Equal("UPD4Data", Project.DataSetName);
+			Assert.Equal("Dropped - ObleNix", ide.Ui.Run(delegate { return ide.Form.Text; }));
+			Close();
+		}
+
+		[Fact]
 		public void UndoAndRedo_RestoreTheProjectBeforeAndAfterAnEdit()
 		{
 			ide.NewUpdProject("Undo");
