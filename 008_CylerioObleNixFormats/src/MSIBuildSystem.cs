@@ -1463,10 +1463,32 @@ namespace Cylerio.ObleNix.Formats
 		#endregion
 
 		#region Build
+		/// <summary>
+		/// Removes the tool's own tables (AS*) and their _Validation rows, so the package holds only
+		/// installer tables.
+		/// </summary>
+		private static void RemoveObleNixTables(DataSet temp)
+		{
+			foreach (DataTable t in new ArrayList(temp.Tables).ToArray(typeof(DataTable)))
+			{
+				if (t.TableName.StartsWith("AS"))
+					temp.Tables.Remove(t);
+			}
+			if (temp.Tables.Contains("_Validation") && temp.Tables["_Validation"].Columns.Contains("Table"))
+			{
+				foreach (DataRow r in temp.Tables["_Validation"].Select())
+				{
+					if (r["Table"].ToString().StartsWith("AS"))
+						r.Delete();
+				}
+				temp.Tables["_Validation"].AcceptChanges();
+			}
+		}
+
 		private void BuildAsync()
 		{
+			// running was set by StartBuild, so a stop asked for right after it still counts.
 			bool allSucceeded = true;
-			running = true;
 			success = false;
 			messages.Clear();
 
@@ -1478,13 +1500,14 @@ namespace Cylerio.ObleNix.Formats
 
 			for (int counter = 0; counter < toBuild.Length; counter++)
 			{
+				bool ok = BuildConfig(toBuild[counter]);
+				allSucceeded = allSucceeded && ok;
+				// A cancel ends the whole batch, not just the current configuration.
 				if (!running)
 				{
 					allSucceeded = false;
 					break;
 				}
-				bool ok = BuildConfig(toBuild[counter]);
-				allSucceeded = allSucceeded && ok;
 			}
 
 			endTime = DateTime.Now;
@@ -1506,7 +1529,8 @@ namespace Cylerio.ObleNix.Formats
 
 			progress = 0;
 			startTime = DateTime.Now;
-			string buildTemp = Path.GetTempPath() + "AS_MSIBUILD";
+			// One folder per build system, so builds running side by side (BLDCMD, tests) keep apart.
+			string buildTemp = Path.GetTempPath() + "AS_MSIBUILD_" + Process.GetCurrentProcess().Id + "_" + GetHashCode();
 
 			try
 			{
@@ -1685,11 +1709,7 @@ namespace Cylerio.ObleNix.Formats
 					return false;
 
 				messages.Add("Info: Removing ObleNix tables...");
-				foreach (DataTable t in new ArrayList(temp.Tables).ToArray(typeof(DataTable)))
-				{
-					if (t.TableName.StartsWith("AS"))
-						temp.Tables.Remove(t);
-				}
+				RemoveObleNixTables(temp);
 
 				messages.Add("Info: Building MSI database...");
 				string buildDir = buildTemp + Path.DirectorySeparatorChar + "DISK1";
@@ -1718,13 +1738,6 @@ namespace Cylerio.ObleNix.Formats
 
 				messages.Add("Info: Finalizing build...");
 				CopyToOutput(buildTemp, cfg["OutputPath"].ToString());
-				try
-				{
-					System.IO.Directory.Delete(buildTemp, true);
-				}
-				catch (Exception)
-				{
-				}
 
 				UpdateProgress(100);
 				EndConfig(ok, config);
@@ -1737,6 +1750,17 @@ namespace Cylerio.ObleNix.Formats
 				messages.Add("Error: (2) " + e.Message + " : " + e.StackTrace);
 				EndConfig(false, config);
 				return false;
+			}
+			finally
+			{
+				// Also after a failed or cancelled build.
+				try
+				{
+					System.IO.Directory.Delete(buildTemp, true);
+				}
+				catch (Exception)
+				{
+				}
 			}
 		}
 
@@ -1756,11 +1780,7 @@ namespace Cylerio.ObleNix.Formats
 				return false;
 
 			messages.Add("Info: Removing ObleNix tables...");
-			foreach (DataTable t in new ArrayList(temp.Tables).ToArray(typeof(DataTable)))
-			{
-				if (t.TableName.StartsWith("AS"))
-					temp.Tables.Remove(t);
-			}
+			RemoveObleNixTables(temp);
 
 			if (Utility.MapMSIField(temp, "_Streams", "Data", "Name", "\x05SummaryInformation") is byte[])
 			{
@@ -1789,13 +1809,6 @@ namespace Cylerio.ObleNix.Formats
 			string outputPath = GetOutputPath(null);
 			System.IO.Directory.CreateDirectory(outputPath.Remove(outputPath.Length - 1, 1));
 			System.IO.File.Copy(built, outputFile, true);
-			try
-			{
-				System.IO.Directory.Delete(buildTemp, true);
-			}
-			catch (Exception)
-			{
-			}
 
 			UpdateProgress(100);
 			EndConfig(true, null);
