@@ -1,10 +1,12 @@
 // Stand-in for the maker's licence activation web service (a SOAP proxy in the original).
 // There is no licence server here: every activation, validation and licence check is refused.
 using System;
+using System.Web.Services;
 using System.Web.Services.Protocols;
 
 namespace Cylerio.Support.CylerioWeb
 {
+	[WebServiceBinding(Name="ActivationSoap", Namespace="http://vendor.example/webservices/")]
 	public class Activation : SoapHttpClientProtocol
 	{
 		private delegate ActivateResult ActivateHandler();

@@ -5,11 +5,13 @@ using System;
 using System.Data;
 using System.IO;
 using System.Runtime.Remoting.Messaging;
+using System.Web.Services;
 using System.Web.Services.Protocols;
 using Mono.Data.Sqlite;
 
 namespace Cylerio.Support.DB
 {
+	[WebServiceBinding(Name="DBAccessSoap", Namespace="http://vendor.example/webservices/")]
 	public class DBAccess : SoapHttpClientProtocol
 	{
 		private delegate DataSet SelectHandler(string sql);
