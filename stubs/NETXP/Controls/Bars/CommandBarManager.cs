@@ -199,7 +199,7 @@ namespace NETXP.Controls.Bars
 	{
 		private Form form;
 		private CommandBarDock topDock, bottomDock, leftDock, rightDock;
-		private CommandBarRenderer renderer;
+		private CommandBarRenderer renderer = new CommandBarRenderers.Office2003();
 
 		public CommandBarManager()
 		{

@@ -15,7 +15,7 @@ namespace NETXP.Controls.Bars
 	/// </summary>
 	public class StatusBar : System.Windows.Forms.StatusBar
 	{
-		private StatusBarRenderer renderer;
+		private StatusBarRenderer renderer = new StatusBarRenderers.Office2003();
 
 		public StatusBar()
 		{

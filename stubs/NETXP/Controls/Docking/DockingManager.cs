@@ -103,7 +103,7 @@ namespace NETXP.Controls.Docking
 		private Hashtable strips = new Hashtable();
 		private Control container;
 		private Control inner;
-		private DockingRenderer renderer;
+		private DockingRenderer renderer = new Renderers.Office2003();
 		private bool locked;
 		private Size innerMinimum = new Size(0, 0);
 		private DockZone slidOut;
