@@ -435,12 +435,38 @@ namespace ObleNix.Tests
 		}
 
 		[Fact]
-		public void Msi_NewProjectWizardFinish_FillsTheProjectFromTheWizardsChoices()
+		public void Pcp_WizardCancel_StillCreatesThePatchProjectWithoutImages()
+		{
+			ide.Ui.Answers["PCPWizard"] = delegate(Form f)
+			{
+				((Button)UiThread.Get(f, "CancelBtn")).PerformClick();
+				return true;
+			};
+			string dir = NewProject("Patch", "Empty");
+			try
+			{
+				DataSet p = Project;
+				Assert.Equal("PCP4Data", p.DataSetName);
+				Assert.True(File.Exists(Path.Combine(dir, "Empty.asproj.xml")));
+				Assert.Empty(p.Tables["TargetImages"].Rows);
+				Assert.False(p.Tables.Contains("_Validation"));
+				Assert.Equal("Empty.msp", p.Tables["ASConfig"].Select("Name='FileName'")[0]["Value"].ToString());
+			}
+			finally
+			{
+				ide.Ui.Answers.Remove("PCPWizard");
+				Close();
+			}
+		}
+
+		[Fact]
+		public void Msi_NewProjectWizardRunThrough_FillsTheProjectFromTheWizardsChoices()
 		{
 			string files = Path.Combine(ide.Work, "wizard-files");
 			Directory.CreateDirectory(files);
 			File.WriteAllText(Path.Combine(files, "App.exe"), "app");
 			string requirement = null;
+			int pages = 0;
 			ide.Ui.Answers["MSIWizard"] = delegate(Form f)
 			{
 				((TextBox)UiThread.Get(f, "ctlTxtCompany")).Text = "Example Ltd";
@@ -450,7 +476,13 @@ namespace ObleNix.Tests
 				ListView req = (ListView)UiThread.Get(f, "ctlLVReq");
 				req.Items[0].Checked = true;
 				requirement = req.Items[0].Text;
-				f.DialogResult = DialogResult.OK;
+				// Next through every page; on the last one it reads Finish and closes the wizard with OK.
+				Button next = (Button)UiThread.Get(f, "NextButton");
+				for (int i = 0; i < 20 && f.DialogResult != DialogResult.OK; i++)
+				{
+					pages++;
+					next.PerformClick();
+				}
 				return true;
 			};
 			string dir = NewProject("Installation Package", "Setup");
@@ -458,6 +490,7 @@ namespace ObleNix.Tests
 			{
 				DataSet p = Project;
 				Assert.Equal("MSI4Data", p.DataSetName);
+				Assert.InRange(pages, 2, 19);
 				Assert.Equal("Example Ltd", p.Tables["Property"].Select("Property='Manufacturer'")[0]["Value"].ToString());
 				Assert.Equal("1", p.Tables["Property"].Select("Property='ShowLicenseAgreementDlg'")[0]["Value"].ToString());
 				Assert.Contains("Replace this text with the license agreement", p.Tables["Control"].Select("Dialog_='LicenseAgreementDlg' AND Control='AgreementText'")[0]["Text"].ToString());

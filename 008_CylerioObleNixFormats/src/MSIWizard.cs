@@ -2784,7 +2784,7 @@ namespace Cylerio.ObleNix.Formats
 			{
 				// The hash code belongs to this TreeNode instance, so a folder's identifier is
 				// only stable within one run. Identifiers from different runs will not match.
-				return Library.Utility.CreateDirIDShort(tn.Text) + "_" + tn.GetHashCode().ToString();
+				return Library.Utility.CreateDirIDShort(tn.Text) + "_" + ((uint)tn.GetHashCode()).ToString();
 			}
 			if(tn.ImageIndex == 2)
 			{
@@ -2812,7 +2812,7 @@ namespace Cylerio.ObleNix.Formats
 			}
 			if(tn.ImageIndex == 1)
 			{
-				return Library.Utility.CreateDirIDShort(tn.Text) + "_" + tn.GetHashCode().ToString();
+				return Library.Utility.CreateDirIDShort(tn.Text) + "_" + ((uint)tn.GetHashCode()).ToString();
 			}
 			if(tn.ImageIndex == 3)
 			{
