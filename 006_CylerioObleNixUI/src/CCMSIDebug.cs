@@ -459,6 +459,7 @@ namespace Cylerio.ObleNix.UI
 			// installDone. Clearing prodHandle marks the panel idle and lets AutoStart run again.
 			if ((prodHandle != IntPtr.Zero) && installDone)
 			{
+				RefreshPropertiesAndLog(); // the end of the run, which may come before any tick
 				API.MsiCloseHandle (prodHandle);
 				prodHandle = IntPtr.Zero; 
 			}

@@ -34,7 +34,7 @@ namespace Cylerio.ObleNix.UI
 				error = ex.Message;
 			}
 
-			StreamWriter output = new StreamWriter(iniFile, false, Encoding.Default);
+			StreamWriter output = new StreamWriter(iniFile, false, new UTF8Encoding(false));
 			try
 			{
 				if (error != null)
