@@ -1918,9 +1918,9 @@ namespace Cylerio.ObleNix.Main
 				catch(Exception)
 				{
 				}
-			if(Utility.CurrentProject != null)
+			if(project != null)
 			{
-				IFormatPlugin cur = this.FindProjectFormat(Utility.CurrentProject);
+				IFormatPlugin cur = this.FindProjectFormat(project);
 				if(cur != null)
 				{
 					cur.ProjectDetach();
