@@ -19,10 +19,11 @@ namespace ObleNix.Tests
 
 		public static void Link()
 		{
-			foreach (string sub in new string[] { "Installer", "Support", "Plugins", "Redist" })
+			// The plugin files name their assemblies relative to StartupPath: this checkout's builds.
+			foreach (string sub in new string[] { "Installer", "Support", "Plugins", "Redist", "Cylerio.ObleNix.Formats.dll", "Cylerio.ObleNix.UI.dll" })
 			{
 				string target = Path.Combine(Application.StartupPath, sub);
-				if (Directory.Exists(Path.Combine(App, sub)))
+				if (Directory.Exists(Path.Combine(App, sub)) || File.Exists(Path.Combine(App, sub)))
 					Process.Start("ln", "-sfn \"" + Path.Combine(App, sub) + "\" \"" + target + "\"").WaitForExit();
 			}
 		}

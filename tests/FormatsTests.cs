@@ -23,6 +23,7 @@ namespace ObleNix.Tests
 		public FormatsTests(IdeFixture ide)
 		{
 			this.ide = ide;
+			ide.Reset();
 			// The builds start the cabinet maker and the patch tool from Application.StartupPath,
 			// which is the test host's folder here.
 			foreach (string tool in new string[] { "MakeCab.exe", "MsiMsp.exe" })

@@ -28,6 +28,7 @@ namespace ObleNix.Tests
 		{
 			this.ide = ide;
 			this.output = output;
+			ide.Reset();
 		}
 
 		#region Helpers

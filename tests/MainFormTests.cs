@@ -55,6 +55,8 @@ namespace ObleNix.Tests
 			List<Form> forms = new List<Form>();
 			foreach (Form f in Application.OpenForms)
 				forms.Add(f);
+			// A form that was hidden is seen again when it is shown again (the file dialogs reuse theirs).
+			handled.RemoveWhere(delegate(Form f) { return !f.Visible || f.IsDisposed; });
 			foreach (Form f in forms)
 			{
 				if (f == host || !f.Visible || !f.Modal || handled.Contains(f))
@@ -84,11 +86,32 @@ namespace ObleNix.Tests
 		public void Run(Action action)
 		{
 			Exception error = null;
-			host.Invoke((MethodInvoker)delegate
+			IAsyncResult done = host.BeginInvoke((MethodInvoker)delegate
 			{
 				try { action(); }
 				catch (Exception x) { error = x; }
 			});
+			if (!done.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(90)))
+			{
+				// A dialog nobody answered: close every modal form so the UI thread returns, and fail.
+				string open = "";
+				IAsyncResult closed = host.BeginInvoke((MethodInvoker)delegate
+				{
+					List<Form> forms = new List<Form>();
+					foreach (Form f in Application.OpenForms)
+						forms.Add(f);
+					foreach (Form f in forms)
+						if (f != host && f.Visible && f.Modal)
+						{
+							open += " [" + f.GetType().Name + ": " + f.Text + "]";
+							f.DialogResult = DialogResult.Cancel;
+							f.Close();
+						}
+				});
+				closed.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(10));
+				done.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(30));
+				throw new TimeoutException("The UI thread did not return within 90 s; dialogs left open:" + open);
+			}
 			if (error != null)
 				throw new Exception("On the UI thread: " + error.Message, error);
 		}
@@ -210,6 +233,29 @@ namespace ObleNix.Tests
 			return Path.Combine(loc, name, name + ".asproj.xml");
 		}
 
+		/// <summary>
+		/// Brings the IDE back to no open project before a test: the tests share one window, and
+		/// the answers, errors and open project a test leaves, or a CurrentProject set by another
+		/// collection, must not reach the next one.
+		/// </summary>
+		public void Reset()
+		{
+			foreach (string key in new List<string>(Ui.Answers.Keys))
+				if (key != "Trial")
+					Ui.Answers.Remove(key);
+			lock (Ui.Errors) Ui.Errors.Clear();
+			lock (Ui.Seen) Ui.Seen.Clear();
+			Ui.Run(delegate
+			{
+				if (Form.Project != null)
+				{
+					UiThread.Call(Form, "SetDirty", false);
+					UiThread.Call(Form, "DeactivateProject", true);
+				}
+				Cylerio.ObleNix.Library.Utility.CurrentProject = null;
+			});
+		}
+
 		public void Dispose()
 		{
 		}
@@ -228,6 +274,7 @@ namespace ObleNix.Tests
 		public MainFormTests(IdeFixture ide)
 		{
 			this.ide = ide;
+			ide.Reset();
 		}
 
 		private DataSet Project

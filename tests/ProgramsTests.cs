@@ -19,6 +19,7 @@ namespace ObleNix.Tests
 		public ProgramsTests(IdeFixture ide)
 		{
 			this.ide = ide;
+			ide.Reset();
 		}
 
 		private static string Run(string exe, string args, out int exit)
