@@ -3829,6 +3829,8 @@ namespace Cylerio.ObleNix.Main
 		/// </summary>
 		private void ctlCBOutput_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
+			// Mono raises this with no selection when a format removes the selected page on detach.
+			if (ctlCBOutput.SelectedItem == null) return;
 			string tempfile = System.IO.Path.GetTempPath() + ctlCBOutput.SelectedItem.ToString() + ".txt";
 			if(System.IO.File.Exists(tempfile))
 			{

@@ -107,17 +107,30 @@ namespace Cylerio.ObleNix.Formats
 
 		protected virtual void OnProgressChanged(object sender, System.EventArgs e)
 		{
-			if (progressChangedHandler != null) progressChangedHandler(sender, e);
+			if (progressChangedHandler != null) Raise(progressChangedHandler, sender, e);
 		}
 
 		protected virtual void OnBuildDone(object sender, System.EventArgs e)
 		{
-			if (buildDoneHandler != null) buildDoneHandler(sender, e);
+			if (buildDoneHandler != null) Raise(buildDoneHandler, sender, e);
 		}
 
 		protected virtual void OnMessage(object sender, System.EventArgs e)
 		{
-			if (messageHandler != null) messageHandler(sender, e);
+			if (messageHandler != null) Raise(messageHandler, sender, e);
+		}
+
+		/// <summary>
+		/// The build runs on a thread-pool thread: its events are handed to the thread that started the
+		/// build (the IDE's UI thread), or raised on the build thread when that thread has no
+		/// synchronization context (BLDCMD), as the sibling build systems do.
+		/// </summary>
+		private void Raise(EventHandler handler, object sender, EventArgs e)
+		{
+			if (context != null)
+				context.Send(delegate { handler(sender, e); }, null);
+			else
+				handler(sender, e);
 		}
 
 		private void MessagesChanged(object sender, EventArgs e)
@@ -214,8 +227,11 @@ namespace Cylerio.ObleNix.Formats
 		/// <summary>
 		/// Starts building the package in the background.
 		/// </summary>
+		private System.Threading.SynchronizationContext context;
+
 		public void StartBuild()
 		{
+			context = System.Threading.SynchronizationContext.Current;
 			// start a thread to build async
 			running = true;
 			IAsyncResult res = bd.BeginInvoke(null, null);
