@@ -857,9 +857,9 @@ namespace Cylerio.ObleNix.UI
 				// "bb-a", then "bb-bb", and the next search returns -1.
 				string colText = r[col].ToString();
 				if (FindReplace.MatchCase)
-					textIndex = colText.IndexOf(criteria, textIndex + 1);
+					textIndex = colText.IndexOf(criteria, Math.Min(textIndex + 1, colText.Length)); // a match at the end leaves no start past it
 				else
-					textIndex = colText.ToLower().IndexOf(criteria.ToLower(), textIndex+1);
+					textIndex = colText.ToLower().IndexOf(criteria.ToLower(), Math.Min(textIndex+1, colText.Length));
 				if (FindReplace.MatchWord != true || (textIndex <= 0 || !Char.IsLetterOrDigit(colText[textIndex-1])) && (textIndex + criteria.Length >= colText.Length || !Char.IsLetterOrDigit(colText[textIndex+criteria.Length])))
 				{
 					if (textIndex > -1)

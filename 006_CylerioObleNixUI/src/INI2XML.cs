@@ -12,6 +12,8 @@ namespace Cylerio.ObleNix.UI
 	/// Section and key names carry a leading "_" so that names starting with a digit stay valid
 	/// XML names; the page drops that first character. A section or key that occurs twice is
 	/// merged, the last value winning; comments (; and #) and lines without "=" are skipped.
+	/// Characters an XML name cannot hold (such as spaces) are written in XmlConvert's _xHHHH_
+	/// form, which the page takes over as it reads it.
 	/// </summary>
 	public class INI2XML
 	{
