@@ -180,7 +180,7 @@ namespace Cylerio.ObleNix.Formats
 		private void Raise(EventHandler handler, object sender, EventArgs e)
 		{
 			if (context != null)
-				context.Post(delegate { handler(sender, e); }, null);
+				context.Send(delegate { handler(sender, e); }, null);
 			else
 				handler(sender, e);
 		}
