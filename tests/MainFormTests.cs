@@ -37,6 +37,10 @@ namespace ObleNix.Tests
 				Application.ThreadException += delegate(object s, ThreadExceptionEventArgs e) { lock (Errors) Errors.Add(e.Exception); };
 				host = new Form();
 				IntPtr h = host.Handle;
+				// Mono's WindowsFormsSynchronizationContext hands every Send to one static control, made on
+				// whichever thread made the process's first control; the program has one UI thread, the tests
+				// make controls on several, so the build systems' events are pointed at this one.
+				typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, host);
 				watcher = new System.Windows.Forms.Timer();
 				watcher.Interval = 150;
 				watcher.Tick += Watch;
