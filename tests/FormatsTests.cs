@@ -474,6 +474,10 @@ namespace ObleNix.Tests
 				((TextBox)UiThread.Get(f, "ctlTxtProduct")).Text = "Example";
 				((TextBox)UiThread.Get(f, "ctlTxtVersion")).Text = "2.0.0";
 				UiThread.Call(f, "AddFilesAndFolders", (object)new string[] { Path.Combine(files, "App.exe") });
+				// A desktop shortcut to App.exe, picked in the target dialog.
+				TreeView shortcuts = (TreeView)UiThread.Get(f, "ctlTVShortcuts");
+				shortcuts.SelectedNode = shortcuts.Nodes[0];
+				UiThread.Call(f, "cmpCMNewshc_Click", null, EventArgs.Empty);
 				ListView req = (ListView)UiThread.Get(f, "ctlLVReq");
 				req.Items[0].Checked = true;
 				requirement = req.Items[0].Text;
@@ -484,6 +488,16 @@ namespace ObleNix.Tests
 					pages++;
 					next.PerformClick();
 				}
+				return true;
+			};
+			ide.Ui.Answers["MSITarget"] = delegate(Form f)
+			{
+				TreeView targets = (TreeView)UiThread.Get(f, "ctlTreeView");
+				TreeNode node = targets.Nodes[0];
+				while (node.Nodes.Count > 0)
+					node = node.Nodes[node.Nodes.Count - 1];
+				targets.SelectedNode = node;
+				((Button)UiThread.Get(f, "OKBtn")).PerformClick();
 				return true;
 			};
 			string dir = NewProject("Installation Package", "Setup");
@@ -497,6 +511,8 @@ namespace ObleNix.Tests
 				Assert.Contains("Replace this text with the license agreement", p.Tables["Control"].Select("Dialog_='LicenseAgreementDlg' AND Control='AgreementText'")[0]["Text"].ToString());
 				Assert.Single(p.Tables["File"].Select("FileName LIKE '*App.exe'"));
 				Assert.Single(p.Tables["ASFileSrc"].Select("Name='App.exe'"));
+				string component = p.Tables["File"].Select("FileName LIKE '*App.exe'")[0]["Component_"].ToString();
+				Assert.Single(p.Tables["Shortcut"].Select("Directory_='DesktopFolder' AND Component_='" + component + "'"));
 				Assert.Equal(11, p.Tables["Binary"].Rows.Count);
 				DataRow cfg = p.Tables["ASBuildConfig"].Rows[0];
 				Assert.Equal("Setup.msi", cfg["OutputFile"].ToString());
@@ -505,6 +521,58 @@ namespace ObleNix.Tests
 				Assert.Single(p.Tables["ASBootStrap"].Select("Config_='" + cfg["Name"] + "'"));
 				Assert.NotEmpty(p.Tables["ASBootStrapStrings"].Select("Config_='" + cfg["Name"] + "' AND ID='IDS_TITLE'"));
 				Assert.Single(p.Tables["ASBootStrapRequirements"].Select("Config_='" + cfg["Name"] + "' AND FriendlyName='" + requirement + "'"));
+			}
+			finally
+			{
+				ide.Ui.Answers.Remove("MSIWizard");
+				Close();
+			}
+		}
+
+		[Fact]
+		public void Msi_WizardProjectBuildAndRun_WritesThePackageAndTailsTheInstallerLogUntilStopped()
+		{
+			string files = Path.Combine(ide.Work, "run-files");
+			Directory.CreateDirectory(files);
+			File.WriteAllText(Path.Combine(files, "App.exe"), "app");
+			ide.Ui.Answers["MSIWizard"] = delegate(Form f)
+			{
+				UiThread.Call(f, "AddFilesAndFolders", (object)new string[] { Path.Combine(files, "App.exe") });
+				Button next = (Button)UiThread.Get(f, "NextButton");
+				for (int i = 0; i < 20 && f.DialogResult != DialogResult.OK; i++)
+					next.PerformClick();
+				return true;
+			};
+			NewProject("Installation Package", "Run");
+			// Run starts the installer stand-in from the program folder (the test host's): a script
+			// there hands on to the one in app/.
+			string msiexec = Path.Combine(Application.StartupPath, "msiexec.exe");
+			File.WriteAllText(msiexec, "#!/bin/sh\nexec mono \"" + Path.Combine(AppFolder.App, "msiexec.exe") + "\" \"$@\"\n");
+			Process.Start("chmod", "+x \"" + msiexec + "\"").WaitForExit();
+			try
+			{
+				IBuildSystem bld = Build("cmpCMBuildBuild_Click", 1);
+				Assert.True(bld.Succeeded, Text(bld));
+				string msi = bld.GetOutputFile(bld.GetDefaultConfig());
+				string file = msi.Replace('\\', '/');
+				Assert.EndsWith("/DISK1/Run.msi", file);
+				Assert.Contains("\tApp.exe\t", MsiInfo("export \"" + file + "\" File"));
+
+				object plugin = Plugin();
+				ide.Ui.Run(delegate { UiThread.Call(plugin, "cmpCMDebugRun_Click", null, EventArgs.Empty); });
+				string shown = "";
+				for (int i = 0; i < 100 && !shown.Contains("Action start"); i++)
+				{
+					Thread.Sleep(200);
+					shown = ide.Ui.Run(delegate { return ide.Form.OutputCombo.Text + ": " + ide.Form.OutputText.Text; });
+				}
+				Assert.StartsWith("Debug: ", shown);
+				Assert.Contains("Package opened: " + msi, shown);
+				Process installer = (Process)UiThread.Get(plugin, "debugInstance");
+				Assert.False(installer.HasExited);
+
+				ide.Ui.Run(delegate { UiThread.Call(plugin, "cmpCMDebugStop_Click", null, EventArgs.Empty); });
+				Assert.True(installer.WaitForExit(10000));
 			}
 			finally
 			{

@@ -535,6 +535,9 @@ namespace Cylerio.ObleNix.UI
 					ctlTreeView.SelectedNode = match;
 					ctlTreeView.Refresh();
 				}
+				// Mono keeps a cleared node selected, where Windows drops it with the nodes.
+				else
+					ctlTreeView.SelectedNode = null;
 			}
 			else
 				ctlTreeView.SelectedNode = null;

@@ -2,7 +2,8 @@
 // uses. Nothing is installed: these machines have no Windows Installer service.
 //   msiexec /I <package> [/L*! <log>] [PROPERTY=value ...]
 //       writes to the log the package and the actions of its InstallExecuteSequence, read from
-//       the package (through NETXP.Win32's installer service stand-in), and the properties.
+//       the package (through NETXP.Win32's installer service stand-in), and the properties; without
+//       /q it then stays open, as the installer's dialogs would, until it is ended.
 //   msiexec /a <package> [/qb!] TARGETDIR=<folder>
 //       an administrative image: the files are extracted with msitools' msiextract and laid out
 //       in TARGETDIR by their source folders (Directory table), and the package is copied there
@@ -24,6 +25,7 @@ namespace ObleNix.Stubs
 		static int Main(string[] args)
 		{
 			string install = null, admin = null, log = null;
+			bool quiet = false;
 			Dictionary<string, string> properties = new Dictionary<string, string>();
 			for (int i = 0; i < args.Length; i++)
 			{
@@ -36,7 +38,7 @@ namespace ObleNix.Stubs
 				else if ((lower.StartsWith("/l") || lower.StartsWith("-l")) && i + 1 < args.Length)
 					log = args[++i];
 				else if (lower.StartsWith("/q") || lower.StartsWith("-q"))
-					continue;
+					quiet = true;
 				else if (a.IndexOf('=') > 0)
 					properties[a.Substring(0, a.IndexOf('='))] = a.Substring(a.IndexOf('=') + 1).Trim('"');
 				else
@@ -48,7 +50,12 @@ namespace ObleNix.Stubs
 			try
 			{
 				if (install != null)
-					return Install(install, log, properties);
+				{
+					int ret = Install(install, log, properties);
+					if (!quiet)
+						System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
+					return ret;
+				}
 				if (admin != null)
 					return Admin(admin, properties);
 			}

@@ -1,6 +1,7 @@
 // Part of the NETXP replacement (stubs/NETXP): stands in for NETXP.Forms.Dialog, the base of the
 // project's dialogs: a fixed dialog window with an OK and a Cancel button at the lower right.
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using NETXP.Controls;
@@ -49,6 +50,38 @@ namespace NETXP.Forms
 			this.ShowInTaskbar = false;
 			this.StartPosition = FormStartPosition.CenterParent;
 			this.ResumeLayout(false);
+		}
+
+		/// <summary>
+		/// Mono destroys a modal dialog's window when it closes, and a TreeView without a window answers
+		/// SelectedNode with the node set before it had one; callers read the trees after the dialog
+		/// closes, so each tree's selection is handed back then, as Windows keeps it.
+		/// </summary>
+		public new DialogResult ShowDialog(IWin32Window owner)
+		{
+			Dictionary<TreeView, TreeNode> picked = new Dictionary<TreeView, TreeNode>();
+			EventHandler keep = delegate { Keep(this, picked); };
+			Closed += keep;
+			try
+			{
+				return base.ShowDialog(owner);
+			}
+			finally
+			{
+				Closed -= keep;
+				foreach (KeyValuePair<TreeView, TreeNode> p in picked)
+					p.Key.SelectedNode = p.Value;
+			}
+		}
+
+		private static void Keep(Control parent, Dictionary<TreeView, TreeNode> picked)
+		{
+			foreach (Control c in parent.Controls)
+			{
+				if (c is TreeView)
+					picked[(TreeView)c] = ((TreeView)c).SelectedNode;
+				Keep(c, picked);
+			}
 		}
 	}
 }
