@@ -39,19 +39,7 @@ namespace ObleNix.Tests
 		/// <summary>File > New with the given format; returns the project folder.</summary>
 		private string NewProject(string displayName, string name)
 		{
-			string loc = Path.Combine(ide.Work, "Formats");
-			ide.Ui.Answers["NewProject"] = delegate(Form f)
-			{
-				ListView list = (ListView)UiThread.Get(f, "ctlListView");
-				foreach (ListViewItem item in list.Items)
-					item.Selected = item.Text == displayName;
-				((TextBox)UiThread.Get(f, "ctlTxtName")).Text = name;
-				((TextBox)UiThread.Get(f, "ctlTxtLocation")).Text = loc;
-				f.DialogResult = DialogResult.OK;
-				return true;
-			};
-			ide.Ui.Run(delegate { ide.Form.CreateNewProject(); });
-			return Path.Combine(loc, name);
+			return Path.GetDirectoryName(ide.NewProject(displayName, "Formats", name));
 		}
 
 		/// <summary>

@@ -174,7 +174,6 @@ namespace ObleNix.Tests
 		public readonly UiThread Ui;
 		public MainForm Form;
 		public string TrialText;
-		public string Diag;
 		public readonly string Work;
 
 		public IdeFixture()
@@ -210,31 +209,28 @@ namespace ObleNix.Tests
 			});
 		}
 
-		/// <summary>A new project of the updater format (no wizard) made through File > New.</summary>
-		public string NewUpdProject(string name)
+		/// <summary>File > New with the given format, in a folder of the work folder; returns the project file.</summary>
+		public string NewProject(string displayName, string folder, string name)
 		{
-			string loc = Path.Combine(Work, "Projects");
+			string loc = Path.Combine(Work, folder);
 			Ui.Answers["NewProject"] = delegate(Form f)
 			{
 				ListView list = (ListView)UiThread.Get(f, "ctlListView");
 				foreach (ListViewItem item in list.Items)
-					if (item.Text == "Updater Project")
-						item.Selected = true;
-				Diag = list.Items.Count + " items, " + list.SelectedItems.Count + " selected";
+					item.Selected = item.Text == displayName;
 				((TextBox)UiThread.Get(f, "ctlTxtName")).Text = name;
 				((TextBox)UiThread.Get(f, "ctlTxtLocation")).Text = loc;
 				f.DialogResult = DialogResult.OK;
 				return true;
 			};
-			try
-			{
-				Ui.Run(delegate { Form.CreateNewProject(); });
-			}
-			catch (Exception x)
-			{
-				throw new Exception(Diag, x);
-			}
+			Ui.Run(delegate { Form.CreateNewProject(); });
 			return Path.Combine(loc, name, name + ".asproj.xml");
+		}
+
+		/// <summary>A new project of the updater format (no wizard) made through File > New.</summary>
+		public string NewUpdProject(string name)
+		{
+			return NewProject("Updater Project", "Projects", name);
 		}
 
 		/// <summary>

@@ -44,31 +44,18 @@ namespace Cylerio.ObleNix.Formats
 		protected virtual void OnProgressChanged(object sender, EventArgs e)
 		{
 			if (progressChangedHandler != null)
-				Raise(progressChangedHandler, sender, e);
+				BuildEvents.Raise(context, progressChangedHandler, sender, e);
 		}
 
 		protected virtual void OnBuildDone(object sender, EventArgs e)
 		{
 			if (buildDoneHandler != null)
-				Raise(buildDoneHandler, sender, e);
+				BuildEvents.Raise(context, buildDoneHandler, sender, e);
 		}
 
 		protected virtual void OnMessage(object sender, EventArgs e)
 		{
-			if (messageHandler != null) Raise(messageHandler, sender, e);
-		}
-
-		/// <summary>
-		/// The build runs on a thread-pool thread: its events are handed to the thread that started the
-		/// build (the IDE's UI thread, whose handlers fill the Output pane and the Task List), or raised
-		/// on the build thread when the starting thread has no synchronization context (BLDCMD).
-		/// </summary>
-		private void Raise(EventHandler handler, object sender, EventArgs e)
-		{
-			if (context != null)
-				context.Send(delegate { handler(sender, e); }, null);
-			else
-				handler(sender, e);
+			if (messageHandler != null) BuildEvents.Raise(context, messageHandler, sender, e);
 		}
 
 		event EventHandler messageHandler;
@@ -231,7 +218,7 @@ namespace Cylerio.ObleNix.Formats
 
         /// <summary>
         /// Runs on a thread-pool thread through BeginInvoke, so every message and progress event
-        /// raised from here is handed on by Raise.
+        /// raised from here is handed on by BuildEvents.Raise.
         /// </summary>
         private void BuildAsync()
         {
@@ -485,11 +472,11 @@ namespace Cylerio.ObleNix.Formats
             OnMessage(this, e);
         }
 
+        private System.Threading.SynchronizationContext context;
+
         /// <summary>
         /// Returns at once. Completion is reported through BuildDone on the worker thread.
         /// </summary>
-        private System.Threading.SynchronizationContext context;
-
         public void StartBuild()
         {
         	context = System.Threading.SynchronizationContext.Current;

@@ -107,30 +107,17 @@ namespace Cylerio.ObleNix.Formats
 
 		protected virtual void OnProgressChanged(object sender, System.EventArgs e)
 		{
-			if (progressChangedHandler != null) Raise(progressChangedHandler, sender, e);
+			if (progressChangedHandler != null) BuildEvents.Raise(context, progressChangedHandler, sender, e);
 		}
 
 		protected virtual void OnBuildDone(object sender, System.EventArgs e)
 		{
-			if (buildDoneHandler != null) Raise(buildDoneHandler, sender, e);
+			if (buildDoneHandler != null) BuildEvents.Raise(context, buildDoneHandler, sender, e);
 		}
 
 		protected virtual void OnMessage(object sender, System.EventArgs e)
 		{
-			if (messageHandler != null) Raise(messageHandler, sender, e);
-		}
-
-		/// <summary>
-		/// The build runs on a thread-pool thread: its events are handed to the thread that started the
-		/// build (the IDE's UI thread), or raised on the build thread when that thread has no
-		/// synchronization context (BLDCMD), as the sibling build systems do.
-		/// </summary>
-		private void Raise(EventHandler handler, object sender, EventArgs e)
-		{
-			if (context != null)
-				context.Send(delegate { handler(sender, e); }, null);
-			else
-				handler(sender, e);
+			if (messageHandler != null) BuildEvents.Raise(context, messageHandler, sender, e);
 		}
 
 		private void MessagesChanged(object sender, EventArgs e)
@@ -224,11 +211,11 @@ namespace Cylerio.ObleNix.Formats
 			return null;
 		}
 
+		private System.Threading.SynchronizationContext context;
+
 		/// <summary>
 		/// Starts building the package in the background.
 		/// </summary>
-		private System.Threading.SynchronizationContext context;
-
 		public void StartBuild()
 		{
 			context = System.Threading.SynchronizationContext.Current;

@@ -171,30 +171,17 @@ namespace Cylerio.ObleNix.Formats
 
 		protected virtual void OnProgressChanged(object sender, System.EventArgs e)
 		{
-			if (progressChangedHandler != null) Raise(progressChangedHandler, sender, e);
+			if (progressChangedHandler != null) BuildEvents.Raise(context, progressChangedHandler, sender, e);
 		}
 
 		protected virtual void OnBuildDone(object sender, System.EventArgs e)
 		{
-			if (buildDoneHandler != null) Raise(buildDoneHandler, sender, e);
+			if (buildDoneHandler != null) BuildEvents.Raise(context, buildDoneHandler, sender, e);
 		}
 
 		protected virtual void OnMessage(object sender, System.EventArgs e)
 		{
-			if (messageHandler != null) Raise(messageHandler, sender, e);
-		}
-
-		/// <summary>
-		/// The build runs on a thread-pool thread: its events are handed to the thread that started the
-		/// build (the IDE's UI thread, whose handlers fill the Output pane and the Task List), or raised
-		/// on the build thread when the starting thread has no synchronization context (BLDCMD).
-		/// </summary>
-		private void Raise(EventHandler handler, object sender, EventArgs e)
-		{
-			if (context != null)
-				context.Send(delegate { handler(sender, e); }, null);
-			else
-				handler(sender, e);
+			if (messageHandler != null) BuildEvents.Raise(context, messageHandler, sender, e);
 		}
 
 		/// <summary>
@@ -1123,11 +1110,11 @@ namespace Cylerio.ObleNix.Formats
 			}
 		}
 
+		private System.Threading.SynchronizationContext context;
+
 		/// <summary>
 		/// Starts building the merge module in the background.
 		/// </summary>
-		private System.Threading.SynchronizationContext context;
-
 		public void StartBuild()
 		{
 			context = System.Threading.SynchronizationContext.Current;

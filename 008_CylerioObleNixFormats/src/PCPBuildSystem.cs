@@ -146,19 +146,19 @@ namespace Cylerio.ObleNix.Formats
 		protected virtual void OnProgressChanged(object sender, EventArgs e)
 		{
 			if(progressChanged != null)
-				Raise(progressChanged, sender, e);
+				BuildEvents.Raise(context, progressChanged, sender, e);
 		}
 
 		protected virtual void OnBuildDone(object sender, EventArgs e)
 		{
 			if(buildDone != null)
-				Raise(buildDone, sender, e);
+				BuildEvents.Raise(context, buildDone, sender, e);
 		}
 
 		protected virtual void OnMessage(object sender, EventArgs e)
 		{
 			if(messageHandler != null)
-				Raise(messageHandler, sender, e);
+				BuildEvents.Raise(context, messageHandler, sender, e);
 		}		
 		#endregion
 
@@ -170,19 +170,6 @@ namespace Cylerio.ObleNix.Formats
 		{
 			this.progress = progress;
 			OnProgressChanged(this, EventArgs.Empty);
-		}
-
-		/// <summary>
-		/// The build runs on a thread-pool thread: its events are handed to the thread that started the
-		/// build (the IDE's UI thread, whose handlers fill the Output pane and the Task List), or raised
-		/// on the build thread when the starting thread has no synchronization context (BLDCMD).
-		/// </summary>
-		private void Raise(EventHandler handler, object sender, EventArgs e)
-		{
-			if (context != null)
-				context.Send(delegate { handler(sender, e); }, null);
-			else
-				handler(sender, e);
 		}
 
 		/// <summary>
@@ -665,11 +652,11 @@ namespace Cylerio.ObleNix.Formats
 		#endregion
 		
 		#region Public methods
+		private System.Threading.SynchronizationContext context;
+
 		/// <summary>
 		/// Returns at once; completion is reported through BuildDone.
 		/// </summary>
-		private System.Threading.SynchronizationContext context;
-
 		public void StartBuild()
 		{
 			context = System.Threading.SynchronizationContext.Current;

@@ -42,30 +42,17 @@ namespace Cylerio.ObleNix.Formats
 
 		protected virtual void OnProgressChanged(object sender, EventArgs e)
 		{
-			if (ProgressChanged != null) Raise(ProgressChanged, sender, e);
+			if (ProgressChanged != null) BuildEvents.Raise(context, ProgressChanged, sender, e);
 		}
 
 		protected virtual void OnBuildDone(object sender, EventArgs e)
 		{
-			if (BuildDone != null) Raise(BuildDone, sender, e);
+			if (BuildDone != null) BuildEvents.Raise(context, BuildDone, sender, e);
 		}
 
 		protected virtual void OnMessage(object sender, EventArgs e)
 		{
-			if (Message != null) Raise(Message, sender, e);
-		}
-
-		/// <summary>
-		/// The build runs on a thread-pool thread: its events are handed to the thread that started the
-		/// build (the IDE's UI thread, whose handlers fill the Output pane and the Task List), or raised
-		/// on the build thread when the starting thread has no synchronization context (BLDCMD).
-		/// </summary>
-		private void Raise(EventHandler handler, object sender, EventArgs e)
-		{
-			if (context != null)
-				context.Send(delegate { handler(sender, e); }, null);
-			else
-				handler(sender, e);
+			if (Message != null) BuildEvents.Raise(context, Message, sender, e);
 		}
 	
 		void UpdateProgress(int progress)
@@ -356,7 +343,7 @@ namespace Cylerio.ObleNix.Formats
 		public void StartBuild()
 		{
 			context = System.Threading.SynchronizationContext.Current;
-			// The build runs on a thread-pool thread; Raise hands its events to this thread.
+			// The build runs on a thread-pool thread; BuildEvents.Raise hands its events to this thread.
 			bd.BeginInvoke(null, null);
 		}
 		

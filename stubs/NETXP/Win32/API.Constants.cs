@@ -60,30 +60,14 @@ namespace NETXP.Win32
 		public const int MSITRANSFORM_ERROR_VIEWTRANSFORM = 0x0100;
 		#endregion
 
-		#region Installer messages, UI levels and log modes
-		public const int INSTALLMESSAGE_FATALEXIT = 0x00000000;
-		public const int INSTALLMESSAGE_ERROR = 0x01000000;
-		public const int INSTALLMESSAGE_WARNING = 0x02000000;
+		#region Installer messages and UI levels
 		public const int INSTALLMESSAGE_USER = 0x03000000;
-		public const int INSTALLMESSAGE_INFO = 0x04000000;
 		public const int INSTALLMESSAGE_ACTIONSTART = 0x08000000;
-		public const int INSTALLMESSAGE_ACTIONDATA = 0x09000000;
-		public const int INSTALLMESSAGE_INITIALIZE = 0x0C000000;
-		public const int INSTALLMESSAGE_TERMINATE = 0x0D000000;
 
 		public const int INSTALLUILEVEL_NOCHANGE = 0;
 		public const int INSTALLUILEVEL_DEFAULT = 1;
 		public const int INSTALLUILEVEL_NONE = 2;
 		public const int INSTALLUILEVEL_BASIC = 3;
-		public const int INSTALLUILEVEL_REDUCED = 4;
-		public const int INSTALLUILEVEL_FULL = 5;
-
-		public const int INSTALLLOGMODE_ERROR = 1 << 1;
-		public const int INSTALLLOGMODE_WARNING = 1 << 2;
-		public const int INSTALLLOGMODE_USER = 1 << 3;
-		public const int INSTALLLOGMODE_INFO = 1 << 4;
-		public const int INSTALLLOGMODE_ACTIONSTART = 1 << 8;
-		public const int INSTALLLOGMODE_ACTIONDATA = 1 << 9;
 		#endregion
 
 		#region Summary information property types
@@ -177,11 +161,6 @@ namespace NETXP.Win32
 	/// </summary>
 	public static class msidbOpenMode
 	{
-		public const int msidbOpenModeReadOnly = 0;
-		public const int msidbOpenModeTransact = 1;
-		public const int msidbOpenModeDirect = 2;
 		public const int msidbOpenModeCreate = 3;
-		public const int msidbOpenModeCreateDirect = 4;
-		public const int msidbOpenModePatchFile = 32;
 	}
 }

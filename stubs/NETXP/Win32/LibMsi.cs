@@ -29,9 +29,6 @@ namespace NETXP.Win32
 		public const int PROPERTY_TYPE_INT = 1;
 		public const int PROPERTY_TYPE_STRING = 2;
 		public const int PROPERTY_TYPE_FILETIME = 3;
-
-		public const int COL_INFO_NAMES = 0;
-		public const int COL_INFO_TYPES = 1;
 		#endregion
 
 		#region Database
