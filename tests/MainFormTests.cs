@@ -326,6 +326,102 @@ namespace ObleNix.Tests
 		}
 
 		[Fact]
+		public void OpenOverAnEditedProject_CancelKeepsItAndYesSavesItAndLeavesOnlyTheNewFormatsMenus()
+		{
+			string left = ide.NewUpdProject("Left");
+			string next = ide.NewUpdProject("Next");
+			Close();
+			ide.Ui.Run(delegate { ide.Form.OpenProject(left); });
+			ide.Ui.Run(delegate
+			{
+				ide.Form.Project.Tables["ASConfig"].Rows[0]["Value"] = "edited";
+				ide.Form.ProjectChanged();
+			});
+			DialogResult answer = DialogResult.Cancel;
+			ide.Ui.Answers["MessageBoxForm"] = delegate(Form f) { f.DialogResult = answer; return true; };
+			ide.Ui.Run(delegate { ide.Form.OpenProject(next); });
+			Assert.Equal("Left - ObleNix*", ide.Ui.Run(delegate { return ide.Form.Text; }));
+			answer = DialogResult.Yes;
+			ide.Ui.Run(delegate { ide.Form.OpenProject(next); });
+			Assert.Equal("Next - ObleNix", ide.Ui.Run(delegate { return ide.Form.Text; }));
+			Assert.Contains("edited", File.ReadAllText(left));
+			int builds = ide.Ui.Run(delegate
+			{
+				int n = 0;
+				foreach (NETXP.Controls.Bars.CommandBarItem item in ide.Form.MainMenu.Items)
+					if (item.Text == "&Build")
+						n++;
+				return n;
+			});
+			Assert.Equal(1, builds);
+			Close();
+		}
+
+		[Fact]
+		public void NextStartAfterACrash_OffersTheAutosaveAndCopiesItOverTheProject()
+		{
+			string file = ide.NewUpdProject("Crashed");
+			string autosave = null;
+			ide.Ui.Run(delegate
+			{
+				Cylerio.ObleNix.Library.Settings settings = (Cylerio.ObleNix.Library.Settings)ide.Form.SettingsObject;
+				settings.AutoSave = true;
+				settings.AutoSaveMinutes = 1;
+				ide.Form.Project.Tables["ASConfig"].Rows[0]["Value"] = "unsaved";
+				autosave = Path.Combine(Path.GetTempPath(), ide.Form.Project.GetHashCode() + ".autosave");
+				UiThread.Call(ide.Form, "cmpAutoSaveTimer_Tick", null, EventArgs.Empty);
+				File.Copy(autosave, autosave + ".crash");
+			});
+			Close();
+			// What a crash leaves: the autosave file of the project that was open.
+			File.Move(autosave + ".crash", autosave);
+			ide.Ui.Run(delegate { ide.Form.Close(); });
+			string listed = null;
+			ide.Ui.Answers["LoadAutoSave"] = delegate(Form f)
+			{
+				ListViewItem item = ((LoadAutoSave)f).ctlListView.Items[0];
+				listed = item.Text;
+				item.Checked = true;
+				f.DialogResult = DialogResult.OK;
+				return true;
+			};
+			// Main finds the first running instance so.
+			UiThread.Set(typeof(MainForm), "firstInstance", true);
+			try
+			{
+				ide.Start();
+			}
+			finally
+			{
+				UiThread.Set(typeof(MainForm), "firstInstance", false);
+			}
+			Assert.Equal("Crashed", listed);
+			Assert.Contains("unsaved", File.ReadAllText(file));
+			Assert.False(File.Exists(autosave));
+		}
+
+		[Fact]
+		public void AboutsHiddenScreens_ShowTheSupportText()
+		{
+			string text = File.ReadAllText(Path.Combine(Application.StartupPath, "Support", "Semiramis.txt"));
+			List<string> shown = new List<string>();
+			Func<Form, bool> keep = delegate(Form f) { shown.Add(UiThread.TextOf(f)); f.Close(); return true; };
+			ide.Ui.Answers["AtlantisFrm"] = keep;
+			ide.Ui.Answers["SemiramisFrm"] = keep;
+			ide.Ui.Answers["About"] = delegate(Form f)
+			{
+				UiThread.Call(f, "ctlAtlantis_DoubleClick", null, EventArgs.Empty);
+				UiThread.Call(f, "ProdEdition_Click", null, EventArgs.Empty);
+				UiThread.Call(f, "ProdEdition_Click", null, EventArgs.Empty);
+				f.Close();
+				return true;
+			};
+			ide.Ui.Run(delegate { UiThread.Call(ide.Form, "cmpCMHelpAbout_Click", null, EventArgs.Empty); });
+			Assert.Equal(2, shown.Count);
+			Assert.All(shown, delegate(string s) { Assert.Contains(text, s); });
+		}
+
+		[Fact]
 		public void DropAProjectFileOnTheWindow_OpensIt()
 		{
 			string file = ide.NewUpdProject("Dropped");
@@ -381,16 +477,28 @@ namespace ObleNix.Tests
 		{
 			string outbox = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Outbox");
 			int before = Directory.Exists(outbox) ? Directory.GetFiles(outbox).Length : 0;
+			Form support = null;
+			bool stayedOpen = false;
+			List<string> messages = new List<string>();
+			ide.Ui.Answers["MessageBoxForm"] = delegate(Form f) { messages.Add((string)UiThread.Get(f, "msgbox_text")); f.Close(); return true; };
 			ide.Ui.Answers["Support"] = delegate(Form f)
 			{
+				support = f;
 				((TextBox)UiThread.Get(f, "ctlNameTxt")).Text = "Tess Tester";
-				((TextBox)UiThread.Get(f, "ctlEmailTxt")).Text = "tess@example.org";
 				((TextBox)UiThread.Get(f, "ctlProblemTxt")).Text = "The build stops.";
 				((TextBox)UiThread.Get(f, "ctlStepsTxt")).Text = "Press F7.";
-				f.DialogResult = DialogResult.OK;
+				// OK with the e-mail empty: one message, and the dialog stays open with the input.
+				((Button)UiThread.Get(f, "OKBtn")).PerformClick();
+				stayedOpen = f.Visible && ((TextBox)UiThread.Get(f, "ctlNameTxt")).Text == "Tess Tester";
+				((TextBox)UiThread.Get(f, "ctlEmailTxt")).Text = "tess@example.org";
+				((Button)UiThread.Get(f, "OKBtn")).PerformClick();
 				return true;
 			};
 			ide.Ui.Run(delegate { UiThread.Call(ide.Form, "cmpCMHelpSupport_Click", null, EventArgs.Empty); });
+			Assert.True(stayedOpen);
+			Assert.Single(messages.FindAll(delegate(string m) { return m == "Please fill in all the fields."; }));
+			// Disposed where it was shown: left to the finalizer, Mono's form touches its owner off the UI thread.
+			Assert.True(support.IsDisposed);
 			string[] mails = Directory.GetFiles(outbox, "*.eml");
 			Assert.Equal(before + 1, mails.Length);
 			Array.Sort(mails);

@@ -251,9 +251,8 @@ namespace Cylerio.ObleNix.Main
 
 		private void OKBtn_Click(object sender, System.EventArgs e)
 		{
-			// Setting DialogResult closes the dialog, which runs Support_Closing, where the fields
-			// are checked and the mail is sent.
-			this.DialogResult = DialogResult.OK;
+			// The OK button's DialogResult closes the dialog, which runs Support_Closing, where the
+			// fields are checked and the mail is sent. Setting it here again would run the check twice.
 		}
 
 		#region Methods

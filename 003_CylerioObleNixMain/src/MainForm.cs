@@ -1393,8 +1393,20 @@ namespace Cylerio.ObleNix.Main
 			SafeExceptions.Add("The directory identifier must be unique!");
 
 			cmdLine = args;
+			// The first running instance holds a lock on ObleNix.lock in the temp folder while it runs;
+			// a second one can't take it and leaves the autosave files alone.
+			FileStream instance = new FileStream(Path.GetTempPath() + "ObleNix.lock", FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+			try
+			{
+				instance.Lock(0, 1);
+				firstInstance = true;
+			}
+			catch(IOException)
+			{
+			}
 			Application.ThreadException += new System.Threading.ThreadExceptionEventHandler(Application_ThreadException);
 			Application.Run(new MainForm());
+			instance.Close();
 		}
 		#endregion
 
@@ -2168,7 +2180,7 @@ namespace Cylerio.ObleNix.Main
 				if(ReadProject(path))
 				{
 					DataSet newPrj = project;
-					project = null;
+					project = prevPrj;
 					if(SetCurrentProject(newPrj, Path.GetFileNameWithoutExtension(Path.GetFileNameWithoutExtension(path)), path))
 						SetDirty(false);
 					else
@@ -2374,6 +2386,7 @@ namespace Cylerio.ObleNix.Main
 					supp.ctlProblemTxt.Text = x.Message;
 					supp.ctlStepsTxt.Text = x.StackTrace;
 					supp.ShowDialog(this);
+					supp.Dispose();
 				}
 			}
 		}
@@ -3061,6 +3074,7 @@ namespace Cylerio.ObleNix.Main
 					Support supp = new Support();
 					supp.ctlProblemTxt.Text = e.Exception.Message;
 					supp.ShowDialog();
+					supp.Dispose();
 				}
 				else if(result == EndChoices.Abort)
 				{
@@ -3576,6 +3590,7 @@ namespace Cylerio.ObleNix.Main
 		{
 			Support supp = new Support();
 			supp.ShowDialog(this);
+			supp.Dispose();
 		}
 
 		private void cmpDockMan_Closed(object sender, System.EventArgs e)

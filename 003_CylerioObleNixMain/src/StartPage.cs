@@ -829,6 +829,7 @@ namespace Cylerio.ObleNix.Main
 		{
 			Support s = new Support();
 			s.ShowDialog(mainForm.FormObject);
+			s.Dispose();
 		}
 		private void ctlLnkFeedback_Click(object sender, System.EventArgs e)
 		{
