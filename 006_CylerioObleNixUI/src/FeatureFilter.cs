@@ -104,13 +104,13 @@ namespace Cylerio.ObleNix.UI
 		#endregion
 
 		/// <summary>
-		/// The chosen feature; throws when nothing is selected.
+		/// The chosen feature; null when nothing is selected (a project without a Feature table).
 		/// </summary>
 		public string Feature
 		{
 			get 
 			{
-				return FeatureCombo.SelectedItem.ToString();
+				return FeatureCombo.SelectedItem == null ? null : FeatureCombo.SelectedItem.ToString();
 			}
 		}
 
