@@ -530,7 +530,6 @@ namespace Cylerio.ObleNix.UI
 			{
 				bool changed = false;
 				// Import INI file
-				string strID = CreateIniID();
 				object filename = Utility.GetFieldFromString(Utility.NewString(Path.GetFileName(cmpOpenDlg.FileName)));
 
 				// convert INI into temp file
@@ -559,7 +558,7 @@ namespace Cylerio.ObleNix.UI
 									reader.MoveToAttribute(i);
 									DataRowCollection rows = project.Tables["IniFile"].Rows;
 									rows.Add(new object[] 
-										{strID, 
+										{CreateIniID(), 
 										 filename,
 										 "INSTALLDIR",
 										 secName,
