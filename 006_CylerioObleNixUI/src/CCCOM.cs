@@ -981,7 +981,8 @@ namespace Cylerio.ObleNix.UI
 			NETXP.Win32.API.GUID g;
 			Guid noKey;
 			noKey = Guid.Empty;
-			feature = noKey.ToString("B").ToUpper();
+			if (!this.project.Tables.Contains("Feature"))
+				feature = noKey.ToString("B").ToUpper();
 			g = new NETXP.Win32.API.GUID();
 			NETXP.Win32.API.UuidCreate(ref g);
 			Guid tempguid = new Guid(g.Data1, g.Data2, g.Data3, g.Data4);
@@ -1430,7 +1431,8 @@ namespace Cylerio.ObleNix.UI
 				}
 			}
 			Guid noKey = Guid.Empty;
-			feature = noKey.ToString("B").ToUpper();
+			if (!this.project.Tables.Contains("Feature"))
+				feature = noKey.ToString("B").ToUpper();
 			// The component's Directory_ is copied into the new TypeLib row; it stays null if no
 			// Component row matches.
 			foreach (DataRow drTmp in this.project.Tables["Component"].Rows)
