@@ -803,9 +803,9 @@ namespace Cylerio.ObleNix.UI
 					}
 				}
 				while(strLine != null && strLine.Length > 0);
-				input.Close();
 				this.ListDepends(fullPath, strCol, filterList, depScanFile);
 			}
+			input.Close();
 		}
 
 		private string FindPath(string fullPath, string module)
