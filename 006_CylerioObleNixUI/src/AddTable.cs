@@ -213,8 +213,8 @@ namespace Cylerio.ObleNix.UI {
 			AddCol form = new AddCol();
 			form.Table = Table.Clone();
 			if (form.ShowDialog(this) == DialogResult.OK) Table = form.Table.Clone();
-			DoValidateOK();
 			BindList();
+			DoValidateOK();
 		}
 
 		/// <summary>
@@ -232,8 +232,8 @@ namespace Cylerio.ObleNix.UI {
 
 		private void ctlBtnDelCol_Click(object sender, System.EventArgs e) {
 			Table.Columns.Remove(ctlLstColumns.SelectedItem.ToString());
-			DoValidateOK();
 			BindList();
+			DoValidateOK();
 		}
 
 		/// <summary>
