@@ -1956,6 +1956,12 @@ namespace Cylerio.ObleNix.UI
                 project.Tables["FeatureComponents"].Rows.Add(new object[] { ff, cmp });
 			}
 
+			// The file is no longer the old component's key
+			if (rc["KeyPath"].ToString().Equals(rf["File"].ToString()))
+			{
+				rc["KeyPath"] = null;
+			}
+
 			// Relink file
 			rf["Component_"] = cmp;
 			return project.Tables["Component"].Select("Component='" + rf["Component_"].ToString() + "'")[0];
