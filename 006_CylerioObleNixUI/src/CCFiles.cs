@@ -952,6 +952,7 @@ namespace Cylerio.ObleNix.UI
 			f.ShowDialog(mainForm.FormObject);
 			if (f.modified)
 			{
+				SaveData();
 				LoadData();
 			}
 		}

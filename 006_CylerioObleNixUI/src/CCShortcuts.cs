@@ -651,6 +651,7 @@ namespace Cylerio.ObleNix.UI {
                 f.SelectedDir = SelectedDir;
             f.ShowDialog(mainForm.FormObject);
             if (f.modified) {
+                SaveData();
                 LoadData();
             }
         }
