@@ -551,6 +551,10 @@ namespace ObleNix.Tests
 			Assert.Equal("hello", File.ReadAllText(Path.Combine(projects, "ImpDemo", "Files", "ImpDemo", "readme.txt")));
 			Assert.Equal("MSI4Data", Project.DataSetName);
 			Assert.Single(Project.Tables["ASFileSrc"].Select("File_='ReadmeFile'"));
+			// The project's template rows are merged by their keys: the package's own values stay.
+			Assert.Equal("Cylerio Test", Assert.Single(Project.Tables["Property"].Select("Property='Manufacturer'"))["Value"]);
+			Assert.Single(Project.Tables["InstallExecuteSequence"].Select("Action='InstallFiles'"));
+			Assert.Single(Project.Tables["_Validation"].Select("Table='File' AND Column='File'"));
 			Close();
 		}
 

@@ -389,6 +389,9 @@ namespace Cylerio.ObleNix.UI
 			ctlTreeView.Nodes.Clear();
 			baseSchema = new DataSet();
 			baseSchema.CaseSensitive = true;
+			// Only the table names count: Build.xml and MSMBuild.xml both key ASBuildConfig and
+			// its _Validation rows.
+			baseSchema.EnforceConstraints = false;
 			// Each file adds its tables to the same set. Any table named in these files counts as
 			// built in, and AfterSelect does not enable Drop Table for it.
 			baseSchema.ReadXml(Application.StartupPath + "\\Installer\\Ext.xml", XmlReadMode.ReadSchema);

@@ -54,6 +54,7 @@ class MakeData
 	static DataTable MakeTable(string defName, string tableName)
 	{
 		DataTable t = new DataTable(tableName);
+		List<DataColumn> key = new List<DataColumn>();
 		foreach (Col c in defs[defName])
 		{
 			char k = c.Type[0];
@@ -63,10 +64,14 @@ class MakeData
 			else if (k == 'v' || k == 'V') type = typeof(byte[]);
 			DataColumn dc = t.Columns.Add(c.Name, type);
 			dc.AllowDBNull = char.IsUpper(k);
-			if (c.Key) dc.ExtendedProperties["IsKey"] = true;
+			if (c.Key) { dc.ExtendedProperties["IsKey"] = true; key.Add(dc); }
 			if (type == typeof(string)) dc.ExtendedProperties["MaxLength"] = int.Parse(c.Type.Substring(1));
 			if (k == 'l' || k == 'L') dc.ExtendedProperties["Localized"] = true;
 		}
+		// The key lets DataSet.Merge match rows; a key column that may be null can't be part of a
+		// DataSet key, and such a table keeps none.
+		if (key.TrueForAll(delegate(DataColumn d) { return !d.AllowDBNull; }))
+			t.PrimaryKey = key.ToArray();
 		return t;
 	}
 

@@ -149,12 +149,17 @@ namespace MSIXML
 				Check(API.MsiViewGetColumnInfo(view, MSICOLINFO_NAMES, ref names), "read the column names of " + name);
 				Check(API.MsiViewGetColumnInfo(view, MSICOLINFO_TYPES, ref types), "read the column types of " + name);
 				ArrayList keys = GetPrimaryKeys(db, name);
+				ArrayList key = new ArrayList();
 				int count = API.MsiRecordGetFieldCount(names);
 				for (int i = 1; i <= count; i++)
 				{
 					DataColumn col = CreateColumn(GetString(names, i), GetString(types, i));
 					if (keys.Contains(col.ColumnName) || (keys.Count == 0 && i == 1))
+					{
 						col.ExtendedProperties.Add("IsKey", true);
+						if (!col.AllowDBNull)
+							key.Add(col);
+					}
 					table.Columns.Add(col);
 				}
 				API.MsiCloseHandle(names);
@@ -184,6 +189,12 @@ namespace MSIXML
 				}
 				if (rc != ERROR_NO_MORE_ITEMS)
 					Check(rc, "read the rows of " + name);
+
+				// The key lets DataSet.Merge match rows; a key column that may be null (Upgrade,
+				// ControlEvent) can't be part of a DataSet key, and such a table keeps none.
+				table.CaseSensitive = true;
+				if (key.Count == keys.Count || keys.Count == 0)
+					table.PrimaryKey = (DataColumn[])key.ToArray(typeof(DataColumn));
 			}
 			finally
 			{
