@@ -208,6 +208,17 @@ namespace ObleNix.Tests
 			Rectangle b = lv.Items[index].Bounds;
 			UiThread.Call(Page, "EventsListMouseUp", lv, new MouseEventArgs(MouseButtons.Right, 1, b.X + 2, b.Y + 2, 0));
 		}
+
+		/// <summary>The Events tab with the events a control triggers.</summary>
+		private void ShowEventsOf(string control)
+		{
+			ShowTab("ctlTabControl", "ctlTPEvents");
+			System.Windows.Forms.ComboBox controls = (System.Windows.Forms.ComboBox)UiThread.Get(Page, "ctlEventsControlsList");
+			foreach (object o in controls.Items)
+				if (((EventsControlsListItem)o).Name == control)
+					controls.SelectedItem = o;
+			ShowTab("ctlEventsTabControl", "ctlEventsTab");
+		}
 		#endregion
 
 		[Fact]
@@ -481,24 +492,16 @@ namespace ObleNix.Tests
 					SelectControls("OK");
 					PropertyGrid grid = (PropertyGrid)UiThread.Get(Page, "ctlPropertyGrid");
 					Assert.IsType<ObjPushButton>(grid.SelectedObject);
-					// the grid's own entry for the property, set as typing a value into it does
-					GridItem root = (GridItem)typeof(PropertyGrid).GetProperty("RootGridItem", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(grid, null);
-					GridItem text = null;
-					Action<GridItem> walk = null;
-					walk = delegate(GridItem g)
-					{
-						foreach (GridItem c in g.GridItems)
-						{
-							if (c.PropertyDescriptor != null && c.PropertyDescriptor.Name == "Text")
-								text = c;
-							walk(c);
-						}
-					};
-					walk(root);
-					object[] args = new object[] { "Close", null };
-					Assert.True((bool)text.GetType().GetMethod("SetValue").Invoke(text, args), (string)args[1]);
+					UiThread.GridSet(grid, "Text", "Close");
 					Assert.Equal("Close", ControlRow("MessageDlg", "OK")["Text"].ToString());
 					Assert.Equal("Close", Ctl("OK").Text);
+
+					// A rename keeps the control's rows, found by the name before the edit.
+					int events = Rows("ControlEvent", "Dialog_='MessageDlg' AND Control_='OK'").Length;
+					Assert.True(events > 0);
+					UiThread.GridSet(grid, "Name", "CloseBtn");
+					Assert.Equal("Close", ControlRow("MessageDlg", "CloseBtn")["Text"].ToString());
+					Assert.Equal(events, Rows("ControlEvent", "Dialog_='MessageDlg' AND Control_='CloseBtn'").Length);
 				});
 			}
 			finally { Close(); }
@@ -552,13 +555,7 @@ namespace ObleNix.Tests
 				Ui(delegate
 				{
 					Select("MessageDlg");
-					ShowTab("ctlTabControl", "ctlTPEvents");
-					System.Windows.Forms.ComboBox controls = (System.Windows.Forms.ComboBox)UiThread.Get(Page, "ctlEventsControlsList");
-					foreach (object o in controls.Items)
-						if (((EventsControlsListItem)o).Name == "OK")
-							controls.SelectedItem = o;
-
-					ShowTab("ctlEventsTabControl", "ctlEventsTab");
+					ShowEventsOf("OK");
 					Click("cmpCMNewEvent_Click");
 					Assert.Equal("2", Rows("ControlEvent", "Dialog_='MessageDlg' AND Event='Reset'")[0]["Ordering"].ToString());
 					RightClick("ctlEventsTriggeredList", 1);
@@ -583,6 +580,29 @@ namespace ObleNix.Tests
 					RightClick("ctlConditionalActionsList", 0);
 					Click("cmpCMDelEvent_Click");
 					Assert.Empty(Rows("ControlCondition", "Dialog_='MessageDlg'"));
+				});
+			}
+			finally { Close(); }
+		}
+
+		[Fact]
+		public void EventsTab_EditInTheGrid_StoresTheEventItsArgumentAndCondition()
+		{
+			Open("EventEdit");
+			try
+			{
+				NewFromTemplate();
+				Ui(delegate
+				{
+					Select("MessageDlg");
+					ShowEventsOf("OK");
+					Click("cmpCMNewEvent_Click");
+					PropertyGrid grid = (PropertyGrid)UiThread.Get(Page, "ctlPropertyGrid");
+					RightClick("ctlEventsTriggeredList", 1);
+					UiThread.GridSet(grid, "Event", "NewDialog");
+					UiThread.GridSet(grid, "Argument", "MessageDlg");
+					UiThread.GridSet(grid, "Condition", "NOT Installed");
+					Assert.Single(Rows("ControlEvent", "Dialog_='MessageDlg' AND Control_='OK' AND Event='NewDialog' AND Argument='MessageDlg' AND Condition='NOT Installed'"));
 				});
 			}
 			finally { Close(); }

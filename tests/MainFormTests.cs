@@ -162,6 +162,33 @@ namespace ObleNix.Tests
 			Type t = target as Type ?? target.GetType();
 			t.GetField(field, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target is Type ? null : target, value);
 		}
+
+		/// <summary>
+		/// Edits a property in a property grid as the user does: selects its row, then sets the value
+		/// through the grid's own entry, which raises PropertyValueChanged.
+		/// </summary>
+		public static void GridSet(PropertyGrid grid, string property, object value)
+		{
+			GridItem item = FindGridItem((GridItem)typeof(PropertyGrid).GetProperty("RootGridItem", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(grid, null), property);
+			Assert.True(item != null, "No grid item " + property);
+			grid.SelectedGridItem = item;
+			object[] args = new object[] { value, null };
+			bool ok = (bool)item.GetType().GetMethod("SetValue", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, null, new Type[] { typeof(object), typeof(string).MakeByRefType() }, null).Invoke(item, args);
+			Assert.True(ok, "Grid refused " + property + ": " + args[1]);
+		}
+
+		private static GridItem FindGridItem(GridItem item, string property)
+		{
+			if (item.PropertyDescriptor != null && (item.PropertyDescriptor.Name == property || item.Label == property))
+				return item;
+			foreach (GridItem child in item.GridItems)
+			{
+				GridItem found = FindGridItem(child, property);
+				if (found != null)
+					return found;
+			}
+			return null;
+		}
 		#endregion
 	}
 

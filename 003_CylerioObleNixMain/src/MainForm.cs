@@ -496,7 +496,7 @@ namespace Cylerio.ObleNix.Main
 			this.ctlPnlOutputCombo = new System.Windows.Forms.Panel();
 			this.ctlCBOutput = new System.Windows.Forms.ComboBox();
 			this.ctlBtnSave = new NETXP.Controls.XPButton();
-			this.ctlPropertyGrid = new System.Windows.Forms.PropertyGrid();
+			this.ctlPropertyGrid = new Cylerio.ObleNix.Library.PropertyGridEx();
 			this.ctlTreeview = new NETXP.Controls.TreeViewEx();
 			this.ctlPnlTasks = new System.Windows.Forms.Panel();
 			this.ctlTaskList = new System.Windows.Forms.ListView();

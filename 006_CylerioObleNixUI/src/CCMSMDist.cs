@@ -79,7 +79,7 @@ namespace Cylerio.ObleNix.UI
 			this.cmpCMSep3 = new NETXP.Controls.Bars.CommandBarSeparatorItem();
 			this.cmpCMDeletecfg = new NETXP.Controls.Bars.CommandBarButtonItem();
 			this.ctlFillPanel = new System.Windows.Forms.Panel();
-			this.ctlPropertyGrid = new System.Windows.Forms.PropertyGrid();
+			this.ctlPropertyGrid = new Cylerio.ObleNix.Library.PropertyGridEx();
 			this.ctlLabelFillTop = new System.Windows.Forms.Label();
 			this.ctlLeftPanel = new System.Windows.Forms.Panel();
 			this.ctlConfigList = new System.Windows.Forms.ListView();

@@ -178,7 +178,7 @@ namespace Cylerio.ObleNix.UI
             this.ctlTabControl = new NETXP.Controls.Docking.TabControl();
             this.ctlTPConfigs = new NETXP.Controls.Docking.TabPage();
             this.ctlFillPanel = new System.Windows.Forms.Panel();
-            this.ctlPropertyGridTP1 = new System.Windows.Forms.PropertyGrid();
+            this.ctlPropertyGridTP1 = new Cylerio.ObleNix.Library.PropertyGridEx();
             this.ctlLabelFillTop = new System.Windows.Forms.Label();
             this.ctlLeftPanel = new System.Windows.Forms.Panel();
             this.ctlConfigList = new System.Windows.Forms.ListView();

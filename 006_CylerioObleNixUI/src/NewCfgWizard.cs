@@ -106,7 +106,7 @@ namespace Cylerio.ObleNix.UI
 			this.ctlTP1Desc = new System.Windows.Forms.Label();
 			this.ctlWelcomeTitle = new System.Windows.Forms.Label();
 			this.ctlTPBuildOptions = new System.Windows.Forms.TabPage();
-			this.ctlTP2Grid = new System.Windows.Forms.PropertyGrid();
+			this.ctlTP2Grid = new Cylerio.ObleNix.Library.PropertyGridEx();
 			this.ctlTP2Desc = new System.Windows.Forms.Label();
 			this.ctlTPBootStrap = new System.Windows.Forms.TabPage();
 			this.ctlTP3Grid = new System.Windows.Forms.PropertyGrid();
