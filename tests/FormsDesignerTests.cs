@@ -508,6 +508,33 @@ namespace ObleNix.Tests
 		}
 
 		[Fact]
+		public void PropertyGrid_RenameToAnotherControlsName_GoesToTheThreadExceptionAndLeavesTheRows()
+		{
+			Open("GridError");
+			try
+			{
+				NewFromTemplate();
+				Ui(delegate
+				{
+					Select("MessageDlg");
+					SelectControls("OK");
+					UiThread.GridSet((PropertyGrid)UiThread.Get(Page, "ctlPropertyGrid"), "Name", "Description");
+				});
+				lock (ide.Ui.Errors)
+				{
+					Assert.StartsWith("The control must have a unique name in this form.", Assert.Single(ide.Ui.Errors).Message);
+					ide.Ui.Errors.Clear();
+				}
+				Ui(delegate
+				{
+					ControlRow("MessageDlg", "OK");
+					ControlRow("MessageDlg", "Description");
+				});
+			}
+			finally { Close(); }
+		}
+
+		[Fact]
 		public void LayoutCommands_AlignSizeSpaceAndCenterWriteTheControlRows()
 		{
 			Open("Layout");

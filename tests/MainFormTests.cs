@@ -165,7 +165,8 @@ namespace ObleNix.Tests
 
 		/// <summary>
 		/// Edits a property in a property grid as the user does: selects its row, then sets the value
-		/// through the grid's own entry, which raises PropertyValueChanged.
+		/// through the grid's own entry, which raises PropertyValueChanged (Mono's entry answers
+		/// false, with no error, when the object's setter changed the value given).
 		/// </summary>
 		public static void GridSet(PropertyGrid grid, string property, object value)
 		{
@@ -174,7 +175,7 @@ namespace ObleNix.Tests
 			grid.SelectedGridItem = item;
 			object[] args = new object[] { value, null };
 			bool ok = (bool)item.GetType().GetMethod("SetValue", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, null, new Type[] { typeof(object), typeof(string).MakeByRefType() }, null).Invoke(item, args);
-			Assert.True(ok, "Grid refused " + property + ": " + args[1]);
+			Assert.True(ok || args[1] == null, "Grid refused " + property + ": " + args[1]);
 		}
 
 		private static GridItem FindGridItem(GridItem item, string property)

@@ -594,11 +594,13 @@ namespace Cylerio.ObleNix.UI {
 
 				if (project.Tables["CustomAction"].Select( "Action='" + newName.Replace( "'", "''" ) + "'" ).Length > 0) {
 					NETXP.Library.Msg.Notify( this, Application.ProductName, "The name specified for this custom action is not unique." );
+					PopulateGrid( r );
 					return;
 				}
 
 				if (Library.Utility.StandardActions.Contains( newName )) {
 					NETXP.Library.Msg.Notify( this, Application.ProductName, "The name specified is the name of a standard action." );
+					PopulateGrid( r );
 					return;
 				}
 

@@ -324,6 +324,7 @@ namespace Cylerio.ObleNix.UI
                 // check for unique name
                 if ( r.Table.Select( "Name='" + e.ChangedItem.Value.ToString().Replace( "'" , "''" ) + "'" ).Length > 0 ){
                     Msg.Notify( this , Application.ProductName , "The specified name is not unique." );
+                    PopulateGrid( r );
                     return;
                 }
                 r["Name"]   = objBinary.Name;

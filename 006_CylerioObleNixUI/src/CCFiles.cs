@@ -2060,6 +2060,13 @@ namespace Cylerio.ObleNix.UI
 				// as a reference. The old component is dropped once nothing else points to it.
 				rf["Component_"] = cmp;
 
+				// The file is no longer the old component's key
+				DataRow rc = project.Tables["Component"].Select("Component='" + oldgroup + "'")[0];
+				if (!oldgroup.Equals(cmp) && rc["KeyPath"].ToString().Equals(rf["File"].ToString()))
+				{
+					rc["KeyPath"] = null;
+				}
+
 				if (!IsCmpRefd(project, "Component", oldgroup))
 				{
 					// Delete component
