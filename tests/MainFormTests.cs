@@ -166,13 +166,19 @@ namespace ObleNix.Tests
 		/// <summary>
 		/// Edits a property in a property grid as the user does: selects its row, then sets the value
 		/// through the grid's own entry, which raises PropertyValueChanged (Mono's entry answers
-		/// false, with no error, when the object's setter changed the value given).
+		/// false, with no error, when the object's setter changed the value given). With modal, the
+		/// value comes from a modal editor, which disables the window while it is open.
 		/// </summary>
-		public static void GridSet(PropertyGrid grid, string property, object value)
+		public static void GridSet(PropertyGrid grid, string property, object value, bool modal = false)
 		{
 			GridItem item = FindGridItem((GridItem)typeof(PropertyGrid).GetProperty("RootGridItem", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(grid, null), property);
 			Assert.True(item != null, "No grid item " + property);
 			grid.SelectedGridItem = item;
+			if (modal)
+			{
+				grid.FindForm().Enabled = false;
+				grid.FindForm().Enabled = true;
+			}
 			object[] args = new object[] { value, null };
 			bool ok = (bool)item.GetType().GetMethod("SetValue", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, null, new Type[] { typeof(object), typeof(string).MakeByRefType() }, null).Invoke(item, args);
 			Assert.True(ok || args[1] == null, "Grid refused " + property + ": " + args[1]);

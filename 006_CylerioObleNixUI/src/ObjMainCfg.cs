@@ -30,6 +30,21 @@ namespace Cylerio.ObleNix.UI
 			folderBrowser.Description = "Please select an output path.";
 			folderBrowser.Style |= FolderNameEditor.FolderBrowserStyles.RestrictToFilesystem;
 		}
+
+		/// <summary>
+		/// Mono's FolderBrowser shows no dialog (its ShowDialog throws NotImplementedException, which
+		/// the grid swallows), so the folder is chosen in a FolderBrowserDialog with the prompt that
+		/// InitializeDialog gives.
+		/// </summary>
+		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
+		{
+			FolderBrowser folderBrowser = new FolderBrowser();
+			InitializeDialog(folderBrowser);
+			FolderBrowserDialog dialog = new FolderBrowserDialog();
+			dialog.Description = folderBrowser.Description;
+			dialog.SelectedPath = value as string;
+			return dialog.ShowDialog() == DialogResult.OK ? dialog.SelectedPath : value;
+		}
 	}
 
 	/// <summary>

@@ -20,6 +20,26 @@ namespace Cylerio.ObleNix.Library
 		private object value;
 		private object[] owners;
 		private bool pending;
+		private bool raising;
+		private bool refreshing;
+
+		/// <summary>
+		/// Mono's grid selects its objects again on Refresh, and Mono refreshes a control whenever
+		/// it is enabled or disabled, as a modal editor disables the window: the item being edited
+		/// stays the one kept.
+		/// </summary>
+		public override void Refresh()
+		{
+			refreshing = true;
+			try
+			{
+				base.Refresh();
+			}
+			finally
+			{
+				refreshing = false;
+			}
+		}
 
 		protected override void OnSelectedGridItemChanged(SelectedGridItemChangedEventArgs e)
 		{
@@ -37,6 +57,8 @@ namespace Cylerio.ObleNix.Library
 		{
 			if (e.ChangedItem == item && Object.Equals(e.OldValue, e.ChangedItem.Value))
 				e = new PropertyValueChangedEventArgs(e.ChangedItem, value);
+			pending = false;
+			raising = true;
 			try
 			{
 				base.OnPropertyValueChanged(e);
@@ -45,12 +67,17 @@ namespace Cylerio.ObleNix.Library
 			{
 				Application.OnThreadException(x);
 			}
-			pending = false;
+			finally
+			{
+				raising = false;
+			}
 			Keep(SelectedGridItem);
 		}
 
 		private void Keep(GridItem selected)
 		{
+			if (refreshing)
+				return;
 			if (owners != null)
 				foreach (object owner in owners)
 					if (owner != null)
@@ -70,7 +97,8 @@ namespace Cylerio.ObleNix.Library
 
 		private void ValueChanged(object sender, EventArgs e)
 		{
-			if (pending || !IsHandleCreated)
+			// Values that the handlers set are not edits in the grid.
+			if (pending || raising || !IsHandleCreated)
 				return;
 			pending = true;
 			GridItem changed = item;
