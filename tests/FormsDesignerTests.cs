@@ -508,21 +508,31 @@ namespace ObleNix.Tests
 		}
 
 		[Fact]
-		public void PropertyGrid_RenameToAnotherControlsName_GoesToTheThreadExceptionAndLeavesTheRows()
+		public void PropertyGrid_RenameToAnotherControlsName_IsShownByTheIdesExceptionHandlerAndLeavesTheRows()
 		{
+			// The handler that Main registers, with the lists of errors seen that Main makes, shows
+			// the error in a message box.
+			UiThread.Set(typeof(Cylerio.ObleNix.Main.MainForm), "AllExceptions", new System.Collections.Specialized.StringCollection());
+			UiThread.Set(typeof(Cylerio.ObleNix.Main.MainForm), "SafeExceptions", new System.Collections.Specialized.StringCollection());
+			System.Threading.ThreadExceptionEventHandler handler = (System.Threading.ThreadExceptionEventHandler)Delegate.CreateDelegate(typeof(System.Threading.ThreadExceptionEventHandler), typeof(Cylerio.ObleNix.Main.MainForm).GetMethod("Application_ThreadException", BindingFlags.NonPublic | BindingFlags.Static));
+			string shown = null;
 			Open("GridError");
+			Application.ThreadException += handler;
 			try
 			{
 				NewFromTemplate();
+				ide.Ui.Answers["MessageBoxForm"] = delegate(Form f) { shown = (string)UiThread.Get(f, "msgbox_text"); f.DialogResult = DialogResult.OK; return true; };
 				Ui(delegate
 				{
 					Select("MessageDlg");
 					SelectControls("OK");
 					UiThread.GridSet((PropertyGrid)UiThread.Get(Page, "ctlPropertyGrid"), "Name", "Description");
+					Application.DoEvents();
 				});
+				Assert.Contains("The control must have a unique name in this form.", shown);
 				lock (ide.Ui.Errors)
 				{
-					Assert.StartsWith("The control must have a unique name in this form.", Assert.Single(ide.Ui.Errors).Message);
+					Assert.Single(ide.Ui.Errors);
 					ide.Ui.Errors.Clear();
 				}
 				Ui(delegate
@@ -531,7 +541,11 @@ namespace ObleNix.Tests
 					ControlRow("MessageDlg", "Description");
 				});
 			}
-			finally { Close(); }
+			finally
+			{
+				Application.ThreadException -= handler;
+				Close();
+			}
 		}
 
 		[Fact]
