@@ -538,8 +538,30 @@ namespace ObleNix.Tests
 				Ui(delegate
 				{
 					ControlRow("MessageDlg", "OK");
-					ControlRow("MessageDlg", "Description");
+					object description = ControlRow("MessageDlg", "Description")["X"];
+					// The grid shows the control's own name again, and the next edit is its own.
+					PropertyGrid grid = (PropertyGrid)UiThread.Get(Page, "ctlPropertyGrid");
+					Assert.Equal("OK", ((ObjBaseCtl)grid.SelectedObject).Name);
+					UiThread.GridSet(grid, "Size", new Size(57, 17));
+					Assert.Equal("57", ControlRow("MessageDlg", "OK")["Width"].ToString());
+					Assert.Equal(description, ControlRow("MessageDlg", "Description")["X"]);
+
+					// The same for a form renamed to another form's name.
+					((ISelectionService)((ServiceContainer)UiThread.Get(Page, "serviceContainer")).GetService(typeof(ISelectionService))).SetSelectedComponents(new object[] { Surface });
+					UiThread.GridSet(grid, "Name", "CancelDlg");
+					Application.DoEvents();
+					Assert.Equal("MessageDlg", ((ObjDlg)grid.SelectedObject).Name);
+					UiThread.GridSet(grid, "Width", 371);
+					Application.DoEvents();
+					Assert.Equal("371", Rows("Dialog", "Dialog='MessageDlg'")[0]["Width"].ToString());
+					Assert.Single(Rows("Dialog", "Dialog='CancelDlg'"));
 				});
+				Assert.Contains("The form must have a unique name.", shown);
+				lock (ide.Ui.Errors)
+				{
+					Assert.Single(ide.Ui.Errors);
+					ide.Ui.Errors.Clear();
+				}
 			}
 			finally
 			{

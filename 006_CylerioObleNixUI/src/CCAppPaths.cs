@@ -267,7 +267,7 @@ namespace Cylerio.ObleNix.UI
 			// When FileName changes, the rows still hold the old name in their keys, so matching
 			// uses OldValue instead of the list text.
 			string path = ctlListView.SelectedItems[0].Text;
-			if (e.ChangedItem.Label.Equals("FileName")) {
+			if (e.ChangedItem.Label.Equals("Filename")) {
 				path = e.OldValue.ToString();
 			}
 			bool changed = false;
@@ -276,7 +276,7 @@ namespace Cylerio.ObleNix.UI
 					if (e.ChangedItem.Label.Equals("Path") && r["Name"] != null && r["Name"].ToString().Equals("Path")) {
 						r["Value"] = e.ChangedItem.Value;
 						changed = true;
-					} else if (e.ChangedItem.Label.Equals("FileName")) {
+					} else if (e.ChangedItem.Label.Equals("Filename")) {
 						// The unnamed default row holds the full file path, rebuilt here as
 						// "[Directory_]newname".
 						if (r["Name"] == null || r["Name"].ToString().Length <= 0) {
@@ -284,6 +284,7 @@ namespace Cylerio.ObleNix.UI
 								foreach (ListViewItem item in ctlListView.Items) {
 									if (item.Text.ToLower().Equals(e.ChangedItem.Value.ToString().ToLower())) {
 										Msg.Notify (this, Application.ProductName, "Cannot change name. An entry with that file name already exists.");
+										PopulateGrid ();
 										// Rows edited before the duplicate was found are kept, so
 										// they are saved and the list is reloaded before
 										// returning.
@@ -304,7 +305,7 @@ namespace Cylerio.ObleNix.UI
 							}
 						}
 					}
-					if (e.ChangedItem.Label.Equals("FileName")) {
+					if (e.ChangedItem.Label.Equals("Filename")) {
 						if ((object)e.ChangedItem != e.OldValue) {
 							string k = r["Key"].ToString();
 							k = k.Replace(path, e.ChangedItem.Value.ToString());

@@ -732,7 +732,7 @@ namespace Cylerio.ObleNix.UI
 			}
 			else if ( ctlTreeView.SelectedNode.ImageIndex==2 ) // MIME
 			{
-				if (e.ChangedItem.Label.Equals("ContentType"))
+				if (e.ChangedItem.Label.Equals("MIME content type"))
 				{
 					if (e.ChangedItem.Value.Equals(e.OldValue))
 					{
@@ -747,6 +747,7 @@ namespace Cylerio.ObleNix.UI
 							if ( dr1["ContentType"].Equals(e.ChangedItem.Value.ToString()) )
 							{
 								Msg.Notify(this, Application.ProductName, "The MIME type specified is not unique.");
+								PopulateGrid((DataRow)ctlTreeView.SelectedNode.Tag, 2);
 								return;
 							}
 						}

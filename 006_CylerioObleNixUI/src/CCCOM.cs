@@ -1148,7 +1148,7 @@ namespace Cylerio.ObleNix.UI
 			}
 			else if (ctlPropertyGrid.SelectedObject is Cylerio.ObleNix.UI.ObjTypeLib)
 			{
-				if (e.ChangedItem.Label.Equals("LibID"))
+				if (e.ChangedItem.Label.Equals("ID"))
 				{
 					// The old and new LibID go through Guid to get the braced upper-case stored
 					// form. Language is left unquoted because the column is numeric.

@@ -911,7 +911,7 @@ namespace Cylerio.ObleNix.UI
                 // the secure list and the new one is added, so the list always matches the action
                 // properties in use. The method returns early and leaves the other columns
                 // unwritten in this pass.
-                if (e.ChangedItem.Label.Equals("ActionProperty"))
+                if (e.ChangedItem.Label.Equals("Action property"))
                 {
                     // Without this check, an unchanged value would match the row's own
                     // ActionProperty in the loop below and be rejected as a duplicate.
@@ -920,7 +920,10 @@ namespace Cylerio.ObleNix.UI
                     foreach (DataRow r in project.Tables["Upgrade"].Rows)
                     {
                         if (r["ActionProperty"].ToString().Equals(e.ChangedItem.Value.ToString()))
+                        {
+                            this.UpdatePropertyGridTP3();
                             throw new ArgumentException("The specified property name is not unique.");
+                        }
                     }
                     Cylerio.ObleNix.Library.Utility.RemoveFromSecure(e.OldValue.ToString());
                     Cylerio.ObleNix.Library.Utility.AddToSecure(e.ChangedItem.Value.ToString());

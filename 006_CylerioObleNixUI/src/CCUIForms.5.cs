@@ -837,7 +837,10 @@ namespace Cylerio.ObleNix.UI
 						// Throwing here leaves the Control row and the related tables unchanged,
 						// because the update and rewrite below are never reached.
 						if(ctlsTable.Select("Dialog_='" + ctlTreeView.SelectedNode.Text + "' AND Control='" + ctl.Name + "'").Length > 0)
+						{
+							ctl.Name = key;
 							throw new ArgumentException("The control must have a unique name in this form.", "Name");
+						}
 					}
 				}
 

@@ -97,7 +97,10 @@ namespace Cylerio.ObleNix.UI
 				// Renaming to a name another dialog already uses is rejected before any row
 				// changes, so a failed rename leaves the tables untouched.
 				if(!drThis[0].ToString().Equals(dlg.Name) && project.Tables["Dialog"].Select("Dialog='"+dlg.Name+"'")!=null && project.Tables["Dialog"].Select("Dialog='"+dlg.Name+"'").Length>0)
+				{
+					dlg.Name = key;
 					throw new ArgumentException("The form must have a unique name.","Name");
+				}
 
 				// References to the old name in dependent tables are rewritten before the key
 				// column itself is changed, while the old value can still be read from the row.
