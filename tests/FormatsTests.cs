@@ -549,7 +549,7 @@ namespace ObleNix.Tests
 				object plugin = Plugin();
 				ide.Ui.Run(delegate { UiThread.Call(plugin, "cmpCMDebugRun_Click", null, EventArgs.Empty); });
 				string shown = "";
-				for (int i = 0; i < 100 && !shown.Contains("Action start"); i++)
+				for (int i = 0; i < 300 && !shown.Contains("Action start"); i++)
 				{
 					Thread.Sleep(200);
 					shown = ide.Ui.Run(delegate { return ide.Form.OutputCombo.Text + ": " + ide.Form.OutputText.Text; });

@@ -127,8 +127,19 @@ namespace ObleNix.Tests
 			return result;
 		}
 
+		/// <summary>
+		/// Ends the thread with its forms and timers: Application.OpenForms is one list for every
+		/// thread, and the tests of the other collections open their forms on threads of their own,
+		/// so no watcher may go through it while they run.
+		/// </summary>
 		public void Dispose()
 		{
+			host.Invoke((MethodInvoker)delegate
+			{
+				watcher.Stop();
+				Application.ExitThread();
+			});
+			thread.Join(TimeSpan.FromSeconds(30));
 		}
 
 		#region Reflection helpers
@@ -292,6 +303,8 @@ namespace ObleNix.Tests
 
 		public void Dispose()
 		{
+			Reset();
+			Ui.Dispose();
 		}
 	}
 
