@@ -228,6 +228,9 @@ namespace ObleNix.Tests
 			Directory.CreateDirectory(Work);
 			// A fresh profile: the settings live in isolated storage below XDG_CONFIG_HOME.
 			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Work, "config"));
+			// Mono's file dialogs open on the desktop folder and refuse every name while it is missing.
+			Directory.CreateDirectory(Path.Combine(Work, "Desktop"));
+			Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", Path.Combine(Work, "Desktop"));
 			Environment.SetEnvironmentVariable("CYLERIO_WEB_URL", "file://" + Path.Combine(AppFolder.App, "WebServer"));
 			Ui = new UiThread();
 			Ui.Answers["Trial"] = delegate(Form f)
