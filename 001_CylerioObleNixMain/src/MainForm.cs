@@ -2141,6 +2141,7 @@ namespace Cylerio.ObleNix.Main
 			SafeExceptions.Add("The directory identifier must be unique!");
 
 			cmdLine = args;
+			firstInstance = Process.GetProcessesByName(Process.GetCurrentProcess().ProcessName).Length <= 1;
 			Application.ThreadException +=new ThreadExceptionEventHandler(Application_ThreadException);
 			Application.Run(new MainForm());
 
@@ -2189,8 +2190,14 @@ namespace Cylerio.ObleNix.Main
 		/// Reset the settings.
 		/// </summary>
 		internal void ResetSettings() {
-			IsolatedStorageFile.GetUserStoreForAssembly().DeleteFile("Settings.xml");
+			IsolatedStorageFile.GetUserStoreForDomain().DeleteFile("Settings.xml");
+			Cylerio.ObleNix.Library.Settings old = this.settings;
 			InitSettings();
+			// The activation and the trial start are no preferences: they stay as they were.
+			this.settings.Encode = old.Encode;
+			this.settings.EncodeHelper = old.EncodeHelper;
+			this.settings.Balloon = old.Balloon;
+			SaveSettings();
 		}
 
 		/// <summary>
@@ -2216,7 +2223,7 @@ namespace Cylerio.ObleNix.Main
 		/// Reset the toolbar layout.
 		/// </summary>
 		internal void ResetToolbars() {
-			IsolatedStorageFile.GetUserStoreForAssembly().DeleteFile("Toolbar.xml");
+			IsolatedStorageFile.GetUserStoreForDomain().DeleteFile("Toolbar.xml");
 			toolbarWasReset = true;
 		}
 
@@ -2518,7 +2525,9 @@ namespace Cylerio.ObleNix.Main
 		/// <param name="prj">Project.</param>
 		/// <returns>Format plugin or null.</returns>
 		private IFormatPlugin FindProjectFormat(DataSet prj) {
-			string name = prj.DataSetName.Remove(prj.DataSetName.IndexOf("Data"), "Data".Length);
+			int dataIndex = prj.DataSetName.IndexOf("Data");
+			if (dataIndex < 0) return null;
+			string name = prj.DataSetName.Remove(dataIndex, "Data".Length);
 			foreach (IPlugin plugin in pluginMan.Plugins) {
 				if (plugin is IFormatPlugin) {
 					if (((IFormatPlugin)plugin).Format.Equals(name)) {

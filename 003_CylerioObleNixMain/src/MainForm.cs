@@ -1479,8 +1479,14 @@ namespace Cylerio.ObleNix.Main
 		/// </summary>
 		internal void ResetSettings()
 		{
-			IsolatedStorageFile.GetUserStoreForAssembly().DeleteFile("Settings.xml");
+			IsolatedStorageFile.GetUserStoreForDomain().DeleteFile("Settings.xml");
+			Cylerio.ObleNix.Library.Settings old = settings;
 			InitSettings();
+			// The activation and the trial start are no preferences: they stay as they were.
+			settings.Encode = old.Encode;
+			settings.EncodeHelper = old.EncodeHelper;
+			settings.Balloon = old.Balloon;
+			SaveSettings();
 		}
 
 		/// <summary>
@@ -1511,7 +1517,7 @@ namespace Cylerio.ObleNix.Main
 		/// </summary>
 		internal void ResetToolbars()
 		{
-			IsolatedStorageFile.GetUserStoreForAssembly().DeleteFile("Toolbar.xml");
+			IsolatedStorageFile.GetUserStoreForDomain().DeleteFile("Toolbar.xml");
 			toolbarWasReset = true;
 		}
 
@@ -1859,7 +1865,10 @@ namespace Cylerio.ObleNix.Main
 		/// <returns>The format plugin, or null if none matches</returns>
 		private IFormatPlugin FindProjectFormat(DataSet prj)
 		{
-			string fmt = prj.DataSetName.Remove(prj.DataSetName.IndexOf("Data"), "Data".Length);
+			int dataIndex = prj.DataSetName.IndexOf("Data");
+			if(dataIndex < 0)
+				return null;
+			string fmt = prj.DataSetName.Remove(dataIndex, "Data".Length);
 			foreach(Plugins.IPlugin plg in pluginMan.Plugins)
 				if((plg is IFormatPlugin)
 					&& (plg as IFormatPlugin).Format.Equals(fmt))
