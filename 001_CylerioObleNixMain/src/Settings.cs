@@ -676,7 +676,9 @@ namespace Cylerio.ObleNix.Main
 			// Takes the first two characters of the item text and trims them, so "1 minute" gives
 			// 1, "10 minutes" gives 10 and "30 minutes" gives 30. Every item must start with a
 			// number of at most two digits.
-			theSettings.AutoSaveMinutes = int.Parse(ctlCBAutosave.SelectedItem.ToString().Substring(0, 2).Trim());
+			// With no item selected, the stored interval is kept.
+			if (ctlCBAutosave.SelectedItem != null)
+				theSettings.AutoSaveMinutes = int.Parse(ctlCBAutosave.SelectedItem.ToString().Substring(0, 2).Trim());
 			theSettings.UseProxyServer = ctlChkProxy.Checked;
 			theSettings.ProxyHost = ctlTxtHost.Text;
 			// A port that is not a valid integer is stored as 80.

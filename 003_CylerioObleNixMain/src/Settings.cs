@@ -698,7 +698,9 @@ namespace Cylerio.ObleNix.Main
 			set.AutoSave = ctlChkAutosave.Checked;
 			// The first two characters hold the number. "1 minute" gives "1 ", trimmed to 1, and
 			// "30 minutes" gives 30.
-			set.AutoSaveMinutes = int.Parse(ctlCBAutosave.SelectedItem.ToString().Substring(0,2).Trim());
+			// With no item selected, the stored interval is kept.
+			if(ctlCBAutosave.SelectedItem != null)
+				set.AutoSaveMinutes = int.Parse(ctlCBAutosave.SelectedItem.ToString().Substring(0,2).Trim());
 			set.UseProxyServer = ctlChkProxy.Checked;
 			set.ProxyHost = ctlTxtHost.Text;
 	
