@@ -308,9 +308,12 @@ namespace Cylerio.ObleNix.Main
 						Library.WebUtility.InitializeProxySettings(settings);
 						
 						SendMail.SendMail mail = new SendMail.SendMail();
-						Cylerio.Support.Web.Authorize(mail);
+						StreamReader sr=null;
+						try
+						{
+							Cylerio.Support.Web.Authorize(mail);
 
-						StreamReader sr=new StreamReader(Cylerio.Support.Trace.GetPath());
+							sr=new StreamReader(Cylerio.Support.Trace.GetPath());
 						
 				
 						// The body is name, e-mail, type, problem and steps, followed by the whole
@@ -325,10 +328,14 @@ namespace Cylerio.ObleNix.Main
 							ctlStepsTxt.Text+Environment.NewLine+Environment.NewLine+sr.ReadToEnd(),
 							null,null,null,MailFormat.Text,MailPriority.High,null,null);
 						
-						sr.Close();
-						mail.Dispose();
+						}
+						finally
+						{
+							if (sr!=null) sr.Close();
+							mail.Dispose();
 
-						Environment.CurrentDirectory = originalpath;
+							Environment.CurrentDirectory = originalpath;
+						}
 				
 						Msg.Notify(this,Application.ProductName,"Your support request was submitted successfully. You should receive a response by e-mail within 3 business days.");
 					}
