@@ -51,8 +51,8 @@ namespace Cylerio.ObleNix.Converters
 				// Blocks until the drop-down closes, which happens on the first selection change.
 				edSvc.DropDownControl(lb);
 
-				// With no selection the property becomes null.
-				if (lb.SelectedItem == null) return null;
+				// With no selection the property keeps its value.
+				if (lb.SelectedItem == null) return value;
 				else
 				{
 					if (value != null) 

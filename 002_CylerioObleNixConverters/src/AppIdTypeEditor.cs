@@ -57,9 +57,9 @@ namespace Cylerio.ObleNix.Converters
 
                 edSvc.DropDownControl(lb);
 
-                // Nothing selected after the drop-down closes yields null, clearing the property.
+                // Nothing selected after the drop-down closes keeps the property's value.
                 if (lb.SelectedItem == null)
-                    return null;
+                    return value;
 
                 object obj = (object)lb.SelectedItem.ToString();
                 

@@ -49,7 +49,7 @@ namespace Cylerio.ObleNix.Converters
 				
 				if (lb.SelectedItem == null)
 				{
-					return null;
+					return value;
 				}
 				else
 				{

@@ -68,7 +68,7 @@ namespace Cylerio.ObleNix.Converters
                             return lb.SelectedItem.ToString();
                     }
                     else
-                        return null;
+                        return value;
                 }
             }
 

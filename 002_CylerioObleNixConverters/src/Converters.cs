@@ -70,14 +70,14 @@ namespace Cylerio.ObleNix.Converters
 				lb.Items.AddRange(items);
 				
 				// If value is not in the list this leaves nothing selected, so closing the
-				// drop-down without a pick returns null.
+				// drop-down without a pick keeps the value.
 				lb.SelectedItem = value;
 				
 				edSvc.DropDownControl(lb);
 				
-				// No selection, whether from an unknown starting value or no click, clears the
-				// property to null.
-				if(lb.SelectedItem==null) return null;
+				// No selection, whether from an unknown starting value or no click, keeps the
+				// property's value.
+				if(lb.SelectedItem==null) return value;
 				
 				if(value!=null)
 				{
@@ -259,7 +259,7 @@ namespace Cylerio.ObleNix.Converters
 				
 				edSvc.DropDownControl(lb);
 				
-				if(lb.SelectedItem==null) return null;
+				if(lb.SelectedItem==null) return value;
 				
 				if(value!=null)
 				{

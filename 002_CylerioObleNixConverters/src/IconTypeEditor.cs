@@ -50,9 +50,9 @@ namespace Cylerio.ObleNix.Converters
 
                 edSvc.DropDownControl(lb);
 
-                // No selection returns null and clears the property.
+                // No selection keeps the property's value.
                 if (lb.SelectedItem == null)
-                    return null;
+                    return value;
 
                 // Add new icon from file
                 if (lb.SelectedItem.ToString().Equals("< Add Icon From File... >"))

@@ -54,10 +54,10 @@ namespace Cylerio.ObleNix.Converters
 
 				edSvc.DropDownControl(lb);
 				
-				// Nothing selected, even after a pick of nothing, clears the property.
+				// Nothing selected, even after a pick of nothing, keeps the property's value.
 				if (lb.SelectedItem == null)
 				{
-					return null;
+					return value;
 				}
 				else
 				{

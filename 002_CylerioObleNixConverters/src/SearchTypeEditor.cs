@@ -171,7 +171,7 @@ namespace Cylerio.ObleNix.Converters
 
                 if(lb.SelectedItem == null)
                 {
-                    return null;
+                    return value;
                 }
 
                 //if value had been a null string("") it will give a false.

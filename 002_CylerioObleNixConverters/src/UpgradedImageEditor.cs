@@ -52,7 +52,7 @@ namespace Cylerio.ObleNix.Converters
 				
 				if (lb.SelectedItem == null)
 				{
-					return null;
+					return value;
 				}
 				else
 				{
