@@ -606,7 +606,22 @@ namespace Cylerio.ObleNix.Converters
             if(cmpOpenRTF.ShowDialog(this) == DialogResult.OK)
             {
                 // LoadFile with RichText expects valid RTF; a plain-text file fails there.
-                ctlRtfBox.LoadFile(cmpOpenRTF.FileName, RichTextBoxStreamType.RichText);
+                try
+                {
+                    ctlRtfBox.LoadFile(cmpOpenRTF.FileName, RichTextBoxStreamType.RichText);
+                }
+                catch(ArgumentException ex)
+                {
+                    MessageBox.Show(this, ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
+                catch(System.IO.IOException ex)
+                {
+                    MessageBox.Show(this, ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
+                catch(UnauthorizedAccessException ex)
+                {
+                    MessageBox.Show(this, ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
             }
         }
     }
