@@ -506,10 +506,13 @@ namespace Cylerio.ObleNix.Main
 					// Tag is the full path, so any other occurrence of the old label in it is
 					// replaced as well, directory names included.
 					string oldName = e.Node.Tag.ToString();
-					e.Node.Tag = e.Node.Tag.ToString().Replace(e.Node.Text, e.Label);
-					// Tag is updated before the move, so if File.Move throws, the node keeps
-					// pointing at a path that does not exist.
-					File.Move(oldName, e.Node.Tag.ToString());
+					string newName = e.Node.Tag.ToString().Replace(e.Node.Text, e.Label);
+					// Tag is updated after the move, so if File.Move throws, the node keeps
+					// pointing at its own file.
+					File.Move(oldName, newName);
+					e.Node.Tag = newName;
+					if (prevNodeTag == oldName)
+						prevNodeTag = newName;
 				}
 			}
 			catch(Exception ex)

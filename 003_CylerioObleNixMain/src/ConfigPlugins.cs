@@ -391,8 +391,11 @@ namespace Cylerio.ObleNix.Main
 					string orignodename = e.Node.Tag.ToString();
 					// The new label becomes the file name, so the node tag and the file on disk
 					// are kept in step by moving the file.
-					e.Node.Tag = Path.Combine(Path.GetDirectoryName(orignodename), e.Label + ".plugin.xml");
-					File.Move(orignodename, e.Node.Tag.ToString());
+					string newnodename = Path.Combine(Path.GetDirectoryName(orignodename), e.Label + ".plugin.xml");
+					File.Move(orignodename, newnodename);
+					e.Node.Tag = newnodename;
+					if (prevNodeTag == orignodename)
+						prevNodeTag = newnodename;
 				}
 			}
 			catch (Exception exc)
