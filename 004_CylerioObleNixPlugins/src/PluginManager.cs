@@ -67,19 +67,39 @@ namespace Cylerio.ObleNix.Plugins
 			string path = Application.StartupPath + @"\" + shortpath;
 			string[] plugin_files = Directory.GetFiles(path, "*.plugin.xml");
 			int	count = plugin_files.Length;
-			// Keys start after entries already in pluginTable, so a second call does not reuse
-			// keys. Every file, loaded or skipped, advances the counter; with two earlier entries,
+			// Keys start after the highest key already in pluginTable, so a second call does not reuse
+			// keys. Every file, loaded or skipped, advances the counter; with earlier keys 0 and 1,
 			// a disabled first file and a good second one, the good one gets key 3.
-			int pluginErrorCount = pluginTable.Count;
+			int pluginErrorCount = 0;
+			foreach (int key in pluginTable.Keys)
+				if (key >= pluginErrorCount)
+					pluginErrorCount = key + 1;
 
 			foreach (string plugin_file in plugin_files)
 			{
 				// Deserialize plugin-info
 				XmlSerializer xs = new XmlSerializer(typeof(PluginInfo));
 
-				TextReader tr = new StreamReader(plugin_file);
-				PluginInfo info = (PluginInfo)xs.Deserialize(tr);
-				tr.Close();
+				PluginInfo info;
+				try
+				{
+					TextReader tr = new StreamReader(plugin_file);
+					try
+					{
+						info = (PluginInfo)xs.Deserialize(tr);
+					}
+					finally
+					{
+						tr.Close();
+					}
+				}
+				catch
+				{
+					pluginErrorCount++;
+					if (throwException)
+						throw;
+					continue;
+				}
 
 				if (!info.Enabled)
 				{
@@ -93,8 +113,17 @@ namespace Cylerio.ObleNix.Plugins
 				// once.
 				if (!assembliesLoaded.Contains(fullPath))
 				{
-					a = Assembly.LoadFrom(fullPath);
-					assembliesLoaded.Add(fullPath, a);
+					try
+					{
+						a = Assembly.LoadFrom(fullPath);
+						assembliesLoaded.Add(fullPath, a);
+					}
+					catch
+					{
+						if (throwException)
+							throw;
+						a = null;
+					}
 				}
 				else a = (Assembly) assembliesLoaded[fullPath];
 
@@ -111,7 +140,7 @@ namespace Cylerio.ObleNix.Plugins
 				aversion = new Version(aversion.Major, aversion.Minor, aversion.Build);
 
 				Version reqversion = new Version(info.Version);
-				reqversion = new Version(reqversion.Major, reqversion.Minor, reqversion.Build);
+				reqversion = new Version(reqversion.Major, reqversion.Minor, Math.Max(reqversion.Build, 0));
 
 				// Fails only when the assembly is older than required; newer builds are accepted.
 				if (reqversion.CompareTo(aversion)>0)
