@@ -845,6 +845,8 @@ namespace Cylerio.ObleNix.UI
 							if (ushort.Parse(this.ctlTxtKeyCol.Text) <= 0 || ushort.Parse(this.ctlTxtKeyCol.Text) > 32)
 								throw new Exception();
 						}
+						else if (this.ctlChkFKey.Checked && this.ctlCmbType.SelectedIndex != 3 && this.ctlLstTables.Items.Count > 0)
+							throw new Exception();
 
 						this.OKBtn.Enabled = true;
 					}
@@ -948,6 +950,7 @@ namespace Cylerio.ObleNix.UI
 			// Names already listed are ignored, so each name appears once.
 			if (!this.ctlLstTables.Items.Contains(this.ctlTxtTblName.Text))
 				this.ctlLstTables.Items.Add(this.ctlTxtTblName.Text);
+			this.DoValidate();
 		}
 
 		private void ctlBtnTblDelete_Click(object sender, System.EventArgs e)
@@ -955,6 +958,7 @@ namespace Cylerio.ObleNix.UI
 			// The delete button is only enabled while an item is selected, so SelectedIndex is not
 			// -1 here.
 			this.ctlLstTables.Items.RemoveAt(this.ctlLstTables.SelectedIndex);
+			this.DoValidate();
 		}
 
 		private void ctlBtnAddValue_Click(object sender, System.EventArgs e)
