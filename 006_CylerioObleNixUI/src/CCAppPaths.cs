@@ -272,7 +272,7 @@ namespace Cylerio.ObleNix.UI
 			}
 			bool changed = false;
 			foreach (DataRow r in project.Tables["Registry"].Select("Root=2 AND Component_='" + ctlFilter.Component + "'")) {
-				if (r["Key"].ToString().ToLower().StartsWith("software\\microsoft\\windows\\currentversion\\app paths\\" + path.ToLower())) {
+				if (r["Key"].ToString().ToLower().Equals("software\\microsoft\\windows\\currentversion\\app paths\\" + path.ToLower())) {
 					if (e.ChangedItem.Label.Equals("Path") && r["Name"] != null && r["Name"].ToString().Equals("Path")) {
 						r["Value"] = e.ChangedItem.Value;
 						changed = true;
@@ -457,7 +457,7 @@ namespace Cylerio.ObleNix.UI
 				foreach (DataRow r in project.Tables["Registry"].Select("Root=2 AND Component_='" + ctlFilter.Component + "'")) {
 					// Only the first selected item's rows are removed, even when several are
 					// selected.
-					if (r["Key"].ToString().ToLower().StartsWith("software\\microsoft\\windows\\currentversion\\app paths\\" + ctlListView.SelectedItems[0].Text.ToLower())) {
+					if (r["Key"].ToString().ToLower().Equals("software\\microsoft\\windows\\currentversion\\app paths\\" + ctlListView.SelectedItems[0].Text.ToLower())) {
 						r.Delete ();
 					}
 				}
