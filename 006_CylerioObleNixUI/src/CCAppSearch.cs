@@ -481,6 +481,8 @@ namespace Cylerio.ObleNix.UI
 					if (row["Signature_"].ToString().Equals(e.ChangedItem.Value.ToString()))
 					{
 						Msg.Notify(this, Application.ProductName, "The name of this search must be unique.");
+						search.Name = delKeySig;
+						ctlPropertyGrid.Refresh();
 						// On a name clash this returns before any delete or add, so the project
 						// tables still hold the search under its old name.
 						return;

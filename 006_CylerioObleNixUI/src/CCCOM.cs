@@ -1204,6 +1204,8 @@ namespace Cylerio.ObleNix.UI
 						if (pmRow["ProgId"].Equals(e.ChangedItem.Value.ToString()))
 						{
 							NETXP.Library.Msg.Notify(this, Application.ProductName, "The program ID specified is not unique.");
+							((Cylerio.ObleNix.UI.ObjProgId)ctlPropertyGrid.SelectedObject).ProgId = e.OldValue.ToString();
+							ctlPropertyGrid.Refresh();
 							return;
 						}
 					}

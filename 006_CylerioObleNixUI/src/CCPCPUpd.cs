@@ -258,6 +258,7 @@ namespace Cylerio.ObleNix.UI
 					if (row["Upgraded"].ToString().Equals(e.ChangedItem.Value.ToString()))
 					{
 						Msg.Notify(this, Application.ProductName, "Another package already exists with this name.");
+						PopulateGrid();
 						return;
 					}
 				}
