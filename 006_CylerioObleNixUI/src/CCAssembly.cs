@@ -29,9 +29,6 @@ namespace Cylerio.ObleNix.UI
 		public CCAssembly()
 		{
 			InitializeComponent();
-			// This editor event is static, so collection edits made in the attribute editor are
-			// routed through the same write-back path as ordinary grid edits.
-			AssemblyAttributeCollectionTypeEditor.ValueChanged +=new EventHandler(AssemblyAttributeCollectionTypeEditor_ValueChanged);
 		}
 
 		/// <summary>
@@ -160,11 +157,15 @@ namespace Cylerio.ObleNix.UI
 
 		public void Attach()
 		{
+			// This editor event is static, so collection edits made in the attribute editor are
+			// routed through the same write-back path as ordinary grid edits. Detach removes it.
+			AssemblyAttributeCollectionTypeEditor.ValueChanged +=new EventHandler(AssemblyAttributeCollectionTypeEditor_ValueChanged);
 			LoadData();
 		}
 
 		public void Detach()
 		{
+			AssemblyAttributeCollectionTypeEditor.ValueChanged -=new EventHandler(AssemblyAttributeCollectionTypeEditor_ValueChanged);
 		}
 
 		public void RefreshContents()
@@ -254,7 +255,8 @@ namespace Cylerio.ObleNix.UI
 			ass.Component	= row["Component_"].ToString();
 			ass.Feature		= row["Feature_"].ToString();
 			// The Attributes column holds the integer value of AssemblyType.
-			ass.Type		= (AssemblyType)int.Parse(row["Attributes"].ToString());
+			if(row["Attributes"] != DBNull.Value)
+				ass.Type	= (AssemblyType)int.Parse(row["Attributes"].ToString());
 			
 			// If reading these columns fails, the property keeps its default value.
 			try{ass.Application = row["File_Application"].ToString();}catch(Exception){}
