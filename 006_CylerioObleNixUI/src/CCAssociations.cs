@@ -325,7 +325,7 @@ namespace Cylerio.ObleNix.UI
 				// Verbs and MIME types belong to an extension by name: their Extension_ column
 				// must equal the parent extension's text. This is why renaming an extension also
 				// rewrites dependent keys.
-				foreach (DataRow dr2 in project.Tables["Verb"].Select("Extension_='" + nodeExt.Text + "'"))
+				foreach (DataRow dr2 in project.Tables["Verb"].Select("Extension_='" + nodeExt.Text.Replace("'", "''") + "'"))
 				{
 					nodeVerb = new TreeNode(dr2["Verb"].ToString(), 1, 1);
 					nodeVerb.Tag = dr2;
@@ -334,7 +334,7 @@ namespace Cylerio.ObleNix.UI
 				}
 
 				TreeNode nodeMIME;
-				foreach (DataRow dr3 in project.Tables["MIME"].Select("Extension_='" + nodeExt.Text + "'"))
+				foreach (DataRow dr3 in project.Tables["MIME"].Select("Extension_='" + nodeExt.Text.Replace("'", "''") + "'"))
 				{
 					nodeMIME = new TreeNode(dr3["ContentType"].ToString(), 2, 2);
 					nodeMIME.Tag = dr3;
@@ -455,7 +455,7 @@ namespace Cylerio.ObleNix.UI
 				{
 					Utility.DelFKey(project, "Extension", ctlTreeView.SelectedNode.Text);
 
-					foreach (DataRow dr1 in project.Tables["Extension"].Select("Extension='" + ctlTreeView.SelectedNode.Text + "'"))
+					foreach (DataRow dr1 in project.Tables["Extension"].Select("Extension='" + ctlTreeView.SelectedNode.Text.Replace("'", "''") + "'"))
 					{
 						dr1.Delete();
 					}
@@ -545,7 +545,7 @@ namespace Cylerio.ObleNix.UI
 					string newName = e.Label;
 					string oldName = e.Node.Text;
 				
-					foreach (DataRow dr1 in project.Tables["Extension"].Select("Extension='" + oldName + "'"))
+					foreach (DataRow dr1 in project.Tables["Extension"].Select("Extension='" + oldName.Replace("'", "''") + "'"))
 					{
 						dr1["Extension"] = newName;
 					}
@@ -573,7 +573,7 @@ namespace Cylerio.ObleNix.UI
 				}
 				else
 				{				
-					foreach (DataRow dr1 in project.Tables["Verb"].Select("Extension_='" + e.Node.Parent.Text + "'"))
+					foreach (DataRow dr1 in project.Tables["Verb"].Select("Extension_='" + e.Node.Parent.Text.Replace("'", "''") + "'"))
 					{
 						if ( dr1["Verb"].Equals(e.Label) )
 						{
@@ -586,7 +586,7 @@ namespace Cylerio.ObleNix.UI
 					string newName = e.Label;
 					string oldName = e.Node.Text;
 				
-					foreach (DataRow dr1 in project.Tables["Verb"].Select("Verb='" + oldName + "' AND Extension_='" + e.Node.Parent.Text + "'"))
+					foreach (DataRow dr1 in project.Tables["Verb"].Select("Verb='" + oldName.Replace("'", "''") + "' AND Extension_='" + e.Node.Parent.Text.Replace("'", "''") + "'"))
 					{
 						dr1["Verb"] = newName;
 					}
@@ -609,7 +609,7 @@ namespace Cylerio.ObleNix.UI
 				}
 				else
 				{				
-					foreach (DataRow dr1 in project.Tables["MIME"].Select("Extension_='" + e.Node.Parent.Text + "'"))
+					foreach (DataRow dr1 in project.Tables["MIME"].Select("Extension_='" + e.Node.Parent.Text.Replace("'", "''") + "'"))
 					{
 						if ( dr1["ContentType"].Equals(e.Label) )
 						{
@@ -622,7 +622,7 @@ namespace Cylerio.ObleNix.UI
 					string newName = e.Label;
 					string oldName = e.Node.Text;
 				
-					foreach (DataRow dr1 in project.Tables["MIME"].Select("ContentType='" + oldName + "' AND Extension_='" + e.Node.Parent.Text + "'"))
+					foreach (DataRow dr1 in project.Tables["MIME"].Select("ContentType='" + oldName.Replace("'", "''") + "' AND Extension_='" + e.Node.Parent.Text.Replace("'", "''") + "'"))
 					{
 						dr1["ContentType"] = newName;
 					}
@@ -651,11 +651,12 @@ namespace Cylerio.ObleNix.UI
 							if ( dr1["Extension"].Equals(e.ChangedItem.Value.ToString()) )
 							{
 								Msg.Notify(this, Application.ProductName, "The extension specified is not unique.");
+								PopulateGrid((DataRow)ctlTreeView.SelectedNode.Tag, 0);
 								return;
 							}
 						}
 
-						foreach (DataRow dr1 in project.Tables["Extension"].Select("Extension='" + e.OldValue.ToString() + "'"))
+						foreach (DataRow dr1 in project.Tables["Extension"].Select("Extension='" + e.OldValue.ToString().Replace("'", "''") + "'"))
 						{
 							dr1["Extension"] = e.ChangedItem.Value.ToString();
 						}
@@ -695,16 +696,17 @@ namespace Cylerio.ObleNix.UI
 						// the same value as the parent node's text.
 						string ext = ((DataRow)ctlTreeView.SelectedNode.Tag)["Extension_"].ToString();
 
-						foreach (DataRow dr1 in project.Tables["Verb"].Select("Extension_='" + ext + "'"))
+						foreach (DataRow dr1 in project.Tables["Verb"].Select("Extension_='" + ext.Replace("'", "''") + "'"))
 						{
 							if ( dr1["Verb"].Equals(e.ChangedItem.Value.ToString()) )
 							{
 								Msg.Notify(this, Application.ProductName, "The verb specified is not unique.");
+								PopulateGrid((DataRow)ctlTreeView.SelectedNode.Tag, 1);
 								return;
 							}
 						}
 
-						foreach (DataRow dr1 in project.Tables["Verb"].Select("Verb='" + e.OldValue.ToString() + "' AND Extension_='" + ext + "'"))
+						foreach (DataRow dr1 in project.Tables["Verb"].Select("Verb='" + e.OldValue.ToString().Replace("'", "''") + "' AND Extension_='" + ext.Replace("'", "''") + "'"))
 						{
 							dr1["Verb"] = e.ChangedItem.Value.ToString();
 						}
@@ -742,7 +744,7 @@ namespace Cylerio.ObleNix.UI
 					{
 						string ext = ((DataRow)ctlTreeView.SelectedNode.Tag)["Extension_"].ToString();
 
-						foreach (DataRow dr1 in project.Tables["MIME"].Select("Extension_='" + ext + "'"))
+						foreach (DataRow dr1 in project.Tables["MIME"].Select("Extension_='" + ext.Replace("'", "''") + "'"))
 						{
 							if ( dr1["ContentType"].Equals(e.ChangedItem.Value.ToString()) )
 							{
@@ -752,7 +754,7 @@ namespace Cylerio.ObleNix.UI
 							}
 						}
 
-						foreach (DataRow dr1 in project.Tables["MIME"].Select("ContentType='" + e.OldValue.ToString() + "' AND Extension_='" + ext + "'"))
+						foreach (DataRow dr1 in project.Tables["MIME"].Select("ContentType='" + e.OldValue.ToString().Replace("'", "''") + "' AND Extension_='" + ext.Replace("'", "''") + "'"))
 						{
 							dr1["ContentType"] = e.ChangedItem.Value.ToString();
 						}
@@ -817,7 +819,7 @@ namespace Cylerio.ObleNix.UI
 
 				// Only names under the same extension count, so two extensions can each have a
 				// verb1.
-				foreach (DataRow dr1 in project.Tables["Verb"].Select("Extension_='" + ext + "'"))
+				foreach (DataRow dr1 in project.Tables["Verb"].Select("Extension_='" + ext.Replace("'", "''") + "'"))
 				{
 					strRC = "verb" + n;
 					if ( dr1["Verb"].ToString().Equals(strRC) )
@@ -844,7 +846,7 @@ namespace Cylerio.ObleNix.UI
 			{
 				found = false;
 
-				foreach (DataRow dr1 in project.Tables["MIME"].Select("Extension_='" + ext + "'"))
+				foreach (DataRow dr1 in project.Tables["MIME"].Select("Extension_='" + ext.Replace("'", "''") + "'"))
 				{
 					strRC = "mime/newtype" + n;
 					if ( dr1["ContentType"].ToString().Equals(strRC) )
