@@ -199,7 +199,7 @@ namespace Cylerio.ObleNix.UI
 				// from the end left by Write.
 				summaryInformation.Seek(0, System.IO.SeekOrigin.Begin);
 				Utility.SetSummaryProperty(summaryInformation, PropertyIDs.PID_COMMENTS, obj.Comments);
-				Utility.SetMSIField(project, "_Streams", "Data", "Name", "\x0005SummaryInformation", summaryInformation.GetBuffer());
+				Utility.SetMSIField(project, "_Streams", "Data", "Name", "\x0005SummaryInformation", summaryInformation.ToArray());
 				summaryInformation.Close();
 			}
 			catch (System.Exception)	{}
@@ -210,7 +210,7 @@ namespace Cylerio.ObleNix.UI
 				summaryInformation.Write(bSummaryInformation, 0, bSummaryInformation.Length);
 				summaryInformation.Seek(0, System.IO.SeekOrigin.Begin);
 				Utility.SetSummaryProperty(summaryInformation, PropertyIDs.PID_KEYWORDS, obj.Keywords);
-				Utility.SetMSIField(project, "_Streams", "Data", "Name", "\x0005SummaryInformation", summaryInformation.GetBuffer());
+				Utility.SetMSIField(project, "_Streams", "Data", "Name", "\x0005SummaryInformation", summaryInformation.ToArray());
 				summaryInformation.Close();
 			}
 			catch (System.Exception)	{}
@@ -221,7 +221,7 @@ namespace Cylerio.ObleNix.UI
 				summaryInformation.Write(bSummaryInformation, 0, bSummaryInformation.Length);
 				summaryInformation.Seek(0, System.IO.SeekOrigin.Begin);
 				Utility.SetSummaryProperty(summaryInformation, PropertyIDs.PID_AUTHOR, obj.Manufacturer);
-				Utility.SetMSIField(project, "_Streams", "Data", "Name", "\x0005SummaryInformation", summaryInformation.GetBuffer());
+				Utility.SetMSIField(project, "_Streams", "Data", "Name", "\x0005SummaryInformation", summaryInformation.ToArray());
 				summaryInformation.Close();
 			}
 			catch (System.Exception)	{}
@@ -232,15 +232,27 @@ namespace Cylerio.ObleNix.UI
 				{
 					sPlatform = "Intel64;";
 				}
-				// The template is written as "<platform>;1033", and the platform token is the only
-				// part that LoadData inspects.
-				sPlatform += "1033";
+				// The template is written as "<platform>;<languages>", keeping the stored language
+				// list (or 1033 if none), and the platform token is the only part that LoadData inspects.
+				string sLanguages = "1033";
+				try
+				{
+					byte[] bTemplate = (byte[])Utility.MapMSIField(project, "_Streams", "Data", "Name", "\x0005SummaryInformation");
+					System.IO.MemoryStream templateInput = new System.IO.MemoryStream(bTemplate);
+					string sTemplate = Utility.GetSummaryProperty(templateInput, PropertyIDs.PID_TEMPLATE).ToString();
+					templateInput.Close();
+					int iSeparator = sTemplate.IndexOf(';');
+					if (iSeparator > -1)
+						sLanguages = sTemplate.Substring(iSeparator + 1);
+				}
+				catch (System.Exception) {}
+				sPlatform += sLanguages;
 				byte[] bSummaryInformation = (byte[])Utility.MapMSIField(project, "_Streams", "Data", "Name", "\x0005SummaryInformation");
 				System.IO.MemoryStream summaryInformation = new System.IO.MemoryStream();
 				summaryInformation.Write(bSummaryInformation, 0, bSummaryInformation.Length);
 				summaryInformation.Seek(0, System.IO.SeekOrigin.Begin);
 				Utility.SetSummaryProperty(summaryInformation, PropertyIDs.PID_TEMPLATE, sPlatform);
-				Utility.SetMSIField(project, "_Streams", "Data", "Name", "\x0005SummaryInformation", summaryInformation.GetBuffer());
+				Utility.SetMSIField(project, "_Streams", "Data", "Name", "\x0005SummaryInformation", summaryInformation.ToArray());
 				summaryInformation.Close();
 			}
 			catch (System.Exception)	{}
@@ -251,7 +263,7 @@ namespace Cylerio.ObleNix.UI
 				summaryInformation.Write(bSummaryInformation, 0, bSummaryInformation.Length);
 				summaryInformation.Seek(0, System.IO.SeekOrigin.Begin);
 				Utility.SetSummaryProperty(summaryInformation, PropertyIDs.PID_SUBJECT, obj.Description);
-				Utility.SetMSIField(project, "_Streams", "Data", "Name", "\x0005SummaryInformation", summaryInformation.GetBuffer());
+				Utility.SetMSIField(project, "_Streams", "Data", "Name", "\x0005SummaryInformation", summaryInformation.ToArray());
 				summaryInformation.Close();
 			}
 			catch (System.Exception)	{}
