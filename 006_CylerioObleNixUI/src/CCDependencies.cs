@@ -359,6 +359,7 @@ namespace Cylerio.ObleNix.UI
 		{
 			// A project without ASFileSrc has no source paths to scan, so the whole panel is
 			// disabled instead of failing later.
+			ctlMainPanel.Enabled = true;
 			if(!project.Tables.Contains("ASFileSrc"))
 			{
 				Msg.Notify(this, Application.ProductName,
