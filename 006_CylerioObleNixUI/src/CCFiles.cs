@@ -527,6 +527,7 @@ namespace Cylerio.ObleNix.UI
             {
                 ctlFilter.Enabled = false;
             }
+            this.Enabled = true;
 
 			//Initialize controls
 			ctlPropertyGrid.SelectedObject = null;
@@ -538,12 +539,15 @@ namespace Cylerio.ObleNix.UI
 			// Select last selected folder, if one has been previously selected
 			if (SelectedDir != null && SelectedDir.Length > 0)
 			{
-				// The result is used without a null check, so SelectedDir must name a directory
-				// still in the tree. Callers set it to a parent or a new ID before reloading.
+				// A directory no longer in the tree (deleted in the Directory Editor) selects
+				// nothing here, and TARGETDIR is selected below.
 				TreeNode foundnode = DirEditor.FindNode(SelectedDir, ctlTreeView.Nodes);
-				foundnode.EnsureVisible();
-				ctlTreeView.SelectedNode = foundnode;
-				ctlTreeView.Refresh();
+				if (foundnode != null)
+				{
+					foundnode.EnsureVisible();
+					ctlTreeView.SelectedNode = foundnode;
+					ctlTreeView.Refresh();
+				}
 			}
 
 			// Build special dirs add menu
@@ -1503,6 +1507,7 @@ namespace Cylerio.ObleNix.UI
 				{
 					DataRow rf = project.Tables["File"].Select("File='" + obj.ID + "'")[0];
 
+					bool oldIsVersion = false;
 					// Check if this is supposed to be a keypath
 					// Then remove the keypath
 					try
@@ -1515,6 +1520,7 @@ namespace Cylerio.ObleNix.UI
 						if (rf["Version"] != null && rf["Version"].ToString().Length > 0)
 						{
 							Version fileVersion = new Version(rf["Version"].ToString());
+							oldIsVersion = true;
 						}
 
 						// Old version is not a companion file
@@ -1537,7 +1543,10 @@ namespace Cylerio.ObleNix.UI
 					{
 						// The version exists but is not a FileVersion
 					}
-					rf["Version"] = obj.CompanionFile;
+					if (!oldIsVersion || (obj.CompanionFile != null && obj.CompanionFile.Length > 0))
+					{
+						rf["Version"] = obj.CompanionFile;
+					}
 					rf["Language"] = obj.Languages;
 
 					int attr = 0;
@@ -2201,7 +2210,7 @@ namespace Cylerio.ObleNix.UI
 		private bool SelectStuff(string dir)
 		{
 			int lastIdx = -1;
-			if (ctlListView.SelectedItems != null && ctlListView.SelectedItems.Count > 0)
+			if (dir.Equals(SelectedDir) && ctlListView.SelectedItems != null && ctlListView.SelectedItems.Count > 0)
 			{
 				// Look for next matching one
 				lastIdx = ctlListView.SelectedItems[0].Index;
