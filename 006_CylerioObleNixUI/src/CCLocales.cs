@@ -304,12 +304,14 @@ namespace Cylerio.ObleNix.UI
 				// Language pack
 				ctlListView.Enabled		= true;
 				ctlCBLanguage.Enabled	= false;
+				OKBtn.Enabled = ctlListView.SelectedItems.Count > 0;
 			}
 			else
 			{
 				// Custom language
 				ctlListView.Enabled		= false;
 				ctlCBLanguage.Enabled = true;
+				OKBtn.Enabled = ctlCBLanguage.SelectedIndex >= 0;
 			} 
 		}
 
