@@ -320,9 +320,10 @@ namespace Cylerio.ObleNix.UI
 				{
 					string buildconfig = configs[0]["Value"].ToString(); 
 					// Quotes are doubled for the Select literal: Beta's becomes 'Beta''s'.
-					DataRow build = project.Tables ["ASBuildConfig"].Select ("Name='" + buildconfig.Replace ("'", "''") + "'")[0]; 
+					DataRow[] builds = project.Tables ["ASBuildConfig"].Select ("Name='" + buildconfig.Replace ("'", "''") + "'"); 
+					DataRow build = builds.Length > 0 ? builds[0] : null; 
 					// OutputPath is joined without a separator, so it must already end with one.
-					fullPath = build["OutputPath"].ToString() + 
+					fullPath = (build == null) ? null : build["OutputPath"].ToString() + 
 						"DISK1\\" + build["OutputFile"].ToString(); // assume a single-disk architecture
 					if (!File.Exists (fullPath)) 
 					{
@@ -385,7 +386,7 @@ namespace Cylerio.ObleNix.UI
 			if (prodHandle != IntPtr.Zero)
 			{
 				installThread.Abort (); 
-				// This lets the next tick close the package handle.
+				// This lets a tick close the package handle once the worker has ended.
 				installDone = true; 
 			}
 		}
@@ -447,17 +448,20 @@ namespace Cylerio.ObleNix.UI
 				sb = new StringBuilder(size); 
 				API.MsiRecordGetString(hData, 2, sb, ref size);
 				ctlProperties.Items.Add (new ListViewItem (new string[] {prop, sb.ToString()}, 0));
+				API.MsiCloseHandle (hData);
+				hData = IntPtr.Zero;
 			}
 			API.MsiCloseHandle (hData);
 			API.MsiViewClose (hView); 
+			API.MsiCloseHandle (hView);
 			API.MsiCloseHandle(hDatabase);
 		}
 
 		private void cmpDebugTimer_Tick(object sender, System.EventArgs e)
 		{
 			// The handle is closed here on the UI thread, only after the worker has set
-			// installDone. Clearing prodHandle marks the panel idle and lets AutoStart run again.
-			if ((prodHandle != IntPtr.Zero) && installDone)
+			// installDone and the worker thread has ended. Clearing prodHandle marks the panel idle and lets AutoStart run again.
+			if ((prodHandle != IntPtr.Zero) && installDone && !installThread.IsAlive)
 			{
 				RefreshPropertiesAndLog(); // the end of the run, which may come before any tick
 				API.MsiCloseHandle (prodHandle);
