@@ -658,11 +658,15 @@ namespace Cylerio.ObleNix.UI
 
 		private void cmpCMCreatecopy_Click(object sender, System.EventArgs e)
 		{
-			ObjMSMBuild o = (ObjMSMBuild)ctlPropertyGrid.SelectedObject;
+			ObjMSMBuild o = ctlPropertyGrid.SelectedObject as ObjMSMBuild;
+			if (o == null)
+				return;
 			string oldName = o.Name;
 			// The grid object is renamed only while the copy row is added, then restored so the
 			// grid keeps showing the original.
 			o.Name = "CopyOf" + o.Name;
+			while (project.Tables["ASBuildConfig"].Select("Name='" + EscapeFilterValue(o.Name) + "'").Length > 0)
+				o.Name = "CopyOf" + o.Name;
 			
 			CreateNew(o);
 			o.Name = oldName;
