@@ -589,6 +589,7 @@ namespace Cylerio.ObleNix.UI
 							ObjMSMExclus exclusion = new ObjMSMExclus();
 							exclusion.MinVersion = row["ExcludedMinVersion"].ToString();
 							exclusion.MaxVersion = row["ExcludedMaxVersion"].ToString();
+							ctlTreeView.SelectedNode = e.Node;
 							ctlPropertyGrid.SelectedObject = exclusion;
 						}
 					}
