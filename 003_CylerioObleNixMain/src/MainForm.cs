@@ -3188,8 +3188,8 @@ namespace Cylerio.ObleNix.Main
 						string col = dr[0].ToString();
 						if(table.Equals("Directory") && col.Equals("TARGETDIR"))
 							continue;
-						string suffix = "." 
-							+ prj.Tables["ModuleSignature"].Rows[0]["ModuleID"].ToString().Split('.')[1];
+						string moduleID = prj.Tables["ModuleSignature"].Rows[0]["ModuleID"].ToString();
+						string suffix = moduleID.Substring(moduleID.LastIndexOf('.'));
 						if(!col.EndsWith(suffix))
 						{
 							if(prj.Tables.Contains("ASNoSuffix"))
@@ -3413,8 +3413,8 @@ namespace Cylerio.ObleNix.Main
 				foreach(DataRow fil in prj.Tables["File"].Rows)
 				{
 					string fileKey = fil["File"].ToString();
-					string srcKey = fileKey
-						+ "." + prj.Tables["ModuleSignature"].Rows[0]["ModuleID"].ToString().Split('.')[1];
+					string moduleID = prj.Tables["ModuleSignature"].Rows[0]["ModuleID"].ToString();
+					string srcKey = fileKey + moduleID.Substring(moduleID.LastIndexOf('.'));
 					prj.Tables["ASFileSrc"].Rows.Add(new object[] { fileKey, varPath, srcKey } );
 				}
 			}

@@ -141,14 +141,17 @@ namespace Cylerio.ObleNix.UI
 
 			try {
 				// The stored identifier is the module name, a dot, then the GUID with underscores
-				// in place of dashes. Only the part after the first dot is read, so a name holding
-				// a dot would give the wrong part here.
-				string guidText = "{" + msm["ModuleID"].ToString().Split('.')[1].Replace("_", "-").ToLower() + "}";
+				// in place of dashes. Only the part after the last dot is read, since the name may
+				// itself hold dots.
+				string moduleIDText = msm["ModuleID"].ToString();
+				string guidText = "{" + moduleIDText.Substring(moduleIDText.LastIndexOf('.') + 1).Replace("_", "-").ToLower() + "}";
 				obj.ModuleID = new System.Guid(guidText);
 			} catch (Exception) {}
 
 			try {
-				string nameText = msm["ModuleID"].ToString().Split('.')[0];
+				string moduleIDText = msm["ModuleID"].ToString();
+				int lastDot = moduleIDText.LastIndexOf('.');
+				string nameText = lastDot > -1 ? moduleIDText.Substring(0, lastDot) : moduleIDText;
 				obj.ModuleName = nameText;
 			} catch (Exception) {}
 
@@ -180,9 +183,8 @@ namespace Cylerio.ObleNix.UI
 				newSummary.Write(oldSummary, 0, oldSummary.Length);
 				newSummary.Seek(0, SeekOrigin.Begin);
 				Utility.SetSummaryProperty(newSummary, PropertyIDs.PID_COMMENTS, obj.Comments);
-				// GetBuffer returns the whole internal buffer, which can be longer than the
-				// written length, so the stored stream may carry unused trailing bytes.
-				Utility.SetMSIField(this.project, "_Streams", "Data", "Name", "\x05SummaryInformation", newSummary.GetBuffer());
+				// ToArray copies only the bytes written, not the spare buffer capacity.
+				Utility.SetMSIField(this.project, "_Streams", "Data", "Name", "\x05SummaryInformation", newSummary.ToArray());
 				newSummary.Close();
 			} catch (Exception) {
 			}
@@ -193,7 +195,7 @@ namespace Cylerio.ObleNix.UI
 				newSummary.Write(oldSummary, 0, oldSummary.Length);
 				newSummary.Seek(0, SeekOrigin.Begin);
 				Utility.SetSummaryProperty(newSummary, PropertyIDs.PID_KEYWORDS, obj.Keywords);
-				Utility.SetMSIField(this.project, "_Streams", "Data", "Name", "\x05SummaryInformation", newSummary.GetBuffer());
+				Utility.SetMSIField(this.project, "_Streams", "Data", "Name", "\x05SummaryInformation", newSummary.ToArray());
 				newSummary.Close();
 			} catch (Exception) {
 			}
@@ -204,7 +206,7 @@ namespace Cylerio.ObleNix.UI
 				newSummary.Write(oldSummary, 0, oldSummary.Length);
 				newSummary.Seek(0, SeekOrigin.Begin);
 				Utility.SetSummaryProperty(newSummary, PropertyIDs.PID_AUTHOR, obj.Manufacturer);
-				Utility.SetMSIField(this.project, "_Streams", "Data", "Name", "\x05SummaryInformation", newSummary.GetBuffer());
+				Utility.SetMSIField(this.project, "_Streams", "Data", "Name", "\x05SummaryInformation", newSummary.ToArray());
 				newSummary.Close();
 			} catch (Exception) {
 			}
@@ -222,7 +224,7 @@ namespace Cylerio.ObleNix.UI
 				newSummary.Write(oldSummary, 0, oldSummary.Length);
 				newSummary.Seek(0, SeekOrigin.Begin);
 				Utility.SetSummaryProperty(newSummary, PropertyIDs.PID_TEMPLATE, templateText);
-				Utility.SetMSIField(this.project, "_Streams", "Data", "Name", "\x05SummaryInformation", newSummary.GetBuffer());
+				Utility.SetMSIField(this.project, "_Streams", "Data", "Name", "\x05SummaryInformation", newSummary.ToArray());
 				newSummary.Close();
 			} catch (Exception) {
 			}
