@@ -491,6 +491,7 @@ namespace Cylerio.ObleNix.UI
 			ctlSelModuleInfo.ClearInfo();
 			cmpCMProperties.Enabled = false;
 			ctlFeatTreeView.Enabled = false;
+			UncheckAllFeatures(ctlFeatTreeView.Nodes);
 			if (e.Node != null)
 			{
 				ctlSelModuleInfo.PopulateFromObject(e.Node.Tag);
@@ -683,6 +684,7 @@ namespace Cylerio.ObleNix.UI
 					ctlFeatTreeView.Enabled = true;	
 					cmpCMProperties.Enabled = true;
 
+					UncheckAllFeatures(ctlFeatTreeView.Nodes);
 					machineChecking = true;
 					// Starts the module on the first top-level feature, so GetSelFeatures below
 					// never passes an empty feature list.
@@ -704,6 +706,7 @@ namespace Cylerio.ObleNix.UI
 					Utility.AddModule(pkg.ModuleID, pkg.Language, pkg.Version, GetSelFeatures(null, ctlFeatTreeView.Nodes), pkg.Dependencies, fullPath);
 					SaveData();	// Do this before checking otherwise some lusey computers get recursion
 					DoChecking();
+					ctlTreeView.SelectedNode = e.Node;
 				}
 				else
 				{
