@@ -63,8 +63,6 @@ namespace Cylerio.ObleNix.UI {
 
 		public CCODBC() {
 			InitializeComponent();
-			// Changes committed in the attribute collection editor are routed to this control.
-			ODBCAttributeCollectionTypeEditor.ValueChanged += new EventHandler(this.ODBCAttributeCollectionTypeEditor_ValueChanged);
 		}
 
 		/// <summary> 
@@ -469,6 +467,9 @@ namespace Cylerio.ObleNix.UI {
 			Utility.AttachEditMenu(mainForm, cmpTP1ContextMenu);
 			ctlPropertyGrid = mainForm.PropertyGrid;
 			ctlPropertyGrid.PropertyValueChanged += new PropertyValueChangedEventHandler(ctlPropertyGrid_PropertyValueChanged);
+			// Changes committed in the attribute collection editor are routed to this control
+			// while it is attached.
+			ODBCAttributeCollectionTypeEditor.ValueChanged += new EventHandler(this.ODBCAttributeCollectionTypeEditor_ValueChanged);
 			LoadData();
 		}
 
@@ -477,6 +478,7 @@ namespace Cylerio.ObleNix.UI {
 			Utility.DelPropertiesItem(cmpTP2ContextMenu);
 			Utility.DetachEditMenus(mainForm);
 			ctlPropertyGrid.PropertyValueChanged -= new PropertyValueChangedEventHandler(ctlPropertyGrid_PropertyValueChanged);
+			ODBCAttributeCollectionTypeEditor.ValueChanged -= new EventHandler(this.ODBCAttributeCollectionTypeEditor_ValueChanged);
 		}
 
 		/// <summary>
@@ -501,6 +503,7 @@ namespace Cylerio.ObleNix.UI {
 				this.Enabled = false;
 				return;
 			}
+			this.Enabled = true;
 			if (ctlFilter.FeatureCombo.SelectedIndex < 0) {
 				ctlFilter.Enabled = false;
 			}
@@ -609,7 +612,7 @@ namespace Cylerio.ObleNix.UI {
 
 			// Data sources refer to their driver by description, not by key. Every DSN that names
 			// the old text must be moved to the new label before the driver row itself is renamed.
-			foreach( DataRow row in project.Tables["ODBCDataSource"].Select("DriverDescription='"+e.Node.Text+"'")) {
+			foreach( DataRow row in project.Tables["ODBCDataSource"].Select("DriverDescription='"+e.Node.Text.Replace("'","''")+"'")) {
 				row["DriverDescription"] = e.Label;
 			}
 
@@ -745,7 +748,7 @@ namespace Cylerio.ObleNix.UI {
 					}
 					// Same cascade as a label rename: data sources that name the old driver
 					// description are moved to the new one first.
-					foreach(DataRow row in project.Tables["ODBCDataSource"].Select("DriverDescription='"+e.OldValue.ToString()+"'")) {
+					foreach(DataRow row in project.Tables["ODBCDataSource"].Select("DriverDescription='"+e.OldValue.ToString().Replace("'","''")+"'")) {
 						row["DriverDescription"] = e.ChangedItem.Value.ToString();
 					}
 					driverrow["Description"] = e.ChangedItem.Value.ToString();
@@ -1093,6 +1096,7 @@ namespace Cylerio.ObleNix.UI {
 					// throw on a duplicate key.
 					driversAndAttrs.Add(desc.ToString(),new string(attrs).Split(new char[] {'\0'}));
 				}
+				Array.Clear(attrs, 0, attrs.Length);
 				retval = SQLInterop.SQLDrivers(henv,(int)(int)SQLFetch.SQL_FETCH_NEXT,desc,200,ref e2, attrs, 1024, ref len1);
 			}
 			// The environment handle is freed before the dialog opens; the enumeration results are
@@ -1142,7 +1146,7 @@ namespace Cylerio.ObleNix.UI {
 				string odbcKey = CreateDriverKey(drvName);
 				RegistryKey driverKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\ODBC\\ODBCINST.INI\\"+drvName);
 				string drvFile = driverKey.GetValue("Driver").ToString();
-				string setupFile = driverKey.GetValue("Setup").ToString();
+				string setupFile = driverKey.GetValue("Setup", drvFile).ToString();
 				driverKey.Close();
 				// When the driver and setup entries name the same file, one File row serves both;
 				// otherwise each file gets its own File and ASFileSrc row.
@@ -1398,9 +1402,8 @@ namespace Cylerio.ObleNix.UI {
 
 		private void cmpCMRenameTP1_Click(object sender, System.EventArgs e) {
 			if (cmpCMRenameTP1.Enabled) {
-				// The driver tree is checked first; the DSN tree is used only when no driver node
-				// is selected.
-				if (ctlTP1TreeViewDrivers.SelectedNode != null) {
+				// The grid object shows which tree was selected last; that tree's node is edited.
+				if (ctlPropertyGrid.SelectedObject is ObjODBCDriver) {
 					ctlTP1TreeViewDrivers.SelectedNode.BeginEdit();
 				} else {
 					ctlTP1TreeViewDSN.SelectedNode.BeginEdit();
@@ -1505,7 +1508,7 @@ namespace Cylerio.ObleNix.UI {
 				string odbcKey = CreateXlatorKey(xlatorName);
 				RegistryKey xlatorKey2 = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\ODBC\\ODBCINST.INI\\"+xlatorName);
 				string xlatorFile = xlatorKey2.GetValue("Translator").ToString();
-				string setupFile = xlatorKey2.GetValue("Setup").ToString();
+				string setupFile = xlatorKey2.GetValue("Setup", xlatorFile).ToString();
 				xlatorKey2.Close();
 				if (xlatorFile.Equals(setupFile)) { // Only one file
 					int ins = Utility.GetMaxSequence();
