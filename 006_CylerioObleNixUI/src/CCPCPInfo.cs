@@ -270,9 +270,9 @@ namespace Cylerio.ObleNix.UI
 				ms.Write(tmpObj, 0, tmpObj.Length);
 				ms.Seek(0, SeekOrigin.Begin);
 				Utility.SetSummaryProperty(ms, PropertyIDs.PID_COMMENTS, obj.Comments);
-				// GetBuffer returns the stream's whole internal buffer, which can be longer than
-				// the data written, so the stored stream may carry trailing bytes.
-				Cylerio.ObleNix.Library.Utility.SetMSIField(project, "_Streams", "Data", "Name", "\x0005SummaryInformation", ms.GetBuffer());
+				// ToArray copies only the bytes written, so the stored stream holds no spare
+				// buffer capacity.
+				Cylerio.ObleNix.Library.Utility.SetMSIField(project, "_Streams", "Data", "Name", "\x0005SummaryInformation", ms.ToArray());
 				ms.Close();
 			}
 			catch (System.Exception) {}
@@ -285,7 +285,7 @@ namespace Cylerio.ObleNix.UI
 				ms.Write(tmpObj, 0, tmpObj.Length);
 				ms.Seek(0, SeekOrigin.Begin);
 				Utility.SetSummaryProperty(ms, PropertyIDs.PID_SUBJECT, obj.Description);
-				Cylerio.ObleNix.Library.Utility.SetMSIField(project, "_Streams", "Data", "Name", "\x0005SummaryInformation", ms.GetBuffer());
+				Cylerio.ObleNix.Library.Utility.SetMSIField(project, "_Streams", "Data", "Name", "\x0005SummaryInformation", ms.ToArray());
 				ms.Close();
 			}
 			catch (System.Exception) {}
@@ -298,7 +298,7 @@ namespace Cylerio.ObleNix.UI
 				ms.Write(tmpObj, 0, tmpObj.Length);
 				ms.Seek(0, SeekOrigin.Begin);
 				Utility.SetSummaryProperty(ms, PropertyIDs.PID_AUTHOR, obj.Manufacturer);
-				Cylerio.ObleNix.Library.Utility.SetMSIField(project, "_Streams", "Data", "Name", "\x0005SummaryInformation", ms.GetBuffer());
+				Cylerio.ObleNix.Library.Utility.SetMSIField(project, "_Streams", "Data", "Name", "\x0005SummaryInformation", ms.ToArray());
 				ms.Close();
 			}
 			catch (System.Exception) {}

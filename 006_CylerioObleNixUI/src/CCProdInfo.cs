@@ -538,7 +538,7 @@ namespace Cylerio.ObleNix.UI
 				st.Write(buff, 0, buff.Length);
 				st.Seek(0, SeekOrigin.Begin);
 				Cylerio.ObleNix.Library.Utility.SetSummaryProperty(st, PropertyIDs.PID_KEYWORDS, obj.Keywords);
-				Cylerio.ObleNix.Library.Utility.SetMSIField(project, "_Streams", "Data", "Name", "\x0005SummaryInformation", st.GetBuffer());
+				Cylerio.ObleNix.Library.Utility.SetMSIField(project, "_Streams", "Data", "Name", "\x0005SummaryInformation", st.ToArray());
 				st.Close();
 			}
 			catch(Exception)
@@ -571,7 +571,7 @@ namespace Cylerio.ObleNix.UI
 				st.Write(buff, 0, buff.Length);
 				st.Seek(0, SeekOrigin.Begin);
 				Cylerio.ObleNix.Library.Utility.SetSummaryProperty(st, PropertyIDs.PID_TEMPLATE, platform);
-				Cylerio.ObleNix.Library.Utility.SetMSIField(project, "_Streams", "Data", "Name", "\x0005SummaryInformation", st.GetBuffer());
+				Cylerio.ObleNix.Library.Utility.SetMSIField(project, "_Streams", "Data", "Name", "\x0005SummaryInformation", st.ToArray());
 				st.Close();
 			}
 			catch(Exception)
@@ -588,7 +588,7 @@ namespace Cylerio.ObleNix.UI
 				st.Write(buff, 0, buff.Length);
 				st.Seek(0, SeekOrigin.Begin);
 				Cylerio.ObleNix.Library.Utility.SetSummaryProperty(st, PropertyIDs.PID_REVNUMBER, obj.ProductCode.ToString("B").ToUpper());
-				Cylerio.ObleNix.Library.Utility.SetMSIField(project, "_Streams", "Data", "Name", "\x0005SummaryInformation", st.GetBuffer());
+				Cylerio.ObleNix.Library.Utility.SetMSIField(project, "_Streams", "Data", "Name", "\x0005SummaryInformation", st.ToArray());
 				st.Close();
 			}
 			catch(Exception)
