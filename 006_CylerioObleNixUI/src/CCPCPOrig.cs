@@ -246,6 +246,7 @@ namespace Cylerio.ObleNix.UI
 					if (R["Target"].ToString().Equals(e.ChangedItem.Value.ToString()))
 					{
 						Msg.Notify(this, Application.ProductName, "Another package already exists with this name.");
+						PopulateGrid();
 						return;
 					}
 				}
@@ -534,18 +535,22 @@ namespace Cylerio.ObleNix.UI
 		
 		private void DeleteTarget(DataRow r)
 		{
+			string target = r["Target"].ToString();
 			// Removes the linked upgraded image, its family and their dependent rows.
 			DeleteUpgraded(project, r["Upgraded"].ToString());
 
 			try
 			{
-				foreach (DataRow R in project.Tables["TargetFiles_OptionalData"].Select("Target='" + EscapeFilter(r["Target"].ToString()) + "'"))
+				foreach (DataRow R in project.Tables["TargetFiles_OptionalData"].Select("Target='" + EscapeFilter(target) + "'"))
 					R.Delete();
 				project.Tables["TargetFiles_OptionalData"].AcceptChanges();
 			}
 			catch (Exception) {}
-			r.Delete();
-			project.Tables["TargetImages"].AcceptChanges();
+			if (r.RowState != DataRowState.Detached)
+			{
+				r.Delete();
+				project.Tables["TargetImages"].AcceptChanges();
+			}
 		}
 
 		public static void UpdateUpgraded(DataSet project, string oldName, string newName)
