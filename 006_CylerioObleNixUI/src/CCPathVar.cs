@@ -308,6 +308,8 @@ namespace Cylerio.ObleNix.UI
 					if ( row["ASPathVar"].ToString().Equals( e.ChangedItem.Value.ToString() ) )
 					{
 						Msg.Notify(this, Application.ProductName, "Another path variable already exists with this name.");
+						// Reload the grid from the row so the rejected name is discarded.
+						PopulateGrid();
 						// Rejecting the new name returns before the row and the file references
 						// are touched.
 						return;
