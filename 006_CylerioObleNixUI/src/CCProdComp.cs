@@ -318,6 +318,7 @@ namespace Cylerio.ObleNix.UI
 			{
 				TreeNode t = ctlTreeView.SelectedNode;
 				ObjComp f = (ObjComp)ctlTreeView.SelectedNode.Tag;
+				string oldName = f.Name;
 				f.Name = e.Label;
 				try
 				{
@@ -326,6 +327,7 @@ namespace Cylerio.ObleNix.UI
 				catch(Exception x)
 				{
 					e.CancelEdit = true;
+					f.Name = oldName;
 					mainForm.HandleException(x, ErrorLevel.Warning);
 					// Clearing and then restoring the selection makes AfterSelect run again, which
 					// refreshes the property grid and the menu state for the node.
