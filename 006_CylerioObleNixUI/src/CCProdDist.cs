@@ -137,14 +137,6 @@ namespace Cylerio.ObleNix.UI
         {
             InitializeComponent();
 
-            // These editors are reached through their types rather than an instance, and their
-            // events drive saving of the requirement and string collections.
-            RequirementCollectionEditor.ValueChanged += new EventHandler(RequirementCollectionEditor_ValueChanged);
-            BootStrapStringCollectionEditor.ValueChanged += new EventHandler(BootStrapStringCollectionEditor_ValueChanged);
-
-            RequirementCollectionEditor.Cancelled += new EventHandler(RequirementCollectionEditor_Cancelled);
-            BootStrapStringCollectionEditor.Cancelled += new EventHandler(BootStrapStringCollectionEditor_Cancelled);
-
             // One sorter per support-file column in column order: name as text, size as Int32,
             // modified as date, languages as text. Changing the columns requires changing this
             // list, and the matching one in LoadData, to the same order.
@@ -655,6 +647,15 @@ namespace Cylerio.ObleNix.UI
 
             ctlPropertyGrid.PropertyValueChanged += new PropertyValueChangedEventHandler(ctlPropertyGrid_PropertyValueChanged);
 
+            // These editors are reached through their types rather than an instance, and their
+            // events drive saving of the requirement and string collections while this page is
+            // attached.
+            RequirementCollectionEditor.ValueChanged += new EventHandler(RequirementCollectionEditor_ValueChanged);
+            BootStrapStringCollectionEditor.ValueChanged += new EventHandler(BootStrapStringCollectionEditor_ValueChanged);
+
+            RequirementCollectionEditor.Cancelled += new EventHandler(RequirementCollectionEditor_Cancelled);
+            BootStrapStringCollectionEditor.Cancelled += new EventHandler(BootStrapStringCollectionEditor_Cancelled);
+
             foreach(CommandBarItem it in this.mainForm.ToolBar.Items)
             {
                 if (it.Tag != null && it.Tag.ToString().Equals("MSI"))
@@ -670,6 +671,10 @@ namespace Cylerio.ObleNix.UI
             Cylerio.ObleNix.Library.Utility.DetachEditMenus(mainForm);
 
             ctlPropertyGrid.PropertyValueChanged -= new PropertyValueChangedEventHandler(ctlPropertyGrid_PropertyValueChanged);
+            RequirementCollectionEditor.ValueChanged -= new EventHandler(RequirementCollectionEditor_ValueChanged);
+            BootStrapStringCollectionEditor.ValueChanged -= new EventHandler(BootStrapStringCollectionEditor_ValueChanged);
+            RequirementCollectionEditor.Cancelled -= new EventHandler(RequirementCollectionEditor_Cancelled);
+            BootStrapStringCollectionEditor.Cancelled -= new EventHandler(BootStrapStringCollectionEditor_Cancelled);
 
             cmpCombo = null;
         }
@@ -763,7 +768,7 @@ namespace Cylerio.ObleNix.UI
                 li.Tag = row;
                 // Bold marks the configuration named by ASConfig's DefaultBuildConfig row. Other
                 // handlers test Font.Bold to tell whether the selected item is the default.
-                selected = project.Tables["ASConfig"].Select("Name='DefaultBuildConfig' AND Value='" + li.Text + "'");
+                selected = project.Tables["ASConfig"].Select("Name='DefaultBuildConfig' AND Value='" + Esc(li.Text) + "'");
                 if (selected != null && selected.Length > 0)
                 {
                     li.Font = new Font(li.Font, FontStyle.Bold);
@@ -1081,7 +1086,7 @@ namespace Cylerio.ObleNix.UI
 
                 // Each configuration is expected to have exactly one ASBootStrap row and one
                 // ASMedia row. A missing row throws and clears the grid in the handler below.
-                r = project.Tables["ASBootStrap"].Select("Config_='" + objbuildcfg.MainCfg.Name + "'")[0];
+                r = project.Tables["ASBootStrap"].Select("Config_='" + Esc(objbuildcfg.MainCfg.Name) + "'")[0];
                 objbuildcfg.BootStrap.Enable = int.Parse(r["Enable"].ToString()) == 1;
                 if (r["CertFile"] != System.DBNull.Value && r["CertFile"] != null)
                     objbuildcfg.BootStrap.DigitalSignatureCert = r["CertFile"].ToString();
@@ -1110,7 +1115,7 @@ namespace Cylerio.ObleNix.UI
                 BootStrapString bss;
                 // Requirements are read in ascending ID order, which is the order CreateNew
                 // numbered them, so a rewrite keeps their order.
-                foreach (DataRow dr in project.Tables["ASBootStrapRequirements"].Select("Config_='" + objbuildcfg.MainCfg.Name + "'", "ID ASC"))
+                foreach (DataRow dr in project.Tables["ASBootStrapRequirements"].Select("Config_='" + Esc(objbuildcfg.MainCfg.Name) + "'", "ID ASC"))
                 {
                     req = new Requirement();
                     req.FriendlyName = dr["FriendlyName"].ToString();
@@ -1125,7 +1130,7 @@ namespace Cylerio.ObleNix.UI
                     if (dr["RunParams"] != null && dr["RunParams"] != System.DBNull.Value)
                         req.RunParams = dr["RunParams"].ToString();
                     req.InfoURL = dr["InfoURL"].ToString();
-                    foreach (DataRow dr2 in project.Tables["ASBootStrapEnvVars"].Select("Config_='" + objbuildcfg.MainCfg.Name + "' AND Req_='" + dr["ID"].ToString() + "'"))
+                    foreach (DataRow dr2 in project.Tables["ASBootStrapEnvVars"].Select("Config_='" + Esc(objbuildcfg.MainCfg.Name) + "' AND Req_='" + dr["ID"].ToString() + "'"))
                     {
                         reqev = new ReqEnvVar();
                         reqev.VarName = dr2["VarName"].ToString();
@@ -1136,7 +1141,7 @@ namespace Cylerio.ObleNix.UI
                     }
                     objbuildcfg.BootStrap.RequiredComponents.Add(req);
                 }
-                foreach (DataRow dr2 in project.Tables["ASBootStrapStrings"].Select("Config_='" + objbuildcfg.MainCfg.Name + "'"))
+                foreach (DataRow dr2 in project.Tables["ASBootStrapStrings"].Select("Config_='" + Esc(objbuildcfg.MainCfg.Name) + "'"))
                 {
                     bss = new BootStrapString();
                     bss._id = dr2["ID"].ToString();
@@ -1154,7 +1159,7 @@ namespace Cylerio.ObleNix.UI
                     objbuildcfg.BootStrap.Strings.Add(bss);
                 }
 
-                r = project.Tables["ASMedia"].Select("Config_='" + objbuildcfg.MainCfg.Name + "'")[0];
+                r = project.Tables["ASMedia"].Select("Config_='" + Esc(objbuildcfg.MainCfg.Name) + "'")[0];
                 objbuildcfg.Media.FileStorageMethod = (StorageMethod)int.Parse(r["FileStorageMethod"].ToString());
                 objbuildcfg.Media.CABCompressionType = (CompressionType)int.Parse(r["CABCompressionType"].ToString());
                 objbuildcfg.Media.DiskSizeLimit = int.Parse(r["DiskSizeLimit"].ToString());
@@ -1208,12 +1213,14 @@ namespace Cylerio.ObleNix.UI
                 obj.UpgradeCode = new Guid(r["UpgradeCode"].ToString());
                 try
                 {
-                    obj.MinVersion = r["VersionMin"].ToString();
+                    if (r["VersionMin"] != System.DBNull.Value)
+                        obj.MinVersion = r["VersionMin"].ToString();
                 }
                 catch (Exception) { }
                 try
                 {
-                    obj.MaxVersion = r["VersionMax"].ToString();
+                    if (r["VersionMax"] != System.DBNull.Value)
+                        obj.MaxVersion = r["VersionMax"].ToString();
                 }
                 catch (Exception) { }
                 try
@@ -1240,7 +1247,8 @@ namespace Cylerio.ObleNix.UI
                     obj.ExcludeLanguages = true;
                 try
                 {
-                    obj.Remove = r["Remove"].ToString();
+                    if (r["Remove"] != System.DBNull.Value)
+                        obj.Remove = r["Remove"].ToString();
                 }
                 catch (Exception) { }
                 if (obj.Remove == null)
@@ -1271,6 +1279,10 @@ namespace Cylerio.ObleNix.UI
             }
         }
 
+        private static string Esc(string s)
+        {
+            return s.Replace("'", "''");
+        }
         /// <summary>
         /// Clears selectedTP1 when its row is deleted, so a reload does not try to select a row
         /// that is gone.
@@ -1292,15 +1304,15 @@ namespace Cylerio.ObleNix.UI
         /// </summary>
         private void DeleteCfg(ObjBuildCfg o)
         {
-            foreach (DataRow dr in project.Tables["ASBootStrapRequirements"].Select("Config_='" + o.MainCfg.Name + "'"))
+            foreach (DataRow dr in project.Tables["ASBootStrapRequirements"].Select("Config_='" + Esc(o.MainCfg.Name) + "'"))
             {
-                DeleteRows(project.Tables["ASBootStrapEnvVars"].Select("Config_='" + o.MainCfg.Name + "' AND Req_='" + dr["ID"].ToString() + "'"));
+                DeleteRows(project.Tables["ASBootStrapEnvVars"].Select("Config_='" + Esc(o.MainCfg.Name) + "' AND Req_='" + dr["ID"].ToString() + "'"));
             }
-            DeleteRows(project.Tables["ASBuildConfig"].Select("Name='" + o.MainCfg.Name + "'"));
-            DeleteRows(project.Tables["ASBootStrap"].Select("Config_='" + o.MainCfg.Name + "'"));
-            DeleteRows(project.Tables["ASBootStrapRequirements"].Select("Config_='" + o.MainCfg.Name + "'"));
-            DeleteRows(project.Tables["ASBootStrapStrings"].Select("Config_='" + o.MainCfg.Name + "'"));
-            DeleteRows(project.Tables["ASMedia"].Select("Config_='" + o.MainCfg.Name + "'"));
+            DeleteRows(project.Tables["ASBuildConfig"].Select("Name='" + Esc(o.MainCfg.Name) + "'"));
+            DeleteRows(project.Tables["ASBootStrap"].Select("Config_='" + Esc(o.MainCfg.Name) + "'"));
+            DeleteRows(project.Tables["ASBootStrapRequirements"].Select("Config_='" + Esc(o.MainCfg.Name) + "'"));
+            DeleteRows(project.Tables["ASBootStrapStrings"].Select("Config_='" + Esc(o.MainCfg.Name) + "'"));
+            DeleteRows(project.Tables["ASMedia"].Select("Config_='" + Esc(o.MainCfg.Name) + "'"));
             project.Tables["ASMedia"].AcceptChanges();
             project.Tables["ASBootStrapStrings"].AcceptChanges();
             project.Tables["ASBootStrapRequirements"].AcceptChanges();
@@ -1337,14 +1349,14 @@ namespace Cylerio.ObleNix.UI
                 {
                     // A duplicate name stops here, after the object has been given back its old
                     // name, so the grid keeps showing the old name and no rows are touched.
-                    if (project.Tables["ASBuildConfig"].Select("Name='" + s2 + "'").Length > 0)
+                    if (project.Tables["ASBuildConfig"].Select("Name='" + Esc(s2) + "'").Length > 0)
                     {
                         Msg.Notify(this, Application.ProductName, "Another configuration already exists with this name. Please specify another name.");
                         return;
                     }
                     // The default build configuration is stored by name in ASConfig, so its
                     // pointer must follow the rename or no configuration stays marked as default.
-                    DataRow[] defaults = project.Tables["ASConfig"].Select("Name='DefaultBuildConfig' AND Value='" + oldName + "'");
+                    DataRow[] defaults = project.Tables["ASConfig"].Select("Name='DefaultBuildConfig' AND Value='" + Esc(oldName) + "'");
                     if (defaults.Length > 0)
                         defaults[0]["Value"] = s2;
                 }
@@ -1503,8 +1515,14 @@ namespace Cylerio.ObleNix.UI
                 }
                 if (Msg.AskIsYes(this, Application.ProductName, "Are you sure you want to delete the selected build configuration?"))
                 {
+                    string name = ctlConfigList.SelectedItems[0].Text;
                     ctlConfigList.Items.Clear();
                     ObjBuildCfg o = this.ctlPropertyGridTP1.SelectedObject as ObjBuildCfg;
+                    if (o == null)
+                    {
+                        o = new ObjBuildCfg();
+                        o.MainCfg.Name = name;
+                    }
                     this.ctlPropertyGridTP1.SelectedObject = null;
                     this.selectedTP1 = null;
                     DeleteCfg(o);
@@ -1615,11 +1633,16 @@ namespace Cylerio.ObleNix.UI
         private void cmpCMCreatecopy_Click(object sender, EventArgs e)
         {
             // The copy is written under "CopyOf" plus the name, for example "Release" becomes
-            // "CopyOfRelease". The original name is then restored on the grid object. CreateNew
-            // selects the copy.
-            ObjBuildCfg old = (ObjBuildCfg)ctlPropertyGridTP1.SelectedObject;
+            // "CopyOfRelease"; while that name is taken, another "CopyOf" is prepended. The
+            // original name is then restored on the grid object. CreateNew selects the copy.
+            ObjBuildCfg old = ctlPropertyGridTP1.SelectedObject as ObjBuildCfg;
+            if (old == null)
+                return;
             string s = old.MainCfg.Name;
-            old.MainCfg.Name = "CopyOf" + old.MainCfg.Name;
+            string copyName = "CopyOf" + s;
+            while (project.Tables["ASBuildConfig"].Select("Name='" + Esc(copyName) + "'").Length > 0)
+                copyName = "CopyOf" + copyName;
+            old.MainCfg.Name = copyName;
             this.CreateNew(old, false);
             old.MainCfg.Name = s;
             this.SaveData();
@@ -1651,6 +1674,8 @@ namespace Cylerio.ObleNix.UI
                 DeleteCfg(o);
 
                 this.CreateNew(o, false);
+                if (ctlConfigList.SelectedItems.Count > 0)
+                    ctlConfigList.SelectedItems[0].Tag = selectedTP1;
 
                 this.AddSupportFiles(RequirementCollectionEditor.SupportFiles);
             }
@@ -1667,6 +1692,8 @@ namespace Cylerio.ObleNix.UI
                 DeleteCfg(o);
 
                 this.CreateNew(o, false);
+                if (ctlConfigList.SelectedItems.Count > 0)
+                    ctlConfigList.SelectedItems[0].Tag = selectedTP1;
             }
             this.SaveData();
         }
