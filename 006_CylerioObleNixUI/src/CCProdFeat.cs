@@ -915,6 +915,7 @@ namespace Cylerio.ObleNix.UI
 			{
 				TreeNode selnode = ctlTreeView.SelectedNode;
 				ObjFeature feat = (ObjFeature) ctlTreeView.SelectedNode.Tag;
+				string oldName = feat.Name;
 
 				try
 				{
@@ -924,6 +925,7 @@ namespace Cylerio.ObleNix.UI
 				catch (Exception exc)
 				{
 					e.CancelEdit = true;
+					feat.Name = oldName;
 					mainForm.HandleException( exc, ErrorLevel.Warning );
 					// Clearing and re-setting the selection raises AfterSelect again, which
 					// re-points the grid and the menu state at the node.
@@ -940,6 +942,7 @@ namespace Cylerio.ObleNix.UI
 			{
 				TreeNode selnode = ctlTreeView.SelectedNode;
 				ObjComp comp = (ObjComp) ctlTreeView.SelectedNode.Tag;
+				string oldName = comp.Name;
 
 				try
 				{
@@ -949,6 +952,7 @@ namespace Cylerio.ObleNix.UI
 				catch (Exception exc)
 				{
 					e.CancelEdit = true;
+					comp.Name = oldName;
 					mainForm.HandleException( exc, ErrorLevel.Warning );
 					ctlTreeView.SelectedNode = null;
 					ctlTreeView.SelectedNode = selnode;
@@ -1123,6 +1127,18 @@ namespace Cylerio.ObleNix.UI
 			}
         }
 
+        private static bool IsUnder(TreeNode node, TreeNode ancestor)
+        {
+            for (TreeNode n = node; n != null; n = n.Parent)
+            {
+                if (n == ancestor)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         private void ctlTreeView_ItemDrag(object sender, ItemDragEventArgs e)
         {
             TreeNode node = (TreeNode)e.Item;
@@ -1151,7 +1167,7 @@ namespace Cylerio.ObleNix.UI
             {
                 if (draggedNode.Tag is ObjFeature)
                 {
-                    if (draggedNode.Tag != curNode.Tag && draggedNode != curNode && !(curNode.Tag is ObjComp))
+                    if (draggedNode.Tag != curNode.Tag && draggedNode != curNode && !(curNode.Tag is ObjComp) && !IsUnder(curNode, draggedNode))
                     {
                         ObjFeature feat = (ObjFeature)draggedNode.Tag;
                         DataRow r = project.Tables["Feature"].Select("Feature='" + feat.Name + "'")[0];
@@ -1187,7 +1203,7 @@ namespace Cylerio.ObleNix.UI
                         }
 
                         ObjComp comp = (ObjComp)draggedNode.Tag;
-                        DataRow r = project.Tables["FeatureComponents"].Select("Component_='" + comp.Name + "'")[0];
+                        DataRow r = project.Tables["FeatureComponents"].Select("Component_='" + comp.Name + "' AND Feature_='" + draggedNode.Parent.Text + "'")[0];
                         r["Feature_"] = (curNode.Tag as ObjFeature).Name;
                         SaveData();
                         LoadData();
@@ -1316,6 +1332,7 @@ namespace Cylerio.ObleNix.UI
                     if (fcRows.Length <= 1)
                     {
                         project.Tables["Component"].Rows.Remove(project.Tables["Component"].Select("Component='" + ctlTreeView.SelectedNode.Text + "'")[0]);
+                        Utility.RemoveComponent( project, ctlTreeView.SelectedNode.Text );
                     }
 
                     ctlTreeView.SelectedNode = null;
@@ -1387,7 +1404,13 @@ namespace Cylerio.ObleNix.UI
 									// Rows.Contains with an object array looks rows up by primary
 									// key, so each copied table needs a primary key. Rows already
 									// present are not added twice.
-									if (!ds.Tables[table].Rows.Contains(r2.ItemArray))
+									DataColumn[] pk = ds.Tables[table].PrimaryKey;
+									object[] keyVals = new object[pk.Length];
+									for (int i = 0; i < pk.Length; i++)
+									{
+										keyVals[i] = r2[pk[i].ColumnName];
+									}
+									if (!ds.Tables[table].Rows.Contains(keyVals))
 									{
 										ds.Tables[table].Rows.Add(r2.ItemArray);
 									}
