@@ -237,6 +237,8 @@ namespace Cylerio.ObleNix.UI {
                 foreach (DataRow dr2 in this.project.Tables["Property"].Rows) {
                     if (dr2["Property"].ToString().Equals(e.ChangedItem.Value.ToString())) {
                         Msg.Notify(this, Application.ProductName, "Another property already exists with this name.");
+                        obj.Name = e.OldValue.ToString();
+                        this.ctlPropertyGrid.Refresh();
                         return;
                     }
                 }
