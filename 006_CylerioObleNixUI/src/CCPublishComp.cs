@@ -457,13 +457,14 @@ namespace Cylerio.ObleNix.UI
 			string cKey=hasFeatures?project.Tables["Component"].Rows[0]["Component"].ToString():project.Tables["FeatureComponents"].Rows[0]["Component_"].ToString();					
 			string fKey=hasFeatures?Guid.Empty.ToString("B").ToUpper():project.Tables["FeatureComponents"].Rows[0]["Feature_"].ToString();
 			int i=1;
+			string catId=ctlTreeView.SelectedNode.Tag!=null?ctlTreeView.SelectedNode.Parent.Text:ctlTreeView.SelectedNode.Text;
 			// Picks the lowest unused suffix for this category and component. For example, if
 			// NewQualifier1 and NewQualifier2 exist, NewQualifier3 is added.
-			while(project.Tables["PublishComponent"].Select("ComponentId='"+EscapeFilterValue(ctlTreeView.SelectedNode.Text)+"' AND Qualifier='"+"NewQualifier"+i.ToString()+"' AND Component_='"+EscapeFilterValue(cKey)+"'").Length>0)
+			while(project.Tables["PublishComponent"].Select("ComponentId='"+EscapeFilterValue(catId)+"' AND Qualifier='"+"NewQualifier"+i.ToString()+"' AND Component_='"+EscapeFilterValue(cKey)+"'").Length>0)
 			{
 				i++;
 			}
-			project.Tables["PublishComponent"].Rows.Add(new object[] {ctlTreeView.SelectedNode.Text, "NewQualifier"+i.ToString(), cKey,null,fKey});
+			project.Tables["PublishComponent"].Rows.Add(new object[] {catId, "NewQualifier"+i.ToString(), cKey,null,fKey});
 			SaveData();
 			LoadData();	
 		}
