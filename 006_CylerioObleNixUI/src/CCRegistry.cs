@@ -834,12 +834,17 @@ namespace Cylerio.ObleNix.UI
 						int root = -1;
 						GetKeyComponents(oldpath, out root, out m);
 
-						// Only rows whose Key equals this node's exact key are selected, so for
-						// them the suffix branch applies. For example, with key "Software\Foo",
+						// Rows at this node's key and at its subkeys are taken. The branches act
+						// on the part that is this node's key, so the suffix branch applies, and
+						// the rest of a subkey is kept. For example, with key "Software\Foo",
 						// renaming Foo to Bar gives "Software\Bar".
-						foreach(DataRow dr in project.Tables["Registry"].Select("Root=" + root + " AND Key='" + EscapeFilter(m) + "' AND Component_='" + EscapeFilter(ctlFilter.Component) + "'"))
+						foreach(DataRow dr in project.Tables["Registry"].Select("Root=" + root + " AND Component_='" + EscapeFilter(ctlFilter.Component) + "'"))
 						{
 							Key = dr["Key"].ToString();
+							if(!Key.ToLower().Equals(m.ToLower()) && !Key.ToLower().StartsWith(m.ToLower() + "\\"))
+								continue;
+							string rest = Key.Substring(m.Length);
+							Key = Key.Substring(0, m.Length);
 
 							if(Key.EndsWith(e.Node.Text))
 							{
@@ -856,7 +861,7 @@ namespace Cylerio.ObleNix.UI
 								Key = Key.Replace('\\' + e.Node.Text + '\\', '\\' + e.Label + '\\');
 							}
 
-							dr["Key"] = Key;
+							dr["Key"] = Key + rest;
 						}
 
 						if(oldpath.EndsWith(e.Node.Text))
@@ -1488,8 +1493,8 @@ namespace Cylerio.ObleNix.UI
 		/// Moves every row at this node's key, then its subtree, under newkey in newroot. For
 		/// example, newkey "Software" turns Foo into "Software\Foo" and its child Bar into
 		/// "Software\Foo\Bar". The tree itself is unchanged until LoadData, so FullPath still gives
-		/// the old location for each lookup. The Select has no component filter, so rows of every
-		/// component at that key move.
+		/// the old location for each lookup. The Select is limited to the filtered component, so
+		/// only its rows at that key move.
 		/// </summary>
 		private void UpdateKeyRecursive(TreeNode tn, string newkey, int newroot)
 		{
@@ -1498,7 +1503,7 @@ namespace Cylerio.ObleNix.UI
 			string dooba;
 			
 			GetKeyComponents(tn.FullPath, out doBa, out dooba);
-			foreach(DataRow dr in project.Tables["Registry"].Select("Root=" + doBa + " AND Key='" + EscapeFilter(dooba) + "'"))
+			foreach(DataRow dr in project.Tables["Registry"].Select("Root=" + doBa + " AND Key='" + EscapeFilter(dooba) + "' AND Component_='" + EscapeFilter(ctlFilter.Component) + "'"))
 			{
 				dr["Root"] = newroot;
 				dr["Key"] = mustUpdate;
