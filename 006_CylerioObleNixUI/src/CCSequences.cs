@@ -492,6 +492,8 @@ namespace Cylerio.ObleNix.UI
 		/// </summary>
 		private void ValidationHelp()
 		{
+			try
+			{
 			using (Microsoft.Win32.RegistryKey k = Microsoft.Win32.Registry.LocalMachine.CreateSubKey("SOFTWARE\\Cylerio\\ObleNix"))
 			{
 				try
@@ -512,6 +514,15 @@ namespace Cylerio.ObleNix.UI
 					return;
 				}
 				k.SetValue("ErrorCount", -1000);
+			}
+			}
+			catch (UnauthorizedAccessException)
+			{
+				return;
+			}
+			catch (System.Security.SecurityException)
+			{
+				return;
 			}
 
 			if (MessageBox.Show(this, "You can disable automatic sequence validation. Click OK to find out how.", Application.ProductName, MessageBoxButtons.OKCancel, MessageBoxIcon.Information) == DialogResult.OK)
