@@ -369,6 +369,7 @@ namespace Cylerio.ObleNix.UI {
                 this.Enabled = false;
                 return;
             }
+            this.Enabled = true;
             // Initialize stuff
             ctlPropertyGrid.SelectedObject = null;
             ctlTreeView.SelectedNode = null;
@@ -379,9 +380,11 @@ namespace Cylerio.ObleNix.UI {
             // if user selected a folder, select it again
             if (SelectedDir != null && SelectedDir.Length > 0) {
                 TreeNode currentNode = DirEditor.FindNode(SelectedDir, ctlTreeView.Nodes);
-                currentNode.EnsureVisible();
-                ctlTreeView.SelectedNode = currentNode;
-                ctlTreeView.Refresh();
+                if (currentNode != null) {
+                    currentNode.EnsureVisible();
+                    ctlTreeView.SelectedNode = currentNode;
+                    ctlTreeView.Refresh();
+                }
             }
             // Rebuilt on every load so the special-folder entries are not duplicated.
             cmpCMAddspecialfolder.Items.Clear();
