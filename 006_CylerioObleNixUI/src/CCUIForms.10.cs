@@ -251,9 +251,9 @@ namespace Cylerio.ObleNix.UI
             }
 
             if (e.KeyCode.Equals(Keys.Insert)) { cmpCMNewEvent_Click(sender, System.EventArgs.Empty); }
-            if (e.KeyCode.Equals(Keys.Delete)) { cmpCMDelEvent_Click(sender, System.EventArgs.Empty); }
-            if (e.Control && e.KeyCode.Equals(Keys.U)) { cmpCMMoveUp_Click(sender, System.EventArgs.Empty); }
-            if (e.Control && e.KeyCode.Equals(Keys.D)) { cmpCMMoveDown_Click(sender, System.EventArgs.Empty); }
+            if (e.KeyCode.Equals(Keys.Delete) && self.SelectedItems.Count > 0) { cmpCMDelEvent_Click(sender, System.EventArgs.Empty); }
+            if (e.Control && e.KeyCode.Equals(Keys.U) && self.SelectedItems.Count > 0) { cmpCMMoveUp_Click(sender, System.EventArgs.Empty); }
+            if (e.Control && e.KeyCode.Equals(Keys.D) && self.SelectedItems.Count > 0) { cmpCMMoveDown_Click(sender, System.EventArgs.Empty); }
         }
 
         /// <summary>
@@ -523,8 +523,8 @@ namespace Cylerio.ObleNix.UI
         }
 
         /// <summary>
-        /// The filter matches on Event only, so when subscriptions share an Event with different
-        /// Attributes, the grid shows whichever matching row comes last.
+        /// The filter matches on Event and Attribute, so when subscriptions share an Event with
+        /// different Attributes, the grid shows the row of the selected one.
         /// </summary>
         private void ctlEventsHandledList_SelectedIndexChanged(object sender, System.EventArgs e)
         {
@@ -533,7 +533,8 @@ namespace Cylerio.ObleNix.UI
                 DataTable table = project.Tables["EventMapping"];
                 foreach (DataRow row in table.Select("Dialog_='" + EscapeFilterValue(ctlTreeView.SelectedNode.Text) + 
                     "' AND Control_='" + EscapeFilterValue((ctlEventsControlsList.SelectedItem as EventsControlsListItem).Name) + 
-                    "' AND Event='" + EscapeFilterValue(ctlEventsHandledList.SelectedItems[0].SubItems[0].Text) + "'"))
+                    "' AND Event='" + EscapeFilterValue(ctlEventsHandledList.SelectedItems[0].SubItems[0].Text) +
+                    "' AND Attribute='" + EscapeFilterValue(ctlEventsHandledList.SelectedItems[0].SubItems[1].Text) + "'"))
                 {
                     ObjEventMapping currentSubscription = new ObjEventMapping();
                     currentSubscription.Dialog = row["Dialog_"].ToString();
