@@ -384,7 +384,8 @@ namespace Cylerio.ObleNix.UI
 					ctlEventsControlsList.SelectedIndex = idx;
 					return;
 				}
-				ctlEventsControlsList.SelectedItem = ctlEventsControlsList.Items[0];
+				if (ctlEventsControlsList.Items.Count > 0)
+					ctlEventsControlsList.SelectedItem = ctlEventsControlsList.Items[0];
 			}
 		}
 
