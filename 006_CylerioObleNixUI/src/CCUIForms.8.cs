@@ -849,11 +849,11 @@ namespace Cylerio.ObleNix.UI
 
 					if(!ctlName.Equals(ctlNameOrig)) 
 					{
-						if(project.Tables.Contains("Billboard")) 
+						if(ds.Tables.Contains("Billboard")) 
 						{
 							// dr[1] is the control name column read before renaming, so matching
 							// billboard rows are renamed to follow the control.
-							drArr = project.Tables["Billboard"].Select("Billboard='" + dr[1].ToString() + "'");
+							drArr = ds.Tables["Billboard"].Select("Billboard='" + dr[1].ToString() + "'");
 							if(drArr != null) 
 							{
 								foreach(DataRow d in drArr) 
@@ -862,9 +862,9 @@ namespace Cylerio.ObleNix.UI
 								}
 							}
 						}
-						if(project.Tables.Contains("BBControl")) 
+						if(ds.Tables.Contains("BBControl")) 
 						{
-							drArr = project.Tables["BBControl"].Select("Billboard_='" + dr[1].ToString() + "'");
+							drArr = ds.Tables["BBControl"].Select("Billboard_='" + dr[1].ToString() + "'");
 							if(drArr != null) 
 							{
 								foreach(DataRow d in drArr) 
