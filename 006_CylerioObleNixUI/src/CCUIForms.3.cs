@@ -44,6 +44,13 @@ namespace Cylerio.ObleNix.UI
 			ctlPropertyGrid = mainForm.PropertyGrid;
 			ctlPropertyGrid.PropertyValueChanged += new PropertyValueChangedEventHandler(ctlPropertyGrid_PropertyValueChanged);
 
+			// The list box, list view and combo box collection editors all report to one handler,
+			// so an item edit in any of the three takes the same path. Their events are static:
+			// a page subscribes while it is attached, and Detach removes it again.
+			ListBoxItemCollectionTypeEditor.ValueChanged += new EventHandler(this.SpecialCollectionTypeEditor_ValueChanged);
+			ListViewItemCollectionTypeEditor.ValueChanged += new EventHandler(this.SpecialCollectionTypeEditor_ValueChanged);
+			ComboBoxItemCollectionTypeEditor.ValueChanged += new EventHandler(this.SpecialCollectionTypeEditor_ValueChanged);
+
 			LoadData();
 		}
 		
@@ -56,6 +63,9 @@ namespace Cylerio.ObleNix.UI
 			ClosePreview();
 
 			ctlPropertyGrid.PropertyValueChanged -= new PropertyValueChangedEventHandler(ctlPropertyGrid_PropertyValueChanged);
+			ListBoxItemCollectionTypeEditor.ValueChanged -= new EventHandler(this.SpecialCollectionTypeEditor_ValueChanged);
+			ListViewItemCollectionTypeEditor.ValueChanged -= new EventHandler(this.SpecialCollectionTypeEditor_ValueChanged);
+			ComboBoxItemCollectionTypeEditor.ValueChanged -= new EventHandler(this.SpecialCollectionTypeEditor_ValueChanged);
 		}
 		
 		public void RefreshContents()

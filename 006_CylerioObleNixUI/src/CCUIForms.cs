@@ -125,13 +125,6 @@ namespace Cylerio.ObleNix.UI
 
 			// This call is required by the Windows.Forms Designer.
 			InitializeComponent();
-
-			// The list box, list view and combo box collection editors all report to one handler,
-			// so an item edit in any of the three takes the same path. Each new instance adds its
-			// own subscription here.
-			ListBoxItemCollectionTypeEditor.ValueChanged += new EventHandler(this.SpecialCollectionTypeEditor_ValueChanged);
-			ListViewItemCollectionTypeEditor.ValueChanged += new EventHandler(this.SpecialCollectionTypeEditor_ValueChanged);
-			ComboBoxItemCollectionTypeEditor.ValueChanged += new EventHandler(this.SpecialCollectionTypeEditor_ValueChanged);
 		}
 
 		/// <summary> 
