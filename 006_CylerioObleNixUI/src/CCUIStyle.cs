@@ -244,11 +244,15 @@ namespace Cylerio.ObleNix.UI
 					if (rw1["TextStyle"].ToString().Equals(e.ChangedItem.Value.ToString()) == true) 
 					{
 						Msg.Notify(this,Application.ProductName,"Another text style already exists with this name.");
+						PopulateGrid();
 						return;
 					}
 				}
 				if (Msg.AskIsYes(this,Application.ProductName,"Note that by changing the name of this text style, any references to it will not be updated. Continue anyway?") == false)
+				{
+					PopulateGrid();
 					return;
+				}
 			}
 
 			// Every field is rewritten from the grid object, not only the property that changed.
