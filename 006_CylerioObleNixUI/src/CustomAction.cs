@@ -878,6 +878,7 @@ namespace Cylerio.ObleNix.UI
             this.ctlScheduling.Items.AddRange(new object[] {
                                                                "Always execute, may run multiple times",
                                                                "Execute once, first time in sequence",
+                                                               "Execute once per process",
                                                                "Execute multiple times only on the client"});
             this.ctlScheduling.Location = new System.Drawing.Point(0, 67);
             this.ctlScheduling.Name = "ctlScheduling";
