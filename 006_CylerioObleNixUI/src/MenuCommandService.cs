@@ -166,7 +166,7 @@ namespace Cylerio.ObleNix.UI
 				if(command.CommandID==commandID)
 				{
 					command.Invoke();
-					break;
+					return true;
 				}
 			}
 			return false;
