@@ -201,7 +201,10 @@ namespace Cylerio.ObleNix.UI
                 // throws.
                 nrftf.ctlList.SelectedIndex = 0;
 
-                nrftf.ShowDialog();
+                if (nrftf.ShowDialog() == DialogResult.Cancel)
+                {
+                    return null;
+                }
 
                 RequirementFromTemplate rft = (RequirementFromTemplate)nrftf.ctlList.SelectedItem;
                 // Location index 0 is Online, which keeps the template's remote URLs. Any other
@@ -224,8 +227,8 @@ namespace Cylerio.ObleNix.UI
                         if (Msg.AskIsYes(null, "ObleNix", "The required component you selected does not exist locally. Would you like to download it? If you click No, the requirement will be added as Online (to be downloaded at install time) instead."))
                         {
                             // The download runs asynchronously, but this method waits for it by
-                            // polling. Refresh keeps the progress dialog painted without pumping
-                            // messages, and the Cancel click only sets dlCancel.
+                            // polling. Messages are pumped while polling so progress and the Cancel
+                            // click arrive, and the Cancel click only sets dlCancel.
                             Progress prog = new Progress();
                             prog.Show();
                             prog.CancelButton.Enabled = true;
@@ -247,6 +250,7 @@ namespace Cylerio.ObleNix.UI
                                 prog.ProgressBar.Value = percent;
                                 prog.Refresh();
                                 Thread.Sleep(500);
+                                Application.DoEvents();
                                 if (dlCancel)
                                 {
                                     wc.CancelAsync();
@@ -266,6 +270,7 @@ namespace Cylerio.ObleNix.UI
                                     prog.ProgressBar.Value = percent;
                                     prog.Refresh();
                                     Thread.Sleep(500);
+                                    Application.DoEvents();
                                     if (dlCancel)
                                     {
                                         wc.CancelAsync();
@@ -276,9 +281,11 @@ namespace Cylerio.ObleNix.UI
                             wc.Dispose();
                             prog.Close();
 
-                            // Only the NT file is checked after download, so a missing 95 file
-                            // still lets the requirement switch to local paths.
-                            if (dlCancel || !File.Exists(Application.StartupPath + @"\Redist\" + rft.DestFileName))
+                            // The NT file, and a separate 95 file if its source differs, are checked
+                            // after download before the requirement switches to local paths.
+                            if (dlCancel || !File.Exists(Application.StartupPath + @"\Redist\" + rft.DestFileName) ||
+                                (!rft.SourceFile95.Equals(rft.SourceFileNT) &&
+                                !File.Exists(Application.StartupPath + @"\Redist\" + Path.GetFileNameWithoutExtension(rft.DestFileName) + "95" + Path.GetExtension(rft.DestFileName))))
                             {
                                 // Download is either cancelled or failed, so keep it as Online.
                                 return rft;
@@ -341,6 +348,21 @@ namespace Cylerio.ObleNix.UI
                 }
             }
             return base.CreateInstance(itemType);
+        }
+
+        /// <summary>
+        /// A template pick cancelled in CreateInstance returns null, which Mono's collection form
+        /// still lists; it is left out here because the collection takes no null items.
+        /// </summary>
+        protected override object SetItems(object editValue, object[] value)
+        {
+            System.Collections.ArrayList items = new System.Collections.ArrayList();
+            foreach (object o in value)
+            {
+                if (o != null)
+                    items.Add(o);
+            }
+            return base.SetItems(editValue, items.ToArray());
         }
 
         private void CancelButton_Click(object sender, EventArgs e)
