@@ -18,6 +18,8 @@ namespace Cylerio.ObleNix.Library
 		public static string GetEnumDescription(Enum value)
 		{
 			FieldInfo fi = value.GetType().GetField(value.ToString());
+			if(fi == null)
+				return value.ToString();
 
 			DescriptionAttribute[] attributes = 
 				(DescriptionAttribute[])fi.GetCustomAttributes(typeof(DescriptionAttribute), false);
@@ -28,6 +30,8 @@ namespace Cylerio.ObleNix.Library
 		public static string GetEnumDescription(Type value, string name)
 		{
 			FieldInfo fi = value.GetField(name);
+			if(fi == null)
+				return name;
 
 			DescriptionAttribute[] attributes = 
 				(DescriptionAttribute[])fi.GetCustomAttributes(typeof(DescriptionAttribute), false);
