@@ -3642,6 +3642,8 @@ namespace Cylerio.ObleNix.Main
 					{
 						string level = line.Split(':')[0];
 						int start = line.IndexOf(": (") + 3;
+						if(start < 3 || line.IndexOf(")", start) < 0)
+							continue;
 						string osKey = line.Substring(start, line.IndexOf(")", start) - start);
 						string message = line.Substring(line.IndexOf(")", start) + 2);
 						ctlTaskList.Items.Add(

@@ -229,9 +229,11 @@ namespace Cylerio.ObleNix.Formats
                     (line.StartsWith("Warning:") || line.StartsWith("Error:")))
                 {
                     string type = line.Split(':')[0];
-                    // A line with no ": (" makes IndexOf return -1, so iPos is 2 and the code is
-                    // read from the wrong place.
+                    // A line with no ": (" makes IndexOf return -1, so iPos is 2; such lines, and
+                    // lines with no closing ")", carry no code and are skipped.
                     int iPos = line.IndexOf(": (") + 3;
+                    if (iPos < 3 || line.IndexOf(")", iPos) < 0)
+                        continue;
                     string code = line.Substring(iPos, line.IndexOf(")", iPos) - iPos);
                     string description = line.Substring(line.IndexOf(")", iPos) + 2);
                     view.Items.Add(new ListViewItem(new string[] { type, code, description,

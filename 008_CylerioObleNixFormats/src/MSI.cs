@@ -653,8 +653,10 @@ namespace Cylerio.ObleNix.Formats
 						// The line is expected to look like "Error: (123) Text here". Here start
 						// points just past "(", code becomes "123", and message is everything
 						// after ") ", which is "Text here". A line with the prefix but without the
-						// parentheses makes Substring throw.
+						// parentheses is skipped.
 						int start = ln.IndexOf(": (")+3;
+						if(start < 3 || ln.IndexOf(")", start) < 0)
+							continue;
 						string code = ln.Substring(start, ln.IndexOf(")", start) - start);
 						string message = ln.Substring(ln.IndexOf(")", start)+2);
 

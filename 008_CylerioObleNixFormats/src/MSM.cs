@@ -498,6 +498,8 @@ namespace Cylerio.ObleNix.Formats
 						// Adding 3 skips ": ("; for "Error: (42) Bad file" the number is "42" and
 						// the description is "Bad file".
 						index = s.IndexOf(": (") + 3;
+						if (index < 3 || s.IndexOf(")", index) < 0)
+							continue;
 						number = s.Substring(index, s.IndexOf(")", index) - index);
 						description = s.Substring(s.IndexOf(")", index) + 2);
 

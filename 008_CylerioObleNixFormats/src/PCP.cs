@@ -294,11 +294,13 @@ namespace Cylerio.ObleNix.Formats
                     
 
 					// Parses lines such as "Error: (3) text" into type "Error", number "3" and
-					// message "text"; these lines must keep the ": (n) " form or Substring throws.
+					// message "text"; lines without the ": (n) " form are skipped.
 					if(line.StartsWith("Warning:") || line.StartsWith("Error:")) 
 					{
 						type = line.Split(new char[] {':'})[0];
 						int i = line.IndexOf(": (") + 3;
+						if(i < 3 || line.IndexOf(")", i) < 0)
+							continue;
 						number = line.Substring(i, line.IndexOf(")", i) - i);
 						message = line.Substring(line.IndexOf(")", i) + 2);
 

@@ -297,6 +297,8 @@ namespace Cylerio.ObleNix.Formats {
 						// A line "Error: (E12) Bad file" gives type "Error", detail "E12", text
 						// "Bad file". The +3 skips ": (" and the +2 below skips ") ".
 						i = line.IndexOf(": (") + 3;
+						if(i < 3 || line.IndexOf(")", i) < 0)
+							continue;
 						detail = line.Substring(i, line.IndexOf(")", i) - i);
 
 						line = line.Substring(line.IndexOf(")", i) + 2);
