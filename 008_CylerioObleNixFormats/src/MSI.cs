@@ -420,7 +420,7 @@ namespace Cylerio.ObleNix.Formats
 			MemoryStream ws = new MemoryStream();
 			ws.Write(streams, 0, streams.Length);
 			ws.Seek(0, System.IO.SeekOrigin.Begin);
-			Cylerio.ObleNix.Library.Utility.SetSummaryProperty(ws, PropertyIDs.PID_REVNUMBER, new Guid().ToString("B").ToUpper());
+			Cylerio.ObleNix.Library.Utility.SetSummaryProperty(ws, PropertyIDs.PID_REVNUMBER, MSI.CreateGuid());
 			Cylerio.ObleNix.Library.Utility.SetMSIField(project, "_Streams", "Data", "Name", "\u0005SummaryInformation", ws.GetBuffer());
 			ws.Close();
 
