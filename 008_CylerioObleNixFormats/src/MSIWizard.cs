@@ -1840,9 +1840,40 @@ namespace Cylerio.ObleNix.Formats
 					Msg.Notify(this, Application.ProductName, "You cannot delete this feature. It is required by ObleNix.");
 					return;
 				}
+				ResetFeatureFiles(ctlTVFeat.SelectedNode);
 				ctlTVFeat.SelectedNode.Remove();
 				ctlTVFeat.ExpandAll();
 				PopulateCBFeat(ctlTVFeat.Nodes);
+			}
+		}
+
+		private void ResetFeatureFiles(TreeNode featNode)
+		{
+			ResetFeatureFiles2(((Feature)featNode.Tag).ID, ctlTVFiles.Nodes);
+			foreach(TreeNode child in featNode.Nodes)
+			{
+				if(child.Tag != null)
+				{
+					ResetFeatureFiles(child);
+				}
+			}
+		}
+
+		private void ResetFeatureFiles2(int id, TreeNodeCollection nodes)
+		{
+			foreach(TreeNode tn in nodes)
+			{
+				if(tn.Tag is Directory)
+				{
+					foreach(File file in ((Directory)tn.Tag).Files)
+					{
+						if(file.FeatureID == id)
+						{
+							file.FeatureID = 1;
+						}
+					}
+				}
+				ResetFeatureFiles2(id, tn.Nodes);
 			}
 		}
 
@@ -2244,7 +2275,10 @@ namespace Cylerio.ObleNix.Formats
 				ctlTVFiles.SelectedNode = nodeatpoint;
 				object dataObj = e.Data.GetData(DataFormats.FileDrop); 
 				string[] filesAndFolders = ( string [] )dataObj;
-				AddFilesAndFolders(filesAndFolders);
+				if(nodeatpoint != null)
+				{
+					AddFilesAndFolders(filesAndFolders);
+				}
 			}
 		}
 
@@ -2939,6 +2973,10 @@ namespace Cylerio.ObleNix.Formats
 								// component and feature written must match the values
 								// CreateDirectoryTree wrote for that file.
 								File file = FindFile(shc.FileID, ctlTVFiles.Nodes);
+								if(file == null)
+								{
+									continue;
+								}
 								string fileID = Library.Utility.CreateFileID(file.SourcePath) + "_" + file.ID.ToString();
 								Project.Tables["Shortcut"].Rows.Add(new object[] {
 																						  "Shortcut" + name,
@@ -3116,7 +3154,7 @@ namespace Cylerio.ObleNix.Formats
 					ds.ReadXml(Application.StartupPath + @"\Installer\Language\" + lcid.ToString() + @"\" + Project.DataSetName.Replace("Data", "Strings.xml"), XmlReadMode.IgnoreSchema);
 					Project.Merge(ds, true, System.Data.MissingSchemaAction.Error);
 					// The first checked language becomes the default unless 1033 is also checked.
-					// Once 1033 is seen it is set straight away and defLang goes back to 0, so no
+					// Once 1033 is seen it is set straight away and defLang becomes -1, so no
 					// later language can override it. Example: checking 1031 and 1033 makes 1033
 					// the default, and checking only 1031 and 1036 makes 1031 the default.
 					if(defLang == 0)
@@ -3126,10 +3164,10 @@ namespace Cylerio.ObleNix.Formats
 					if(lcid == 1033)
 					{
 						Library.Utility.SetDefaultLCID(1033);
-						defLang = 0;
+						defLang = -1;
 					}
 				}
-				if(defLang != 0)
+				if(defLang > 0)
 				{
 					Library.Utility.SetDefaultLCID(defLang);
 				}
