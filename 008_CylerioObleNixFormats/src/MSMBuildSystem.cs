@@ -352,8 +352,9 @@ namespace Cylerio.ObleNix.Formats
 		private string GetProductName()
 		{
 			string productName = project.Tables["ModuleSignature"].Rows[0]["ModuleID"].ToString();
-			// The product name is the ModuleID text before the first dot.
-			productName = productName.Split(new char[] { '.' })[0];
+			// The product name is the ModuleID text before the last dot (the name may hold dots).
+			if (productName.LastIndexOf('.') > -1)
+				productName = productName.Substring(0, productName.LastIndexOf('.'));
 
 			return productName;
 		}
@@ -493,10 +494,11 @@ namespace Cylerio.ObleNix.Formats
 						// TARGETDIR keeps its name because it is the root directory.
 						if ((table.Equals("Directory") && key.Equals("TARGETDIR")))
 							continue;
-						// The suffix is the ModuleID text between its first and second dot, e.g.
+						// The suffix is the ModuleID text from its last dot, e.g.
 						// ModuleID "Foo.1A2B" turns key "Comp1" into "Comp1.1A2B". A ModuleID with
 						// no dot throws here; the catch below then leaves the row unchanged.
-						string newKey = row[0].ToString() + "." + prj.Tables["ModuleSignature"].Rows[0]["ModuleID"].ToString().Split(new char[]{'.'})[1];
+						string moduleID = prj.Tables["ModuleSignature"].Rows[0]["ModuleID"].ToString();
+						string newKey = row[0].ToString() + moduleID.Substring(moduleID.LastIndexOf('.'));
 						if (!key.Equals(newKey))
 						{
 							// Rows listed in ASNoSuffix for this table keep their original key.
@@ -527,9 +529,9 @@ namespace Cylerio.ObleNix.Formats
 
 		private void BuildAsync()
 		{
-			// Every pass rebuilds the module; in non-batch mode the loop still runs configs.Length
-			// times, each time with this.config, so BatchConfigs must be non-null even then.
-			for(int counter = 0; counter < configs.Length; counter++)
+			// Every pass rebuilds the module; in non-batch mode the loop runs once, with
+			// this.config, and BatchConfigs is not used.
+			for(int counter = 0; counter < (IsBatch ? configs.Length : 1); counter++)
 			{
 				bool nonConfig = !project.Tables.Contains("ASBuildConfig");
 
@@ -632,7 +634,6 @@ namespace Cylerio.ObleNix.Formats
 					}
 
 					temp.Tables.Remove("ASConfig");
-					temp.Tables.Remove("ASNoSuffix");
 
 					UpdateProgress(15);
 					if (!running)
@@ -854,8 +855,8 @@ namespace Cylerio.ObleNix.Formats
 					}
 
 					// Keys are suffixed after all other edits to temp and before it is written
-					// out, so the module is built with the suffixed keys. ASNoSuffix was removed
-					// from temp earlier, so the check in UpdateMSMKey does not apply here.
+					// out, so the module is built with the suffixed keys. ASNoSuffix is removed
+					// from temp only after the keys are renamed, so UpdateMSMKey can consult it.
 					UpdateMSMKey(temp, "Component");
 					UpdateMSMKey(temp, "CustomAction");
 					UpdateMSMKey(temp, "Directory");
@@ -882,6 +883,7 @@ namespace Cylerio.ObleNix.Formats
 					UpdateMSMKey(temp, "ODBCTranslator");
 					UpdateMSMKey(temp, "ReserveCost");
 					UpdateMSMKey(temp, "AppSearch");
+					temp.Tables.Remove("ASNoSuffix");
 
 					UpdateProgress(30);
 					if (!running)
@@ -933,6 +935,7 @@ namespace Cylerio.ObleNix.Formats
 					File.Delete(tmp);
 
 					string extension = "";
+					bool failed = false;
 					if (!nonConfig)
 					{
 
@@ -965,7 +968,7 @@ namespace Cylerio.ObleNix.Formats
 							else
 							{
 								messages.Add("Error: (7) Could not compress file '" + srcFile + "'. Source file not found.");
-								success = false;
+								failed = true;
 							}
 						}
 
@@ -993,7 +996,7 @@ namespace Cylerio.ObleNix.Formats
 						if (pr.ExitCode != 0)
 						{
 							messages.Add("Error: (8) MakeCab failed with error code " + pr.ExitCode + ".");
-							success = false;
+							failed = true;
 						}
 
 						UpdateProgress(70);
@@ -1098,7 +1101,7 @@ namespace Cylerio.ObleNix.Formats
 						messages.Add("Warning: (1) Could not copy merge module to Merge Modules directory.");
 					}
 
-					EndBuild(true, config);
+					EndBuild(!failed, config);
 				}
 				catch (Exception e)
 				{
