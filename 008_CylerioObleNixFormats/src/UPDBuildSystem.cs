@@ -154,6 +154,8 @@ namespace Cylerio.ObleNix.Formats
 
 					// Generate XML definition.
 					XmlTextWriter xtw = new XmlTextWriter(location, Encoding.UTF8);
+					try
+					{
 					xtw.Formatting = Formatting.Indented;
 					xtw.WriteStartDocument();
 					xtw.WriteComment(" :: Created by ObleNix Version " + Application.ProductVersion + " :: ");
@@ -259,8 +261,12 @@ namespace Cylerio.ObleNix.Formats
 					// End of XML contents
 					xtw.WriteEndDocument();
 
+					}
+					finally
+					{
 					// Commit contents and close stream.
 					xtw.Close();
+					}
 
 
 					// Cancellation is checked only once each language's file is written and
