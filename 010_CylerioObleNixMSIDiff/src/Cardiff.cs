@@ -660,10 +660,19 @@ namespace Cylerio.ObleNix.MSIDiff
 			IntPtr orig, upd;
 			orig = upd = IntPtr.Zero;
 
-			API.MsiOpenDatabase(ctlLblOrigPath.Text, 
+			int iOpenOrig = API.MsiOpenDatabase(ctlLblOrigPath.Text, 
 				API.MSIDBOPEN_READONLY, ref orig);
-			API.MsiOpenDatabase(ctlLblUpdPath.Text, 
+			int iOpenUpd = API.MsiOpenDatabase(ctlLblUpdPath.Text, 
 				API.MSIDBOPEN_READONLY, ref upd);
+			if( iOpenOrig != API.ERROR_SUCCESS || iOpenUpd != API.ERROR_SUCCESS )
+			{
+				NETXP.Library.Msg.Notify(this, System.Windows.Forms.Application.ProductName, "Could not open package.");
+				if( orig != IntPtr.Zero )
+					API.MsiCloseHandle(orig);
+				if( upd != IntPtr.Zero )
+					API.MsiCloseHandle(upd);
+				return;
+			}
 			#endregion
 
 			#region [ STEP 1 - Get the transform ]
