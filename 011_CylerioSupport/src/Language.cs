@@ -175,9 +175,8 @@ namespace Cylerio.Support
 					{
 						content += s + "\r\n";
 					}
-					// Drops the trailing "\r\n"; an item whose Text is empty leaves content "" and
-					// Remove throws, which ends the loop for the remaining items.
-					content = content.Remove(content.Length-2, 2);
+					// Drops the trailing "\r\n"; an item whose Text is empty leaves content "".
+					if(content.Length >= 2) content = content.Remove(content.Length-2, 2);
 					dataSet1.Tables[0].Rows.Add(new object[] { (int)si.ID, content });
 				}
 			}
