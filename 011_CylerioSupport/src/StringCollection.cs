@@ -8,7 +8,7 @@ namespace Cylerio.Support
 	{
 		public event EventHandler Changed;
 		/// <summary>
-		/// Next ID to hand out; an item with an explicit ID moves it to ID+1, so adding 7 then a
+		/// Next ID to hand out; an item with an explicit ID raises it to ID+1 if that is higher, so adding 7 then a
 		/// new item gives 8 even if 8 was free or lower IDs are unused.
 		/// </summary>
 		private int lastID;
@@ -58,7 +58,7 @@ namespace Cylerio.Support
 				}
 				else 
 				{
-					lastID = castedValue.ID+1;
+					lastID = Math.Max(lastID, castedValue.ID+1);
 				}
 				value = castedValue;
 				// Exceptions are logged and swallowed, so a non-StringItem value is silently not
@@ -80,7 +80,7 @@ namespace Cylerio.Support
 				}
 				else 
 				{
-					lastID = item.ID+1;
+					lastID = Math.Max(lastID, item.ID+1);
 				}
 				item.Changed += new EventHandler(item_Changed);
 				index = List.Add(item);
