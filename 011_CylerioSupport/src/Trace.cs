@@ -235,26 +235,26 @@ namespace Cylerio.Support
 				int index = text.IndexOf("</TraceLog>");
 				// This writer is used only for its NewLine value; the text is written through the
 				// FileStream below.
-				StreamWriter sw = new StreamWriter(path);
+				StreamWriter sw = new StreamWriter(new MemoryStream());
 				// Time uses the sortable "s" format; the Exception attribute is written only when
 				// the row holds one.
 				if (r["Exception"].ToString().Length > 0)
-					text = text.Insert(index, "  <Event Type=\"" + r["Type"].ToString().Replace("<", "&lt;").Replace(">", "&gt;") + "\" Message=\"" + r["Message"].ToString().Replace("<", "&lt;").Replace(">", "&gt;") + "\" Comment=\"" + r["Comment"].ToString().Replace("<", "&lt;").Replace(">", "&gt;") + "\" Priority=\"" + r["Priority"].ToString().Replace("<", "&lt;").Replace(">", "&gt;") + "\" Location=\"" + r["Location"].ToString().Replace("<", "&lt;").Replace(">", "&gt;") + "\" Time=\"" + DateTime.Parse(r["Time"].ToString()).ToString("s") + "\" Exception=\"" + r["Exception"].ToString().Replace("<", "&lt;").Replace(">", "&gt;") + "\" />" + sw.NewLine);
+					text = text.Insert(index, "  <Event Type=\"" + r["Type"].ToString().Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;").Replace("\"", "&quot;") + "\" Message=\"" + r["Message"].ToString().Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;").Replace("\"", "&quot;") + "\" Comment=\"" + r["Comment"].ToString().Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;").Replace("\"", "&quot;") + "\" Priority=\"" + r["Priority"].ToString().Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;").Replace("\"", "&quot;") + "\" Location=\"" + r["Location"].ToString().Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;").Replace("\"", "&quot;") + "\" Time=\"" + DateTime.Parse(r["Time"].ToString()).ToString("s") + "\" Exception=\"" + r["Exception"].ToString().Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;").Replace("\"", "&quot;") + "\" />" + sw.NewLine);
 				else
-					text = text.Insert(index, "  <Event Type=\"" + r["Type"].ToString().Replace("<", "&lt;").Replace(">", "&gt;") + "\" Message=\"" + r["Message"].ToString().Replace("<", "&lt;").Replace(">", "&gt;") + "\" Comment=\"" + r["Comment"].ToString().Replace("<", "&lt;").Replace(">", "&gt;") + "\" Priority=\"" + r["Priority"].ToString().Replace("<", "&lt;").Replace(">", "&gt;") + "\" Location=\"" + r["Location"].ToString().Replace("<", "&lt;").Replace(">", "&gt;") + "\" Time=\"" + DateTime.Parse(r["Time"].ToString()).ToString("s") + "\" />" + sw.NewLine);
+					text = text.Insert(index, "  <Event Type=\"" + r["Type"].ToString().Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;").Replace("\"", "&quot;") + "\" Message=\"" + r["Message"].ToString().Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;").Replace("\"", "&quot;") + "\" Comment=\"" + r["Comment"].ToString().Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;").Replace("\"", "&quot;") + "\" Priority=\"" + r["Priority"].ToString().Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;").Replace("\"", "&quot;") + "\" Location=\"" + r["Location"].ToString().Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;").Replace("\"", "&quot;") + "\" Time=\"" + DateTime.Parse(r["Time"].ToString()).ToString("s") + "\" />" + sw.NewLine);
 				sw.Close();
 
 				// Each char becomes one byte; Convert.ToByte throws for a char above 255, which
 				// ends the append in the catch.
 				byte[] data = new byte[text.Length];
-				// Create replaces the whole file with the updated text.
-				FileStream fs = new FileStream(path, FileMode.Create, FileAccess.Write, FileShare.Write, 4096);
 				int i = 0;
 				foreach (char c in text)
 				{
 					data[i] = Convert.ToByte(c);
 					i++;
 				}
+				// Create replaces the whole file with the updated text.
+				FileStream fs = new FileStream(path, FileMode.Create, FileAccess.Write, FileShare.Write, 4096);
 				fs.Write(data, 0, data.Length);
 				fs.Close();
 			}
