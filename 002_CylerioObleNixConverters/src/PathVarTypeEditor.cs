@@ -22,8 +22,8 @@ namespace Cylerio.ObleNix.Converters
 
         public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
         {
-            // A null value throws here.
-            string str = value.ToString();
+            // A null value starts from an empty path.
+            string str = value == null ? string.Empty : value.ToString();
 
             if (NETXP.Library.Utility.BrowseForFolder(null, ref str,
                 "Select a path to assign to this path variable.", BrowseFlags.BIF_USENEWUI | BrowseFlags.BIF_RETURNONLYFSDIRS))
