@@ -274,6 +274,7 @@ namespace ObleNix.Tests
 				List<string> tasks = Tasks();
 				Assert.Contains(tasks, t => t.StartsWith("Error 10 Could not hash file") && t.Contains("gone.txt"));
 				Assert.Contains(tasks, t => t.StartsWith("Error 7 Could not compress file") && t.Contains("gone.txt"));
+				Assert.False(bld.Succeeded, Text(bld));
 			}
 			finally
 			{

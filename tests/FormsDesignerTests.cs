@@ -404,6 +404,35 @@ namespace ObleNix.Tests
 		}
 
 		[Fact]
+		public void CopyPasteBillboard_InTheSameForm_KeepsTheOriginalsContents()
+		{
+			Open("PasteBB");
+			try
+			{
+				NewFromTemplate();
+				Ui(delegate
+				{
+					project.Tables["Control"].Rows.Add(new object[] { "MessageDlg", "BB", "Billboard", 10, 10, 100, 50, 3, null, null, null, null });
+					project.Tables["Billboard"].Rows.Add(new object[] { "BB", "Complete", "InstallFiles", 1 });
+					project.Tables["BBControl"].Rows.Add(new object[] { "BB", "Line1", "Text", 0, 0, 50, 10, 3, "Hello" });
+					Select("MessageDlg");
+					SelectControls("BB");
+					UiThread.Call(Page, "menuService_ItemCopy", null, EventArgs.Empty);
+					// Edited after the copy: the original keeps the edit, the pasted copy has the copied text.
+					Rows("BBControl", "Billboard_='BB' AND BBControl='Line1'")[0]["Text"] = "Edited";
+					UiThread.Call(Page, "menuService_ItemPaste", null, EventArgs.Empty);
+					ControlRow("MessageDlg", "BB1");
+					Assert.Equal("Edited", Rows("BBControl", "Billboard_='BB' AND BBControl='Line1'")[0]["Text"].ToString());
+					Assert.Equal("Hello", Rows("BBControl", "Billboard_='BB1' AND BBControl='Line1'")[0]["Text"].ToString());
+				});
+			}
+			finally
+			{
+				Close();
+			}
+		}
+
+		[Fact]
 		public void OpenForm_ShowsItsControlsOnTheSurface()
 		{
 			Open("OpenForm");

@@ -451,6 +451,23 @@ namespace ObleNix.Tests
 		}
 
 		[Fact]
+		public void ResetSettings_GoesBackToTheDefaultsAndKeepsTheTrialStart()
+		{
+			DateTime start = DateTime.Now.AddDays(-3);
+			Cylerio.ObleNix.Library.Settings after = (Cylerio.ObleNix.Library.Settings)ide.Ui.Run(delegate
+			{
+				Cylerio.ObleNix.Library.Settings settings = (Cylerio.ObleNix.Library.Settings)ide.Form.SettingsObject;
+				settings.AutoSaveMinutes = 3;
+				settings.Balloon = start;
+				UiThread.Call(ide.Form, "SaveSettings");
+				ide.Form.ResetSettings();
+				return ide.Form.SettingsObject;
+			});
+			Assert.Equal(15, after.AutoSaveMinutes);
+			Assert.Equal(start, after.Balloon);
+		}
+
+		[Fact]
 		public void AboutsHiddenScreens_ShowTheSupportText()
 		{
 			string text = File.ReadAllText(Path.Combine(Application.StartupPath, "Support", "Semiramis.txt"));

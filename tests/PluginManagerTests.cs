@@ -69,6 +69,23 @@ namespace ObleNix.Tests
 		}
 
 		[Fact]
+		public void LoadPlugins_AFolderAfterOneWithADisabledPluginAddsItsPlugins()
+		{
+			string formats = NewDir();
+			WritePlugin(formats, "a.plugin.xml", "ObleNix.Tests.SamplePlugin", false, "0.0.0");
+			WritePlugin(formats, "b.plugin.xml", "ObleNix.Tests.SamplePlugin", true, "0.0.0");
+			string tree = NewDir();
+			WritePlugin(tree, "c.plugin.xml", "ObleNix.Tests.SamplePlugin", true, "0.0.0");
+			PluginManager pm = new PluginManager();
+			pm.Initialize();
+			pm.LoadPlugins(AppFolder.Relative(formats), true);
+			pm.LoadPlugins(AppFolder.Relative(tree), true);
+
+			Assert.Equal(2, pm.Plugins.Count);
+			Assert.Equal(2, pm.PluginTable.Count);
+		}
+
+		[Fact]
 		public void Initialize_SecondCallThrowsUntilFreePlugins()
 		{
 			PluginManager pm = new PluginManager();
