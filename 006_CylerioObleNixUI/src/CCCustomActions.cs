@@ -367,64 +367,64 @@ namespace Cylerio.ObleNix.UI {
 			int type = GetBaseActionType(int.Parse(r["Type"].ToString()));
 			switch (type) {
 				case 1:
-					rec = new ObjCA1();
+					rec = new ObjCADllBinary();
 					break;
 				case 17:
-					rec = new ObjCA2();
+					rec = new ObjCADllFile();
 					break;
 				case 2:
-					rec = new ObjCA3();
+					rec = new ObjCAExeBinary();
 					break;
 				case 18:
-					rec = new ObjCA4();
+					rec = new ObjCAExeFile();
 					break;
 				case 34:
-					rec = new ObjCA5();
+					rec = new ObjCAExeDirectory();
 					break;
 				case 50:
-					rec = new ObjCA6();
+					rec = new ObjCAExeProperty();
 					break;
 				case 19:
-					rec = new ObjCA7();
+					rec = new ObjCAError();
 					break;
 				case 5:
-					rec = new ObjCA8();
+					rec = new ObjCAJScriptBinary();
 					break;
 				case 21:
-					rec = new ObjCA9();
+					rec = new ObjCAJScriptFile();
 					break;
 				case 37:
-					rec = new ObjCA10();
+					rec = new ObjCAJScriptText();
 					break;
 				case 53:
-					rec = new ObjCA11();
+					rec = new ObjCAJScriptProperty();
 					break;
 				case 6:
-					rec = new ObjCA12();
+					rec = new ObjCAVBScriptBinary();
 					break;
 				case 22:
-					rec = new ObjCA13();
+					rec = new ObjCAVBScriptFile();
 					break;
 				case 38:
-					rec = new ObjCA14();
+					rec = new ObjCAVBScriptText();
 					break;
 				case 54:
-					rec = new ObjCA15();
+					rec = new ObjCAVBScriptProperty();
 					break;
 				case 51:
-					rec = new ObjCA16();
+					rec = new ObjCASetProperty();
 					break;
 				case 35:
-					rec = new ObjCA17();
+					rec = new ObjCASetDirectory();
 					break;
 				case 7:
-					rec = new ObjCA18();
+					rec = new ObjCANestedSubstorage();
 					break;
 				case 23:
-					rec = new ObjCA19();
+					rec = new ObjCANestedSource();
 					break;
 				case 39:
-					rec = new ObjCA20();
+					rec = new ObjCANestedProduct();
 					break;
 
 				default:

@@ -138,9 +138,9 @@ namespace Cylerio.ObleNix.UI
 	}
 
 	//
-	// class ObjCA1
+	// class ObjCADllBinary
 	//
-	public class ObjCA1 : ObjBaseAction
+	public class ObjCADllBinary : ObjBaseAction
 	{
 		[Description("Name of a Binary resource that represents the DLL file.")]
 		[TypeConverter(typeof(BinaryTypeConverter))]
@@ -172,14 +172,14 @@ namespace Cylerio.ObleNix.UI
 			}
 		}
 
-		public ObjCA1()
+		public ObjCADllBinary()
 		{}
 	}
 
 	//
-	// class ObjCA2
+	// class ObjCADllFile
 	//
-	public class ObjCA2 : ObjBaseAction
+	public class ObjCADllFile : ObjBaseAction
 	{
 		[FriendlyDisplayName("DLL file")]
 		[Category("'DLL file installed with product' Action Properties")]
@@ -209,14 +209,14 @@ namespace Cylerio.ObleNix.UI
 			}
 		}
 
-		public ObjCA2()
+		public ObjCADllFile()
 		{}
 	}
 
 	//
-	// class ObjCA3
+	// class ObjCAExeBinary
 	//
-	public class ObjCA3 : ObjBaseAction
+	public class ObjCAExeBinary : ObjBaseAction
 	{
 		[FriendlyDisplayName("EXE file")]
 		[Category("'EXE file stored in Binary table stream' Action Properties")]
@@ -246,14 +246,14 @@ namespace Cylerio.ObleNix.UI
 			}
 		}
 
-		public ObjCA3()
+		public ObjCAExeBinary()
 		{}
 	}
 
 	//
-	// class ObjCA4
+	// class ObjCAExeFile
 	//
-	public class ObjCA4 : ObjBaseAction
+	public class ObjCAExeFile : ObjBaseAction
 	{
 		[FriendlyDisplayName("EXE file")]
 		[Category("'EXE file installed with product' Action Properties")]
@@ -283,14 +283,14 @@ namespace Cylerio.ObleNix.UI
 			}
 		}
 
-		public ObjCA4()
+		public ObjCAExeFile()
 		{}
 	}
 
 	//
-	// class ObjCA5
+	// class ObjCAExeDirectory
 	//
-	public class ObjCA5 : ObjBaseAction
+	public class ObjCAExeDirectory : ObjBaseAction
 	{
 		[FriendlyDisplayName("Directory")]
 		[Description("Name of directory from which the EXE is run.")]
@@ -321,14 +321,14 @@ namespace Cylerio.ObleNix.UI
 		}
 
 
-		public ObjCA5()
+		public ObjCAExeDirectory()
 		{}
 	}
 
 	//
-	// class ObjCA6
+	// class ObjCAExeProperty
 	//
-	public class ObjCA6 : ObjBaseAction
+	public class ObjCAExeProperty : ObjBaseAction
 	{
 		[FriendlyDisplayName("Property")]
 		[Category("'EXE file with path from property value' Action Properties")]
@@ -358,9 +358,9 @@ namespace Cylerio.ObleNix.UI
 	}
 
 	//
-	// class ObjCA7
+	// class ObjCAError
 	//
-	public class ObjCA7 : ObjBaseAction
+	public class ObjCAError : ObjBaseAction
 	{
 		/// <summary>
 		/// Source is hidden from the grid, but a value assigned in code is still stored and still
@@ -388,9 +388,9 @@ namespace Cylerio.ObleNix.UI
 	}
 
 	//
-	// class ObjCA8
+	// class ObjCAJScriptBinary
 	//
-	public class ObjCA8 : ObjBaseAction
+	public class ObjCAJScriptBinary : ObjBaseAction
 	{
 		[FriendlyDisplayName("Script file")]
 		[Category("'JScript file stored in Binary table stream' Action Properties")]
@@ -422,9 +422,9 @@ namespace Cylerio.ObleNix.UI
 	}
 
 	//
-	// class ObjCA9
+	// class ObjCAJScriptFile
 	//
-	public class ObjCA9 : ObjBaseAction
+	public class ObjCAJScriptFile : ObjBaseAction
 	{
 		[FriendlyDisplayName("Script file")]
 		[Category("'JScript file installed with product' Action Properties")]
@@ -452,9 +452,9 @@ namespace Cylerio.ObleNix.UI
 	}
 
 	//
-	// class ObjCA10
+	// class ObjCAJScriptText
 	//
-	public class ObjCA10 : ObjBaseAction
+	public class ObjCAJScriptText : ObjBaseAction
 	{
 		[Browsable(false)]
 		public override string Source
@@ -478,9 +478,9 @@ namespace Cylerio.ObleNix.UI
 	}
 
 	//
-	// class ObjCA11
+	// class ObjCAJScriptProperty
 	//
-	public class ObjCA11 : ObjBaseAction
+	public class ObjCAJScriptProperty : ObjBaseAction
 	{
 		[FriendlyDisplayName("Property")]
 		[Category("'JScript text from property value' Action Properties")]
@@ -506,9 +506,9 @@ namespace Cylerio.ObleNix.UI
 	}
 
 		//
-	// class ObjCA12
+	// class ObjCAVBScriptBinary
 	//
-	public class ObjCA12 : ObjBaseAction
+	public class ObjCAVBScriptBinary : ObjBaseAction
 	{
 		[FriendlyDisplayName("Script file")]
 		[Category("'VBScript file stored in Binary table stream' Action Properties")]
@@ -536,9 +536,9 @@ namespace Cylerio.ObleNix.UI
 	}
 
 	//
-	// class ObjCA13
+	// class ObjCAVBScriptFile
 	//
-	public class ObjCA13 : ObjBaseAction
+	public class ObjCAVBScriptFile : ObjBaseAction
 	{
 		[FriendlyDisplayName("Script file")]
 		[Category("'VBScript file installed with product' Action Properties")]
@@ -567,9 +567,9 @@ namespace Cylerio.ObleNix.UI
 
 
 	//
-	// class ObjCA14
+	// class ObjCAVBScriptText
 	//
-	public class ObjCA14 : ObjBaseAction
+	public class ObjCAVBScriptText : ObjBaseAction
 	{
 		[Browsable(false)]
 		public override string Source

@@ -10,7 +10,7 @@ namespace Cylerio.ObleNix.UI
 	/// <summary>
 	/// Action that changes the Source directory of the setup at runtime
 	/// </summary>
-	public class ObjCA17:ObjBaseAction
+	public class ObjCASetDirectory:ObjBaseAction
 	{
 		/// <summary>
 		/// Gets/Sets the name of a directory or property as "__[name]__"

@@ -8,7 +8,7 @@ namespace Cylerio.ObleNix.UI
 	/// <summary>
 	/// Action that sets the value of a Global Property with a VBScript Snippet
 	/// </summary>
-	public class ObjCA15:ObjBaseAction
+	public class ObjCAVBScriptProperty:ObjBaseAction
 	{
 		/// <summary>
 		/// Gets/Sets the name of the property that holds the Snippet

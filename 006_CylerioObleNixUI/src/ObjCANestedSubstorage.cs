@@ -11,7 +11,7 @@ namespace Cylerio.ObleNix.UI
 	/// Action thta supports installing an MSI file that is
 	/// a substorage in this package.
 	/// </summary>
-	public class ObjCA18:ObjBaseAction
+	public class ObjCANestedSubstorage:ObjBaseAction
 	{
 		/// <summary>
 		/// Gets/Sets the name of an embedded MSI file as a substorage

@@ -8,7 +8,7 @@ namespace Cylerio.ObleNix.UI
 	/// <summary>
 	/// Action that runs an installed or advertised application
 	/// </summary>
-	public class ObjCA20:ObjBaseAction
+	public class ObjCANestedProduct:ObjBaseAction
 	{
 		/// <summary>
 		/// Gets/Sets the Product code (GUID) of the application

@@ -8,7 +8,7 @@ namespace Cylerio.ObleNix.UI
 	/// <summary>
 	/// Action that runs an MSI file from the source folder
 	/// </summary>
-	public class ObjCA19:ObjBaseAction
+	public class ObjCANestedSource:ObjBaseAction
 	{
 		/// <summary>
 		/// Gets/Sets the name of the MSI file

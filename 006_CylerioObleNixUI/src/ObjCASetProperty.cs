@@ -8,7 +8,7 @@ namespace Cylerio.ObleNix.UI
 	/// <summary>
 	/// Action that sets the value of a Global Property
 	/// </summary>
-	public class ObjCA16:ObjBaseAction
+	public class ObjCASetProperty:ObjBaseAction
 	{
 		/// <summary>
 		/// Gets/Sets the name of the property
