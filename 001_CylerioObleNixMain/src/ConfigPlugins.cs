@@ -541,14 +541,14 @@ namespace Cylerio.ObleNix.Main
 					this.plugin = (PluginInfo)xs.Deserialize(reader);
 					// All eight flags are cleared after loading, so only edits made afterwards
 					// count as unsaved changes.
-					plugin.shouldSerialize1 = false;
-					plugin.shouldSerialize2 = false;
-					plugin.shouldSerialize3 = false;
-					plugin.shouldSerialize4 = false;
-					plugin.shouldSerialize5 = false;
-					plugin.shouldSerialize6 = false;
-					plugin.shouldSerialize7 = false;
-					plugin.shouldSerialize8 = false;
+					plugin.shouldSerializeName = false;
+					plugin.shouldSerializeHomepage = false;
+					plugin.shouldSerializePublisher = false;
+					plugin.shouldSerializeDescription = false;
+					plugin.shouldSerializeClassName = false;
+					plugin.shouldSerializeAssembly = false;
+					plugin.shouldSerializeEnabled = false;
+					plugin.shouldSerializeVersion = false;
 					reader.Close();
 					ctlPropertyGrid.SelectedObject = plugin;
 					prevNodeTag = ctlTreeView.SelectedNode.Tag.ToString();
@@ -560,14 +560,14 @@ namespace Cylerio.ObleNix.Main
 					// A folder or empty selection reaches this branch; changes to the previous
 					// plugin are written only if a flag is set and the user agrees.
 					if (prevNodeTag != null && 
-						(plugin.shouldSerialize1 ||
-						plugin.shouldSerialize2 ||
-						plugin.shouldSerialize3 ||
-						plugin.shouldSerialize4 ||
-						plugin.shouldSerialize5 ||
-						plugin.shouldSerialize6 ||
-						plugin.shouldSerialize7 ||
-						plugin.shouldSerialize8) &&
+						(plugin.shouldSerializeName ||
+						plugin.shouldSerializeHomepage ||
+						plugin.shouldSerializePublisher ||
+						plugin.shouldSerializeDescription ||
+						plugin.shouldSerializeClassName ||
+						plugin.shouldSerializeAssembly ||
+						plugin.shouldSerializeEnabled ||
+						plugin.shouldSerializeVersion) &&
 						Msg.AskIsYes(this, Application.ProductName, "Save changes to the previously selected plugin?"))
 					{
 						xs = new XmlSerializer(typeof(PluginInfo));
@@ -667,14 +667,14 @@ namespace Cylerio.ObleNix.Main
 				if (plugin != null && 
 					ctlTreeView.SelectedNode != null &&
 					ctlTreeView.SelectedNode.Tag != null &&
-					(plugin.shouldSerialize1 ||
-					plugin.shouldSerialize2 ||
-					plugin.shouldSerialize3 ||
-					plugin.shouldSerialize4 ||
-					plugin.shouldSerialize5 ||
-					plugin.shouldSerialize6 ||
-					plugin.shouldSerialize7 ||
-					plugin.shouldSerialize8))
+					(plugin.shouldSerializeName ||
+					plugin.shouldSerializeHomepage ||
+					plugin.shouldSerializePublisher ||
+					plugin.shouldSerializeDescription ||
+					plugin.shouldSerializeClassName ||
+					plugin.shouldSerializeAssembly ||
+					plugin.shouldSerializeEnabled ||
+					plugin.shouldSerializeVersion))
 				{
 					XmlSerializer xs = new XmlSerializer(typeof(PluginInfo));
 					TextWriter writer = new StreamWriter(ctlTreeView.SelectedNode.Tag.ToString(), false);

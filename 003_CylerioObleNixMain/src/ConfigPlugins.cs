@@ -418,14 +418,14 @@ namespace Cylerio.ObleNix.Main
 					// The flags are cleared after loading so a freshly read file counts as
 					// unchanged until the grid edits it.
 					plugin = (PluginInfo) ser.Deserialize(reader);
-					plugin.shouldSerialize1 = false;
-					plugin.shouldSerialize2 = false;
-					plugin.shouldSerialize3 = false;
-					plugin.shouldSerialize4 = false;
-					plugin.shouldSerialize5 = false;
-					plugin.shouldSerialize6 = false;
-					plugin.shouldSerialize7 = false;
-					plugin.shouldSerialize8 = false;
+					plugin.shouldSerializeName = false;
+					plugin.shouldSerializeHomepage = false;
+					plugin.shouldSerializePublisher = false;
+					plugin.shouldSerializeDescription = false;
+					plugin.shouldSerializeClassName = false;
+					plugin.shouldSerializeAssembly = false;
+					plugin.shouldSerializeEnabled = false;
+					plugin.shouldSerializeVersion = false;
 					reader.Close();
 					ctlPropertyGrid.SelectedObject = plugin;
 					prevNodeTag = ctlTreeView.SelectedNode.Tag.ToString();
@@ -438,8 +438,8 @@ namespace Cylerio.ObleNix.Main
 					// edits to the last add-on are offered for saving before the grid is cleared.
 					if (prevNodeTag != null)
 					{
-						if (plugin.shouldSerialize1 || plugin.shouldSerialize2 || plugin.shouldSerialize3 || plugin.shouldSerialize4 ||
-							plugin.shouldSerialize5 || plugin.shouldSerialize6 || plugin.shouldSerialize7 || plugin.shouldSerialize8)
+						if (plugin.shouldSerializeName || plugin.shouldSerializeHomepage || plugin.shouldSerializePublisher || plugin.shouldSerializeDescription ||
+							plugin.shouldSerializeClassName || plugin.shouldSerializeAssembly || plugin.shouldSerializeEnabled || plugin.shouldSerializeVersion)
 						{
 							if (Msg.AskIsYes(this, Application.ProductName, "Save changes to the previously selected plugin?"))
 							{
@@ -516,8 +516,8 @@ namespace Cylerio.ObleNix.Main
 			{
 				if (plugin != null && ctlTreeView.SelectedNode != null && ctlTreeView.SelectedNode.Tag != null)
 				{
-					if (plugin.shouldSerialize1 || plugin.shouldSerialize2 || plugin.shouldSerialize3 || plugin.shouldSerialize4 ||
-						plugin.shouldSerialize5 || plugin.shouldSerialize6 || plugin.shouldSerialize7 || plugin.shouldSerialize8)
+					if (plugin.shouldSerializeName || plugin.shouldSerializeHomepage || plugin.shouldSerializePublisher || plugin.shouldSerializeDescription ||
+						plugin.shouldSerializeClassName || plugin.shouldSerializeAssembly || plugin.shouldSerializeEnabled || plugin.shouldSerializeVersion)
 					{
 						ser = new XmlSerializer(typeof(PluginInfo));
 						// Saves to the selected node's file, and only when a flag shows the object

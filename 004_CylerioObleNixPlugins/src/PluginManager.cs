@@ -231,33 +231,33 @@ namespace Cylerio.ObleNix.Plugins
 		private Version	p_version;
 
 		/// <summary>
-		/// Each flag pairs with the ShouldSerialize method of the same number; they are kept out of
+		/// Each flag pairs with the ShouldSerialize method of the same name; they are kept out of
 		/// both serializers.
 		/// </summary>
 		[NonSerialized]
 		[XmlIgnoreAttribute]
-		public bool shouldSerialize1 = false;
+		public bool shouldSerializeName = false;
 		[NonSerialized]
 		[XmlIgnoreAttribute]
-		public bool shouldSerialize2 = false;
+		public bool shouldSerializeHomepage = false;
 		[NonSerialized]
 		[XmlIgnoreAttribute]
-		public bool shouldSerialize3 = false;
+		public bool shouldSerializePublisher = false;
 		[NonSerialized]
 		[XmlIgnoreAttribute]
-		public bool shouldSerialize4 = false;
+		public bool shouldSerializeDescription = false;
 		[NonSerialized]
 		[XmlIgnoreAttribute]
-		public bool shouldSerialize5 = false;
+		public bool shouldSerializeClassName = false;
 		[NonSerialized]
 		[XmlIgnoreAttribute]
-		public bool shouldSerialize6 = false;
+		public bool shouldSerializeAssembly = false;
 		[NonSerialized]
 		[XmlIgnoreAttribute]
-		public bool shouldSerialize7 = false;
+		public bool shouldSerializeEnabled = false;
 		[NonSerialized]
 		[XmlIgnoreAttribute]
-		public bool shouldSerialize8 = false;
+		public bool shouldSerializeVersion = false;
 		
 		
 		
@@ -274,7 +274,7 @@ namespace Cylerio.ObleNix.Plugins
 				if (value!=p_name)
 				{
 					p_name = value;
-					shouldSerialize1 = true;
+					shouldSerializeName = true;
 				}
 			}
 		}
@@ -288,7 +288,7 @@ namespace Cylerio.ObleNix.Plugins
 				if (value!=p_homepage)
 				{
 					p_homepage = value;
-					shouldSerialize2 = true;
+					shouldSerializeHomepage = true;
 				}
 			}
 		}
@@ -302,7 +302,7 @@ namespace Cylerio.ObleNix.Plugins
 				if (value!=p_publisher)
 				{
 					p_publisher = value;
-					shouldSerialize3 = true;
+					shouldSerializePublisher = true;
 				}
 			}
 		}
@@ -316,7 +316,7 @@ namespace Cylerio.ObleNix.Plugins
 				if (value!=p_description)
 				{
 					p_description = value;
-					shouldSerialize4 = true;
+					shouldSerializeDescription = true;
 				}
 			}
 		}
@@ -330,7 +330,7 @@ namespace Cylerio.ObleNix.Plugins
 				if (value!=p_classname)
 				{
 					p_classname = value;
-					shouldSerialize5 = true;
+					shouldSerializeClassName = true;
 				}
 			}
 		}
@@ -344,7 +344,7 @@ namespace Cylerio.ObleNix.Plugins
 				if (value!=p_assembly)
 				{
 					p_assembly = value;
-					shouldSerialize6 = true;
+					shouldSerializeAssembly = true;
 				}
 			}
 		}
@@ -358,7 +358,7 @@ namespace Cylerio.ObleNix.Plugins
 				if (value!=p_enabled)
 				{
 					p_enabled = value;
-					shouldSerialize7 = true;
+					shouldSerializeEnabled = true;
 				}
 			}
 		}
@@ -374,7 +374,7 @@ namespace Cylerio.ObleNix.Plugins
 				if (new Version(value)!=p_version)
 				{
 					p_version = new Version(value);
-					shouldSerialize8 = true;
+					shouldSerializeVersion = true;
 				}
 			}
 		}
@@ -384,21 +384,21 @@ namespace Cylerio.ObleNix.Plugins
 		/// each element.
 		/// </summary>
 		protected bool ShouldSerializeName()
-		{return shouldSerialize1;}
+		{return shouldSerializeName;}
 		protected bool ShouldSerializeHomepage()
-		{return shouldSerialize2;}
+		{return shouldSerializeHomepage;}
 		protected bool ShouldSerializePublisher()
-		{return shouldSerialize3;}
+		{return shouldSerializePublisher;}
 		protected bool ShouldSerializeDescription()
-		{return shouldSerialize4;}
+		{return shouldSerializeDescription;}
 		protected bool ShouldSerializeClassName()
-		{return shouldSerialize5;}
+		{return shouldSerializeClassName;}
 		protected bool ShouldSerializeAssembly()
-		{return shouldSerialize6;}
+		{return shouldSerializeAssembly;}
 		protected bool ShouldSerializeEnabled()
-		{return shouldSerialize7;}
+		{return shouldSerializeEnabled;}
 		protected bool ShouldSerializeVersion()
-		{return shouldSerialize8;}
+		{return shouldSerializeVersion;}
 	}
 
 }
