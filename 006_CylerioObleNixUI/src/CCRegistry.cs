@@ -700,9 +700,9 @@ namespace Cylerio.ObleNix.UI
 							} 
 							catch(Exception) {}
 
-							ListViewItem yahoo = new ListViewItem(new string[] { name, type, data }, keypath ? 1 : 0);
-							yahoo.Tag = dr;
-							ctlListView.Items.Add(yahoo);
+							ListViewItem item = new ListViewItem(new string[] { name, type, data }, keypath ? 1 : 0);
+							item.Tag = dr;
+							ctlListView.Items.Add(item);
 						}
 
 						// The placeholder items added below have a null Tag. The property grid
@@ -1206,15 +1206,15 @@ namespace Cylerio.ObleNix.UI
 		/// </summary>
 		bool HasSpecialItem()
 		{
-			bool yeah = false;
+			bool found = false;
 			foreach(ListViewItem lvi in ctlListView.SelectedItems)
 			{
 				if(lvi.SubItems[1].Text.Equals("Behavior") || lvi.SubItems[0].Text.Equals("(Default)"))
 				{
-					yeah = true;
+					found = true;
 				}
 			}
-			return yeah;
+			return found;
 		}
 
 		void PopulateGrid()
@@ -1498,22 +1498,22 @@ namespace Cylerio.ObleNix.UI
 		/// </summary>
 		private void UpdateKeyRecursive(TreeNode tn, string newkey, int newroot)
 		{
-			string mustUpdate = (newkey.Length <= 0 ? tn.Text : newkey + '\\' + tn.Text);
-			int doBa;
-			string dooba;
+			string newKeyPath = (newkey.Length <= 0 ? tn.Text : newkey + '\\' + tn.Text);
+			int root;
+			string key;
 			
-			GetKeyComponents(tn.FullPath, out doBa, out dooba);
-			foreach(DataRow dr in project.Tables["Registry"].Select("Root=" + doBa + " AND Key='" + EscapeFilter(dooba) + "' AND Component_='" + EscapeFilter(ctlFilter.Component) + "'"))
+			GetKeyComponents(tn.FullPath, out root, out key);
+			foreach(DataRow dr in project.Tables["Registry"].Select("Root=" + root + " AND Key='" + EscapeFilter(key) + "' AND Component_='" + EscapeFilter(ctlFilter.Component) + "'"))
 			{
 				dr["Root"] = newroot;
-				dr["Key"] = mustUpdate;
+				dr["Key"] = newKeyPath;
 			}
 
 			if(tn.Nodes != null)
 			{
 				foreach(TreeNode sn in tn.Nodes)
 				{
-					UpdateKeyRecursive(sn, mustUpdate, newroot);
+					UpdateKeyRecursive(sn, newKeyPath, newroot);
 				}
 			}
 		}
