@@ -285,38 +285,38 @@ namespace Cylerio.ObleNix.Formats
                 // Each summary value falls back to its default if the stream is missing, holds no
                 // such property or cannot be read, because every read is wrapped in an empty
                 // catch.
-                string desr = "Installer,MSI,Database";
+                string security = "Installer,MSI,Database";
                 try
                 {
                     MemoryStream tmp = new MemoryStream(summaryStreamData);
-                    desr = Utility.GetSummaryProperty(tmp, PropertyIDs.Security).ToString();
+                    security = Utility.GetSummaryProperty(tmp, PropertyIDs.Security).ToString();
                     tmp.Close();
                 }
                 catch (Exception) { }
 
-                string rcr = "Intel";
+                string platform = "Intel";
                 try
                 {
                     MemoryStream tmp = new MemoryStream(summaryStreamData);
-                    rcr = Utility.GetSummaryProperty(tmp, PropertyIDs.Platform).ToString();
+                    platform = Utility.GetSummaryProperty(tmp, PropertyIDs.Platform).ToString();
                     tmp.Close();
                 }
                 catch (Exception) { }
 
-                string aa = "Microsoft";
+                string author = "Microsoft";
                 try
                 {
                     MemoryStream tmp = new MemoryStream(summaryStreamData);
-                    aa = Utility.GetSummaryProperty(tmp, PropertyIDs.Author).ToString();
+                    author = Utility.GetSummaryProperty(tmp, PropertyIDs.Author).ToString();
                     tmp.Close();
                 }
                 catch (Exception) { }
 
-                string sb = "Contact:  Your local administrator";
+                string comments = "Contact:  Your local administrator";
                 try
                 {
                     MemoryStream tmp = new MemoryStream(summaryStreamData);
-                    sb = Utility.GetSummaryProperty(tmp, PropertyIDs.Comments).ToString();
+                    comments = Utility.GetSummaryProperty(tmp, PropertyIDs.Comments).ToString();
                     tmp.Close();
                 }
                 catch (Exception) { }
@@ -348,9 +348,9 @@ namespace Cylerio.ObleNix.Formats
                 // Rewrite summary information stream
                 StreamReader rdr = new StreamReader(
                     Application.StartupPath + @"\Installer\SummaryInformation.stream");
-                string b64reg = rdr.ReadToEnd();
+                string summaryBase64 = rdr.ReadToEnd();
                 rdr.Close();
-                byte[] data = Convert.FromBase64String(b64reg);
+                byte[] data = Convert.FromBase64String(summaryBase64);
                 MemoryStream rs = new MemoryStream();
                 rs.Write(data, 0, data.Length);
                 rs.Flush();
@@ -362,22 +362,22 @@ namespace Cylerio.ObleNix.Formats
                 rs.Close();
 
                 // Configure Summary Properties
-                string aas = GenerateGUID();
+                string packageCode = GenerateGUID();
                 // Every call decodes the summary stream, sets one property and writes the whole
                 // stream back, so the calls run in sequence on the stream added just above.
                 SetSummaryProperty(temp, PropertyIDs.Application, 
                     "Cylerio ObleNix 4");
-                SetSummaryProperty(temp, PropertyIDs.Author, aa);
-                SetSummaryProperty(temp, PropertyIDs.Comments, sb);
+                SetSummaryProperty(temp, PropertyIDs.Author, author);
+                SetSummaryProperty(temp, PropertyIDs.Comments, comments);
                 SetSummaryProperty(temp, PropertyIDs.CreateDate, DateTime.Now);
                 SetSummaryProperty(temp, PropertyIDs.LastPrintDate, DateTime.Now);
                 SetSummaryProperty(temp, PropertyIDs.LastSaveDate, DateTime.Now);
-                SetSummaryProperty(temp, PropertyIDs.Security, desr);
+                SetSummaryProperty(temp, PropertyIDs.Security, security);
                 SetSummaryProperty(temp, PropertyIDs.WordCount, 200);
-                SetSummaryProperty(temp, PropertyIDs.PackageCode, aas);
+                SetSummaryProperty(temp, PropertyIDs.PackageCode, packageCode);
                 SetSummaryProperty(temp, PropertyIDs.ValidationInfo, 2);
                 SetSummaryProperty(temp, PropertyIDs.Title, title);
-                SetSummaryProperty(temp, PropertyIDs.Platform, rcr);
+                SetSummaryProperty(temp, PropertyIDs.Platform, platform);
                 SetSummaryProperty(temp, PropertyIDs.UnknownSubject, "Installation Database");
                 SetSummaryProperty(temp, PropertyIDs.PageCount, 0);
 
