@@ -300,12 +300,12 @@ namespace Cylerio.ObleNix.UI
 		private int MSIToPixels(int val)
 		{
 			Font f = new Font("MS Sans Serif",10);
-			decimal pxpmm = (decimal)f.Height;
-			decimal pxpdlg = pxpmm / (decimal)12.0;
+			decimal fontHeight = (decimal)f.Height;
+			decimal pixelsPerUnit = fontHeight / (decimal)12.0;
 			decimal calVal = (decimal)val;
 			// decimal.Round uses banker's rounding, so a result of exactly .5 goes to the even
 			// integer.
-			return (int)decimal.Round((calVal * pxpdlg),0);
+			return (int)decimal.Round((calVal * pixelsPerUnit),0);
 		}
 
 		/// <summary>
@@ -316,10 +316,10 @@ namespace Cylerio.ObleNix.UI
 		private int PixelsToMSI( int val )
 		{
 			Font f = new Font("MS Sans Serif",10);
-			decimal pxpmm = (decimal)f.Height;
-			decimal pxpdlg = pxpmm / (decimal)12.0;
+			decimal fontHeight = (decimal)f.Height;
+			decimal pixelsPerUnit = fontHeight / (decimal)12.0;
 			decimal calVal = (decimal)val;
-			return (int)decimal.Round((calVal / pxpdlg),0);
+			return (int)decimal.Round((calVal / pixelsPerUnit),0);
 		}
 		#endregion
 	}
