@@ -1806,14 +1806,14 @@ namespace Cylerio.ObleNix.Main
 		/// </summary>
 		private void LoadStartPage()
 		{
-			ICenterControl icttl = null;
+			ICenterControl centerControl = null;
 			StartPage ctl = new StartPage();
 			ctl.Dock = DockStyle.Fill;
 			CentralControl.Controls.Add(ctl);
-			icttl = ctl;
-			icttl.AssignMainForm(this);
-			icttl.AssignProject(this.project);
-			icttl.Attach();
+			centerControl = ctl;
+			centerControl.AssignMainForm(this);
+			centerControl.AssignProject(this.project);
+			centerControl.Attach();
 		}
 
 		#region Project handling
@@ -3213,10 +3213,10 @@ namespace Cylerio.ObleNix.Main
 		{
 			if(!prj.Tables.Contains("ASNoSuffix"))
 			{
-				DataSet thingy = new DataSet();
-				thingy.CaseSensitive = true;
-				thingy.ReadXml(Application.StartupPath + @"\Installer\MSMThingy.xml", XmlReadMode.ReadSchema);
-				prj.Merge(thingy, true, MissingSchemaAction.Add);
+				DataSet msmTables = new DataSet();
+				msmTables.CaseSensitive = true;
+				msmTables.ReadXml(Application.StartupPath + @"\Installer\MSMThingy.xml", XmlReadMode.ReadSchema);
+				prj.Merge(msmTables, true, MissingSchemaAction.Add);
 			}
 			prj.Tables["ModuleComponents"].Rows.Clear();
 			MSMKey(prj, "Component");

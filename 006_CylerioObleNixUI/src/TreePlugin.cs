@@ -119,7 +119,7 @@ namespace Cylerio.ObleNix.UI
 
 		public void Selected(object sender, System.EventArgs e)
 		{
-			ICenterControl icctlptr = null;
+			ICenterControl centerControl = null;
 
 			// A disabled explorer means no page is rebuilt, so the current center page stays.
 			if (mainForm.ProjectExplorer.Enabled == true)
@@ -158,10 +158,10 @@ namespace Cylerio.ObleNix.UI
 				//
 				// assign main form and project
 				//
-				icctlptr = ctl as ICenterControl;
-				icctlptr.AssignMainForm(MainForm);
-				icctlptr.AssignProject(MainForm.Project);
-				icctlptr.Attach();
+				centerControl = ctl as ICenterControl;
+				centerControl.AssignMainForm(MainForm);
+				centerControl.AssignProject(MainForm.Project);
+				centerControl.Attach();
 			}
 		}
 
