@@ -1035,15 +1035,15 @@ namespace Cylerio.ObleNix.Main
                // The casts assume the current bar, docking and status renderers are Office2003
                // instances. Any other renderer type in place, such as the ones set by the OfficeXP
                // case, makes the cast throw InvalidCastException.
-               NETXP.Controls.Bars.CommandBarRenderers.Office2003 em=(NETXP.Controls.Bars.CommandBarRenderers.Office2003)(commandBarManager1.Renderer);
-               em.ColorTable = NETXP.Library.ColorTables.Whidbey;
+               NETXP.Controls.Bars.CommandBarRenderers.Office2003 barRenderer=(NETXP.Controls.Bars.CommandBarRenderers.Office2003)(commandBarManager1.Renderer);
+               barRenderer.ColorTable = NETXP.Library.ColorTables.Whidbey;
                // Assigns the renderer to itself so the property setter runs again after the color
                // table has been changed on the same instance.
                commandBarManager1.Renderer = commandBarManager1.Renderer;
-               NETXP.Controls.Docking.Renderers.Office2003 em2=(NETXP.Controls.Docking.Renderers.Office2003)(dockingManagerExtender1.DockingManager.Renderer);
-               em2.ColorTable = NETXP.Library.ColorTables.Whidbey;
-               NETXP.Controls.Bars.StatusBarRenderers.Office2003 em3=(NETXP.Controls.Bars.StatusBarRenderers.Office2003)(statusBar1.Renderer);
-               em3.ColorTable = NETXP.Library.ColorTables.Whidbey;
+               NETXP.Controls.Docking.Renderers.Office2003 dockRenderer=(NETXP.Controls.Docking.Renderers.Office2003)(dockingManagerExtender1.DockingManager.Renderer);
+               dockRenderer.ColorTable = NETXP.Library.ColorTables.Whidbey;
+               NETXP.Controls.Bars.StatusBarRenderers.Office2003 statusRenderer=(NETXP.Controls.Bars.StatusBarRenderers.Office2003)(statusBar1.Renderer);
+               statusRenderer.ColorTable = NETXP.Library.ColorTables.Whidbey;
                // Same self-assignment as for the command bar manager, so the status bar picks up
                // the changed color table.
                statusBar1.Renderer = statusBar1.Renderer;
