@@ -278,11 +278,11 @@ namespace Cylerio.ObleNix.UI
 			p.ProgressBar.Value = 0;
 			p.Refresh();
 			
-			foreach (string s_tsp in (mainForm.SettingsObject as Cylerio.ObleNix.Library.Settings).MergeModuleSearchPaths) {
+			foreach (string searchPath in (mainForm.SettingsObject as Cylerio.ObleNix.Library.Settings).MergeModuleSearchPaths) {
 				try {
 					// A failing folder is reported and skipped. Nodes it added before failing stay
 					// in the tree.
-					PopulatePath(p, s_tsp, ignoreCache);
+					PopulatePath(p, searchPath, ignoreCache);
 				} catch (Exception e2) {
 					mainForm.HandleException(e2, ErrorLevel.Non_Fatal);
 				}

@@ -526,11 +526,11 @@ namespace Cylerio.ObleNix.UI
 			{
 				string msm = cmpOpenFileDialog.FileName;
 				string merge = Path.GetDirectoryName(msm);
-				foreach (string merge1 in ((Settings) mainForm.SettingsObject).MergeModuleSearchPaths)
+				foreach (string searchPath in ((Settings) mainForm.SettingsObject).MergeModuleSearchPaths)
 				{
 					// Folders are compared case-insensitively. A folder that is already searched
 					// means the module is already listed.
-					if (merge1.ToLower().Equals(merge.ToLower()))
+					if (searchPath.ToLower().Equals(merge.ToLower()))
 					{
 						NETXP.Library.Msg.Notify(this, Application.ProductName, "The selected merge module already appears in the list.");
 						return;
