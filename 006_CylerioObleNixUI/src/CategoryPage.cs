@@ -375,10 +375,10 @@ namespace Cylerio.ObleNix.UI
 
 			// "See also" shows the next sibling category, or the previous one when this is the
 			// last. An only child has neither, and the section stays empty.
-			TreeNode n_nxt = n.NextNode == null ? n.PrevNode : n.NextNode;
-			if (n_nxt != null)
+			TreeNode seeAlsoNode = n.NextNode == null ? n.PrevNode : n.NextNode;
+			if (seeAlsoNode != null)
 			{
-				foreach (TreeNode nd in n_nxt.Nodes)
+				foreach (TreeNode nd in seeAlsoNode.Nodes)
 				{
 					XPLink lnk			= new XPLink();
 					lnk.UseColorTable	= false;
