@@ -351,8 +351,8 @@ namespace Cylerio.Support
 								// Removes every "##", so "##12" becomes 12; any non-numeric rest
 								// makes int.Parse throw out of Init.
 								string strid = pi.GetValue(start, null).ToString().Replace("##", "");
-								int icasted = int.Parse(strid);
-								pi.SetValue(start, Get(icasted), null);
+								int stringId = int.Parse(strid);
+								pi.SetValue(start, Get(stringId), null);
 							}
 						}
 					}
