@@ -950,12 +950,12 @@ namespace Cylerio.ObleNix.UI {
                 TreeNode node = (TreeNode)e.Data.GetData(typeof(TreeNode));
                 Point pt = new Point(e.X, e.Y);
                 pt = ctlTreeView.PointToClient(pt);
-                TreeNode node2 = ctlTreeView.GetNodeAt(pt);
-                ctlTreeView.SelectedNode = node2;
-                if (node2 != null && node != node2) {
+                TreeNode targetNode = ctlTreeView.GetNodeAt(pt);
+                ctlTreeView.SelectedNode = targetNode;
+                if (targetNode != null && node != targetNode) {
                     ObjDir o = DirEditor.CreateDir(node.Text);
-                    if (!node2.Text.Equals("Target Machine") && !DirEditor.IsChild(node2.Text, o.Identifier)) {
-                        o.Parent = node2.Text;
+                    if (!targetNode.Text.Equals("Target Machine") && !DirEditor.IsChild(targetNode.Text, o.Identifier)) {
+                        o.Parent = targetNode.Text;
                         try {
                             DirEditor.SaveDir(o.Identifier, o);
                             SelectedDir = o.Identifier;
@@ -964,7 +964,7 @@ namespace Cylerio.ObleNix.UI {
                             Utility.MainForm.HandleException(ex);
                         }
                         LoadData();
-                    } else if (node2.Text.Equals("Target Machine")) {
+                    } else if (targetNode.Text.Equals("Target Machine")) {
                         o.Parent = "TARGETDIR";
                         try {
                             DirEditor.SaveDir(o.Identifier, o);
@@ -980,13 +980,13 @@ namespace Cylerio.ObleNix.UI {
                 ListViewItem[] lvir = (ListViewItem[])e.Data.GetData(typeof(ListViewItem[]));
                 Point pt = new Point(e.X, e.Y);
                 pt = ctlTreeView.PointToClient(pt);
-                TreeNode node2 = ctlTreeView.GetNodeAt(pt);
-                ctlTreeView.SelectedNode = node2;
+                TreeNode targetNode = ctlTreeView.GetNodeAt(pt);
+                ctlTreeView.SelectedNode = targetNode;
                 foreach (ListViewItem lvi in lvir) {
                     DataRow dr = (DataRow)lvi.Tag;
-                    if (node2 != null && !node2.Text.Equals(dr["Directory_"].ToString()) && !node2.Text.Equals("Target Machine"))
-                        dr["Directory_"] = node2.Text.ToString();
-                    else if (node2 != null && node2.Text.Equals("Target Machine") && !dr["Directory_"].ToString().Equals("TARGETDIR"))
+                    if (targetNode != null && !targetNode.Text.Equals(dr["Directory_"].ToString()) && !targetNode.Text.Equals("Target Machine"))
+                        dr["Directory_"] = targetNode.Text.ToString();
+                    else if (targetNode != null && targetNode.Text.Equals("Target Machine") && !dr["Directory_"].ToString().Equals("TARGETDIR"))
                         dr["Directory_"] = "TARGETDIR";
                 }
                 SaveData();
