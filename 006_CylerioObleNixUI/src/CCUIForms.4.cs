@@ -350,7 +350,7 @@ namespace Cylerio.ObleNix.UI
 			ctlPreviewPanel.Controls.Add(ct);
 			
 			ISelectionService s = serviceContainer.GetService(typeof(ISelectionService)) as ISelectionService;
-			s.SelectionChanged += new EventHandler(s_SelectionChanged);
+			s.SelectionChanged += new EventHandler(selectionService_SelectionChanged);
 
 			// Activation comes after the view is in the panel and the selection handler is
 			// attached.

@@ -339,7 +339,7 @@ namespace Cylerio.ObleNix.UI
 			base.OnKeyDown(e);
 		}
 
-		private void s_SelectionChanged(object sender, System.EventArgs e)
+		private void selectionService_SelectionChanged(object sender, System.EventArgs e)
 		{
 			// Cleared while the list and grid are synced to the designer so list selection
 			// handlers can tell this programmatic change from a user click.
