@@ -346,7 +346,7 @@ namespace Cylerio.ObleNix.Main
 		private void HelpBtn_Click(object sender, System.EventArgs e)
 		{
 			// The "::" form opens a topic inside the compiled help file next to the executable.
-			Library.Utility.HtmlHelp(this.Handle,Application.StartupPath + @"\Help.chm::/Files/Reference/workwproj.htm",0,0); 
+			Library.Utility.HtmlHelp(this.Handle,Application.StartupPath + @"\Help.chm::/Files/Reference/workwproj.htm",Library.Utility.HH_DISPLAY_TOPIC,0); 
 		}
 
 		/// <summary>

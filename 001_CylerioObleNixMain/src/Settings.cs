@@ -828,7 +828,7 @@ namespace Cylerio.ObleNix.Main
 
 		private void HelpBtn_Click(object sender, System.EventArgs e)
 		{
-			Library.Utility.HtmlHelp(Handle, Application.StartupPath + "\\Help.chm::/Files/General/settings.htm", 0, 0);
+			Library.Utility.HtmlHelp(Handle, Application.StartupPath + "\\Help.chm::/Files/General/settings.htm", Library.Utility.HH_DISPLAY_TOPIC, 0);
 		}
 	}
 }

@@ -350,7 +350,7 @@ namespace Cylerio.ObleNix.Main
 
 		private void HelpBtn_Click(object sender, System.EventArgs e)
 		{
-			Library.Utility.HtmlHelp(this.Handle,Application.StartupPath + @"\Help.chm::/Files/General/support.htm",0,0);
+			Library.Utility.HtmlHelp(this.Handle,Application.StartupPath + @"\Help.chm::/Files/General/support.htm",Library.Utility.HH_DISPLAY_TOPIC,0);
 		}
 
 		private void Support_Load(object sender, System.EventArgs e)

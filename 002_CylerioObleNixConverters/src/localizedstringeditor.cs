@@ -631,7 +631,7 @@ namespace Cylerio.ObleNix.Converters
 
 		private void HelpBtn_Click(object sender, System.EventArgs e)
 		{
-			Utility.HtmlHelp(this.Handle, Application.StartupPath + "\\Help.chm::/Files/Reference/Advanced/localization.htm", 0, 0);
+			Utility.HtmlHelp(this.Handle, Application.StartupPath + "\\Help.chm::/Files/Reference/Advanced/localization.htm", Utility.HH_DISPLAY_TOPIC, 0);
 		}
 	}
 }

@@ -3327,7 +3327,7 @@ namespace Cylerio.ObleNix.Main
 				msi = Cylerio.ObleNix.Library.Utility.GenerateAdminImage(file, projectName);
 				IntPtr hInstall = new IntPtr();
 				IntPtr none = new IntPtr(0);
-				API.MsiSetInternalUI(2, ref none);
+				API.MsiSetInternalUI(API.INSTALLUILEVEL_NONE, ref none);
 				API.MsiOpenPackageEx(msi, 
 					1, // MSIOPENPACKAGEFLAGS_IGNOREMACHINESTATE 
 					ref hInstall);
@@ -3350,7 +3350,7 @@ namespace Cylerio.ObleNix.Main
 					}
 				}
 				API.MsiCloseHandle(hInstall);
-				API.MsiSetInternalUI(1, ref none);
+				API.MsiSetInternalUI(API.INSTALLUILEVEL_DEFAULT, ref none);
 				File.Delete( msi );
 				Directory.CreateDirectory(projectFolder + @"\Files");
 				Cylerio.ObleNix.Library.Utility.CopyDirectory(patchFolder, projectFolder + @"\Files");
@@ -3718,9 +3718,9 @@ namespace Cylerio.ObleNix.Main
 			string os = System.IO.Path.GetTempFileName();
 			System.IO.File.Copy(msiPath, os, true);
 			System.IO.File.SetAttributes(os, System.IO.FileAttributes.Normal);
-			API.MsiOpenDatabase(os, 1,
+			API.MsiOpenDatabase(os, API.MSIDBOPEN_TRANSACT,
 				ref database);
-			API.MsiOpenDatabase(cubPath, 1,
+			API.MsiOpenDatabase(cubPath, API.MSIDBOPEN_TRANSACT,
 				ref cubdatabase);
 			if(API.MsiDatabaseMerge(database, cubdatabase, "MergeConflict") != 0)
 			{
@@ -3739,13 +3739,13 @@ namespace Cylerio.ObleNix.Main
 			API.MsiCloseHandle(database);
 			IntPtr hInstall = new IntPtr();
 			IntPtr none = new IntPtr(0);
-			API.MsiSetInternalUI(2,
+			API.MsiSetInternalUI(API.INSTALLUILEVEL_NONE,
 				ref none);
 			NETXP.Win32.API.InstallUIHandler handler = new NETXP.Win32.API.InstallUIHandler(UIHandler);
 			API.InstallUIHandler old
 				= NETXP.Win32.API.MsiSetExternalUI(handler, 8
 				, IntPtr.Zero);
-			API.MsiOpenDatabase(os, 1,
+			API.MsiOpenDatabase(os, API.MSIDBOPEN_TRANSACT,
 				ref database);
 			string handleKey = "#";
 			API.MsiOpenPackage(handleKey + database.ToInt32(), ref hInstall);
@@ -3756,7 +3756,7 @@ namespace Cylerio.ObleNix.Main
 			API.MsiDatabaseCommit(database);
 			API.MsiCloseHandle(database);
 			API.MsiSetExternalUI(old, 0, IntPtr.Zero);
-			API.MsiSetInternalUI(1,
+			API.MsiSetInternalUI(API.INSTALLUILEVEL_DEFAULT,
 				ref none);
 			System.IO.File.Delete(os);
 			ctlSBLblPanel.Text = "Ready";

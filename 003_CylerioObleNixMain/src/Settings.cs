@@ -851,7 +851,7 @@ namespace Cylerio.ObleNix.Main
 
 		private void HelpBtn_Click(object sender, System.EventArgs e)
 		{
-			Library.Utility.HtmlHelp(this.Handle, System.Windows.Forms.Application.StartupPath + @"\Help.chm::/Files/General/settings.htm", 0, 0);
+			Library.Utility.HtmlHelp(this.Handle, System.Windows.Forms.Application.StartupPath + @"\Help.chm::/Files/General/settings.htm", Library.Utility.HH_DISPLAY_TOPIC, 0);
 		}
 	}
 }

@@ -802,7 +802,7 @@ namespace Cylerio.ObleNix.Main
 		}
 		private void ctlLnkHelp_Click(object sender, System.EventArgs e)
 		{
-			Utility.HtmlHelp(mainForm.FormObject.Handle, Application.StartupPath + @"\Help.chm::/Files/General/starting.htm", 0, 0);
+			Utility.HtmlHelp(mainForm.FormObject.Handle, Application.StartupPath + @"\Help.chm::/Files/General/starting.htm", Utility.HH_DISPLAY_TOPIC, 0);
 		}
 		private void ctlLnkForum_Click(object sender, System.EventArgs e)
 		{

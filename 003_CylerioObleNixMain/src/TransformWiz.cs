@@ -1688,7 +1688,7 @@ namespace Cylerio.ObleNix.Main
 		private void HelpBtn_Click(object sender, System.EventArgs e)
 		{
 			// The topic is resolved inside Help.chm in the application folder.
-			Library.Utility.HtmlHelp(this.Handle,Application.StartupPath + @"\Help.chm::/Files/Reference/Advanced/transforms.htm",(int)Library.HH.DISPLAY_TOPIC,0);
+			Library.Utility.HtmlHelp(this.Handle,Application.StartupPath + @"\Help.chm::/Files/Reference/Advanced/transforms.htm",Library.Utility.HH_DISPLAY_TOPIC,0);
 		}
 
 	}

@@ -185,7 +185,7 @@ namespace Cylerio.ObleNix.UI {
 
 		protected override void ShowHelp()
 		{
-			Library.Utility.HtmlHelp(Library.Utility.MainForm.FormObject.Handle, Application.StartupPath + "\\Help.chm::/Files/Reference/Project Explorer/Additional Install Actions/assemb.htm", 0, 0);
+			Library.Utility.HtmlHelp(Library.Utility.MainForm.FormObject.Handle, Application.StartupPath + "\\Help.chm::/Files/Reference/Project Explorer/Additional Install Actions/assemb.htm", Library.Utility.HH_DISPLAY_TOPIC, 0);
 		}
 	}
 

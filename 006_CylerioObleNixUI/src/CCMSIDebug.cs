@@ -428,9 +428,9 @@ namespace Cylerio.ObleNix.UI
 			int result; 
 			// Stops at ERROR_NO_MORE_ITEMS (259). Any other nonzero result also ends the loop, so
 			// a failed fetch leaves the list partly filled instead of spinning.
-			while ((result = API.MsiViewFetch (hView, ref hData))!= 259) // ERROR_NO_MORE_ITEMS
+			while ((result = API.MsiViewFetch (hView, ref hData))!= API.ERROR_NO_MORE_ITEMS)
 			{
-				if (result != 0) break; // ERROR_SUCCESS
+				if (result != API.ERROR_SUCCESS) break;
 				StringBuilder sb = new StringBuilder();
 				int size=0;
 				// The first call with size 0 returns the needed length, which does not count the

@@ -663,7 +663,7 @@ namespace Cylerio.ObleNix.UI
 					Converter.XMLToMSI(strTempSchema, strTempMSI);
 					File.Delete(strTempSchema);
 					IntPtr handle = IntPtr.Zero;
-					API.MsiOpenDatabase(strTempMSI, 1, ref handle);
+					API.MsiOpenDatabase(strTempMSI, API.MSIDBOPEN_TRANSACT, ref handle);
 					if (handle != IntPtr.Zero)
 					{
 						API.MsiDatabaseExport(handle, ctlTreeView.SelectedNode.Text, Path.GetDirectoryName(strFile), Path.GetFileName(strFile));

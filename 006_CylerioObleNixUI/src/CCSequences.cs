@@ -526,7 +526,7 @@ namespace Cylerio.ObleNix.UI
 			}
 
 			if (MessageBox.Show(this, "You can disable automatic sequence validation. Click OK to find out how.", Application.ProductName, MessageBoxButtons.OKCancel, MessageBoxIcon.Information) == DialogResult.OK)
-				Utility.HtmlHelp(this.Handle, Application.StartupPath + "\\Help.chm::/Files/General/Settings.htm#w4", 0, 0);
+				Utility.HtmlHelp(this.Handle, Application.StartupPath + "\\Help.chm::/Files/General/Settings.htm#w4", Utility.HH_DISPLAY_TOPIC, 0);
 
 
 		}

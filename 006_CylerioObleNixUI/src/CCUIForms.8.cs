@@ -288,7 +288,7 @@ namespace Cylerio.ObleNix.UI
 					IntPtr db = IntPtr.Zero;
 					IntPtr preview = IntPtr.Zero;
 
-					API.MsiOpenDatabase(msiPath, 1, ref db);
+					API.MsiOpenDatabase(msiPath, API.MSIDBOPEN_TRANSACT, ref db);
 					// The progress window is closed once the database is open and before the
 					// preview window appears.
 					p.Close();

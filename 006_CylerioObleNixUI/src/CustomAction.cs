@@ -1011,7 +1011,7 @@ namespace Cylerio.ObleNix.UI
         private void HelpBtn_Click(object sender, System.EventArgs e)
         {
             // The help topic is opened from the Help.chm file in the application's startup folder.
-            Utility.HtmlHelp(Handle, System.Windows.Forms.Application.StartupPath + "\\Help.chm::/Files/Reference/Project Explorer/Custom Functionality/custact.htm", 0, 0);
+            Utility.HtmlHelp(Handle, System.Windows.Forms.Application.StartupPath + "\\Help.chm::/Files/Reference/Project Explorer/Custom Functionality/custact.htm", Utility.HH_DISPLAY_TOPIC, 0);
         }
 
 	}

@@ -62,7 +62,7 @@ namespace Cylerio.ObleNix.UI
 
 		protected override void ShowHelp()
 		{
-			Utility.HtmlHelp(Utility.MainForm.FormObject.Handle, Application.StartupPath + @"\Help.chm::/Files/Reference/Project Explorer/User Interface/forms.htm", 0, 0);
+			Utility.HtmlHelp(Utility.MainForm.FormObject.Handle, Application.StartupPath + @"\Help.chm::/Files/Reference/Project Explorer/User Interface/forms.htm", Utility.HH_DISPLAY_TOPIC, 0);
 		}
 	}
 }

@@ -164,7 +164,7 @@ namespace Cylerio.ObleNix.UI
 		protected override void ShowHelp()
 		{
 			Utility.HtmlHelp(Utility.MainForm.FormObject.Handle, Application.StartupPath + 
-				@"\Help.chm::/Files/Reference/Project Explorer/Additional Install Actions/odbc.htm", 0, 0);
+				@"\Help.chm::/Files/Reference/Project Explorer/Additional Install Actions/odbc.htm", Utility.HH_DISPLAY_TOPIC, 0);
 		}
 
 		public override System.Drawing.Design.UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)

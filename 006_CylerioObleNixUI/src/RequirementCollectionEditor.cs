@@ -27,7 +27,7 @@ namespace Cylerio.ObleNix.UI
         protected override void ShowHelp()
         {
             Library.Utility.HtmlHelp(Library.Utility.MainForm.FormObject.Handle,
-                Application.StartupPath + @"\Help.chm::/Files/Reference/Project Explorer/General/distr.htm#src", 0, 0);
+                Application.StartupPath + @"\Help.chm::/Files/Reference/Project Explorer/General/distr.htm#src", Library.Utility.HH_DISPLAY_TOPIC, 0);
         }
 
         /// <summary>

@@ -281,7 +281,7 @@ namespace Cylerio.ObleNix.UI
 			IntPtr hWnd = mainForm.FormObject.Handle;
 			Utility.HtmlHelp(hWnd, 
 				Application.StartupPath + @"\Help.chm::/Files/Reference/Project Explorer/" + Category +
-				@"/" + HelpFile, 0, 0);
+				@"/" + HelpFile, Utility.HH_DISPLAY_TOPIC, 0);
 		}
 	}
 }

@@ -2995,7 +2995,7 @@ namespace Cylerio.ObleNix.Library
 			}
 
 			int ret = 0;
-			API.MsiOpenDatabase(o.FullPath, 1, ref db);
+			API.MsiOpenDatabase(o.FullPath, API.MSIDBOPEN_TRANSACT, ref db);
 			if(db != IntPtr.Zero)
 			{
 				API.MsiDatabaseOpenView(db, "SELECT * FROM ModuleSignature", ref view);

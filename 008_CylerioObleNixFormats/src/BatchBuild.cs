@@ -209,7 +209,7 @@ namespace Cylerio.ObleNix.Formats
 
 		private void HelpBtn_Click(object sender, System.EventArgs e)
 		{
-			Cylerio.ObleNix.Library.Utility.HtmlHelp(this.Handle, Application.StartupPath + @"\Help.chm::/Files/Reference/Advanced/blddbg.htm", 0, 0);
+			Cylerio.ObleNix.Library.Utility.HtmlHelp(this.Handle, Application.StartupPath + @"\Help.chm::/Files/Reference/Advanced/blddbg.htm", Cylerio.ObleNix.Library.Utility.HH_DISPLAY_TOPIC, 0);
 		}
 
 	}

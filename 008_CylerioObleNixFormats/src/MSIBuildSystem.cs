@@ -834,7 +834,7 @@ namespace Cylerio.ObleNix.Formats
 
 				API.MSIFILEHASHINFO hash = new API.MSIFILEHASHINFO();
 				hash.dwFileHashInfoSize = Marshal.SizeOf(hash);
-				if (API.MsiGetFileHash(srcFile, 0, ref hash) == 0)
+				if (API.MsiGetFileHash(srcFile, 0, ref hash) == API.ERROR_SUCCESS)
 				{
 					foreach (DataRow old in temp.Tables["MsiFileHash"].Select("File_='" + EscapeFilterValue(key) + "'"))
 						old.Delete();

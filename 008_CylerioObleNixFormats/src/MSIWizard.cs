@@ -3441,7 +3441,7 @@ namespace Cylerio.ObleNix.Formats
 
 		private void HelpBtn_Click(object sender, System.EventArgs e)
 		{
-			Library.Utility.HtmlHelp(Handle, System.Windows.Forms.Application.StartupPath + "\\Help.chm::/Files/Tutorials/newproj.htm", 0, 0);
+			Library.Utility.HtmlHelp(Handle, System.Windows.Forms.Application.StartupPath + "\\Help.chm::/Files/Tutorials/newproj.htm", Library.Utility.HH_DISPLAY_TOPIC, 0);
 		}
 
 		/// <summary>

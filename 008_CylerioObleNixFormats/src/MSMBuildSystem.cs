@@ -665,7 +665,7 @@ namespace Cylerio.ObleNix.Formats
 									// MsiGetFileHash returns 0 on success. Hashes are stored only
 									// for files whose Version is empty, so versioned files get no
 									// MsiFileHash row.
-									if (API.MsiGetFileHash(srcFile, 0, ref hash) == 0 && (row["Version"] == System.DBNull.Value || row["Version"] == null || row["Version"].ToString() == null || row["Version"].ToString().Length <= 0))
+									if (API.MsiGetFileHash(srcFile, 0, ref hash) == API.ERROR_SUCCESS && (row["Version"] == System.DBNull.Value || row["Version"] == null || row["Version"].ToString() == null || row["Version"].ToString().Length <= 0))
 									{
 										temp.Tables["MsiFileHash"].Rows.Add(new object[] { row["File"].ToString(), 0, hash.dwHash1, hash.dwHash2, hash.dwHash3, hash.dwHash4 });
 									}

@@ -570,7 +570,7 @@ namespace Cylerio.ObleNix.Formats
         {
             // The help file is looked up beside the running executable, so a missing Help.chm
             // there breaks the Help button.
-            Library.Utility.HtmlHelp(this.Handle, Application.StartupPath + @"\Help.chm::/Files/Reference/Advanced/patching.htm" , 0, 0);
+            Library.Utility.HtmlHelp(this.Handle, Application.StartupPath + @"\Help.chm::/Files/Reference/Advanced/patching.htm" , Library.Utility.HH_DISPLAY_TOPIC, 0);
         
         }
 	}
