@@ -409,7 +409,7 @@ namespace Cylerio.ObleNix.UI
 					// selTable outlives the rebuild, so the table shown before a reload is
 					// reselected by name. If no table of that name exists any more, nothing is
 					// selected.
-					if (selTable != null && nd.Text.ToString().Equals(selTable.ToString()))
+					if (selTable != null && nd.Text.Equals(selTable.ToString()))
 						ctlTreeView.SelectedNode = nd;
 				}
 			}

@@ -292,10 +292,10 @@ namespace Cylerio.ObleNix.UI
 				p.ProgressBar.Value = n * 100 / paths.Length;
 				p.Refresh();
 
-				hSumInfo = (IntPtr)0;
+				hSumInfo = IntPtr.Zero;
 				// A zero database handle makes the call open the summary stream straight from the
 				// file path.
-				API.MsiGetSummaryInformation( (IntPtr)0, path, 0, ref hSumInfo );
+				API.MsiGetSummaryInformation( IntPtr.Zero, path, 0, ref hSumInfo );
 				newNode = ctlTreeView.Nodes.Add( Utility.SummaryInfoGetStrProperty( hSumInfo, PropertyIDs.Subject ) );
 				mm = new ObjMergeModule();
 				mm.Author = Utility.SummaryInfoGetStrProperty( hSumInfo, PropertyIDs.Author );

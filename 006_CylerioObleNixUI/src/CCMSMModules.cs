@@ -226,7 +226,7 @@ namespace Cylerio.ObleNix.UI
 				p.Refresh();
 
 				tptr = new System.IntPtr(0);
-				API.MsiGetSummaryInformation((System.IntPtr) 0, s, 0, ref tptr);
+				API.MsiGetSummaryInformation(System.IntPtr.Zero, s, 0, ref tptr);
 				tn = ctlTreeView.Nodes.Add(Cylerio.ObleNix.Library.Utility.SummaryInfoGetStrProperty(tptr, Cylerio.ObleNix.Library.PropertyIDs.PID_SUBJECT));
 				tom = new Cylerio.ObleNix.Library.ObjMergeModule();
 				tom.Author = Cylerio.ObleNix.Library.Utility.SummaryInfoGetStrProperty(tptr, Cylerio.ObleNix.Library.PropertyIDs.PID_AUTHOR);

@@ -932,19 +932,19 @@ namespace Cylerio.ObleNix.UI
                     }
                     Cylerio.ObleNix.Library.Utility.RemoveFromSecure(e.OldValue.ToString());
                     Cylerio.ObleNix.Library.Utility.AddToSecure(e.ChangedItem.Value.ToString());
-                    r2["ActionProperty"] = (object)objsf.ActionProperty;
+                    r2["ActionProperty"] = objsf.ActionProperty;
                     this.SaveData();
                     this.LoadData();
                     return;
                 }
                 // Upgrade codes are stored as upper-case braced GUIDs, for example "{0A1B...}",
                 // the same form used for product codes and new upgrade codes.
-                r2["UpgradeCode"] = (object)((Guid)objsf.UpgradeCode).ToString("B").ToUpper();
+                r2["UpgradeCode"] = objsf.UpgradeCode.ToString("B").ToUpper();
                 // An ignored bound is written as null, and a bound that is not ignored but empty
                 // is written as an empty string.
-                r2["VersionMin"] = (object)(objsf.IgnoreMinVersion ? null : ((string)objsf.MinVersion == null ? "" : (string)objsf.MinVersion));
-                r2["VersionMax"] = (object)(objsf.IgnoreMaxVersion ? null : ((string)objsf.MaxVersion == null ? "" : (string)objsf.MaxVersion));
-                r2["Language"] = (object)objsf.Languages;
+                r2["VersionMin"] = objsf.IgnoreMinVersion ? null : (objsf.MinVersion == null ? "" : objsf.MinVersion);
+                r2["VersionMax"] = objsf.IgnoreMaxVersion ? null : (objsf.MaxVersion == null ? "" : objsf.MaxVersion);
+                r2["Language"] = objsf.Languages;
                 // These bits follow the Attributes column of the Windows Installer Upgrade table:
                 // 1 migrate feature states, 2 no remove, 4 ignore remove failure, 256 minimum
                 // inclusive, 512 maximum inclusive, 1024 exclude languages. For example, migrate
@@ -963,10 +963,10 @@ namespace Cylerio.ObleNix.UI
                     attr |= 512;
                 if (objsf.ExcludeLanguages)
                     attr |= 1024;
-                r2["Attributes"] = (object)attr;
+                r2["Attributes"] = attr;
                 // RemoveAllFeatures writes null; otherwise the feature list is written, with an
                 // empty string when none is given.
-                r2["Remove"] = (object)(objsf.RemoveAllFeatures ? null : ((string)objsf.Remove == null ? "" : (string)objsf.Remove));
+                r2["Remove"] = objsf.RemoveAllFeatures ? null : (objsf.Remove == null ? "" : objsf.Remove);
                 // Kept so that PopulateTP3 selects this row again after the reload.
                 selectedTP3 = r2;
                 this.SaveData();

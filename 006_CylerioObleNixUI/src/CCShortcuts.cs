@@ -985,7 +985,7 @@ namespace Cylerio.ObleNix.UI {
                 foreach (ListViewItem lvi in lvir) {
                     DataRow dr = (DataRow)lvi.Tag;
                     if (targetNode != null && !targetNode.Text.Equals(dr["Directory_"].ToString()) && !targetNode.Text.Equals("Target Machine"))
-                        dr["Directory_"] = targetNode.Text.ToString();
+                        dr["Directory_"] = targetNode.Text;
                     else if (targetNode != null && targetNode.Text.Equals("Target Machine") && !dr["Directory_"].ToString().Equals("TARGETDIR"))
                         dr["Directory_"] = "TARGETDIR";
                 }
