@@ -40,8 +40,7 @@ namespace Cylerio.ObleNix.UI
                 names[j] = new CultureInfo(int.Parse(k)).EnglishName + " [" + k + "]";
                 j++;
             }
-            StandardValuesCollection list = new StandardValuesCollection(names);
-            return list;
+            return new StandardValuesCollection(names);
         }
 
         public override bool GetStandardValuesSupported(ITypeDescriptorContext context)

@@ -2051,8 +2051,7 @@ namespace Cylerio.ObleNix.UI
 			}
 			while (true);
 
-			string cmp = "NewComponent" + cID.ToString();
-			return cmp;
+			return "NewComponent" + cID.ToString();
 		}
 
 		/// <summary>

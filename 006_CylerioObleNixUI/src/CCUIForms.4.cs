@@ -535,8 +535,7 @@ namespace Cylerio.ObleNix.UI
 
 			if (o.Type.Equals("Line"))
 			{
-				ObjLineBB p = new ObjLineBB(o);
-				return p;
+				return new ObjLineBB(o);
 			}
 
 			if (o.Type.Equals("Text"))
@@ -561,8 +560,7 @@ namespace Cylerio.ObleNix.UI
 				return p;
 			}
 
-			ObjUserControlBB p0 = new ObjUserControlBB(o);
-			return p0;
+			return new ObjUserControlBB(o);
 		}
 	}
 }

@@ -302,8 +302,7 @@ namespace Cylerio.ObleNix.UI
 			else
 			if(ctl.Type.Equals("Line"))
 			{
-				ObjLine lineCtl = new ObjLine(ctl);
-				return lineCtl;
+				return new ObjLine(ctl);
 			}
 			else
 			if(ctl.Type.Equals("ListBox"))

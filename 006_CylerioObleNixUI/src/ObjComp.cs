@@ -420,8 +420,7 @@ namespace Cylerio.ObleNix.UI
 			{
 				typearray[i] = errtypes[i];
 			}
-			TypeConverter.StandardValuesCollection gpu = new TypeConverter.StandardValuesCollection(typearray);
-			return gpu;
+			return new TypeConverter.StandardValuesCollection(typearray);
 
 		}
 		/// <summary>

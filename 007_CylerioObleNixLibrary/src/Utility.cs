@@ -701,8 +701,7 @@ namespace Cylerio.ObleNix.Library
 			long nLow = ft.dwHighDateTime;
 			long nHigh = ft.dwLowDateTime;
 			System.Int64 nFileTime = (nLow << 32) + nHigh;
-			System.DateTime dt = System.DateTime.FromFileTime(nFileTime);
-			return dt;
+			return System.DateTime.FromFileTime(nFileTime);
 		}
 
 		/// <summary>
