@@ -14,9 +14,6 @@ using NETXP.Controls.Bars;
 using NETXP.Win32;
 using MsmMergeTypeLib;
 
-// Define an alias for the type so we don't get confused later with duplicated names
-using MERGEMODULE = Cylerio.ObleNix.Library.ObjMergeModule;
-
 namespace Cylerio.ObleNix.UI
 {
 	/// <summary>
@@ -318,7 +315,7 @@ namespace Cylerio.ObleNix.UI
 				IntPtr sumInfo = IntPtr.Zero;
 				API.MsiGetSummaryInformation(IntPtr.Zero, file, 0, ref sumInfo);
 				TreeNode tnItem = ctlTreeView.Nodes.Add(Utility.SummaryInfoGetStrProperty(sumInfo, PropertyIDs.PID_SUBJECT));
-				MERGEMODULE pkg = new MERGEMODULE();
+				ObjMergeModule pkg = new ObjMergeModule();
 				pkg.Author = Utility.SummaryInfoGetStrProperty(sumInfo, PropertyIDs.PID_AUTHOR);
 				pkg.Comments = Utility.SummaryInfoGetStrProperty(sumInfo, PropertyIDs.PID_COMMENTS);
 				pkg.FullPath = file;
@@ -343,7 +340,7 @@ namespace Cylerio.ObleNix.UI
 		{
 			foreach (TreeNode tn in ctlTreeView.Nodes)
 			{
-				MERGEMODULE pkg = (MERGEMODULE) tn.Tag;
+				ObjMergeModule pkg = (ObjMergeModule) tn.Tag;
 				// All three keys must match, so copies of the same module in several folders are
 				// all marked.
 				if (moduleID.Equals(pkg.ModuleID) && language.Equals(pkg.Language) && version.Equals(pkg.Version))
@@ -499,7 +496,7 @@ namespace Cylerio.ObleNix.UI
 				{
 					try
 					{
-						MERGEMODULE pkg = (MERGEMODULE) e.Node.Tag;
+						ObjMergeModule pkg = (ObjMergeModule) e.Node.Tag;
 						string moduleID = pkg.ModuleID;
 						int language = pkg.Language;
 						string version = pkg.Version;
@@ -546,9 +543,9 @@ namespace Cylerio.ObleNix.UI
 		{
 			if (cmpCMProperties.Enabled)
 			{
-				string p = ((MERGEMODULE) ctlTreeView.SelectedNode.Tag).FullPath;
+				string p = ((ObjMergeModule) ctlTreeView.SelectedNode.Tag).FullPath;
 				MsmMerge2 obj = new MsmMerge2Class();
-				obj.OpenModule(p, (short) ((MERGEMODULE) ctlTreeView.SelectedNode.Tag).Language);
+				obj.OpenModule(p, (short) ((ObjMergeModule) ctlTreeView.SelectedNode.Tag).Language);
 
 				ConfigureModule cm = new ConfigureModule();
 				cm.SrcItems = obj.ConfigurableItems;
@@ -556,7 +553,7 @@ namespace Cylerio.ObleNix.UI
 				{
 					// Uses the first matching row. No row, which throws on [0], or an empty
 					// Directory_ both mean no redirect.
-					cm.RedirectDir = project.Tables["ASMergeModule"].Select("Module='" + ((MERGEMODULE) ctlTreeView.SelectedNode.Tag).ModuleID + "'")[0]["Directory_"].ToString();
+					cm.RedirectDir = project.Tables["ASMergeModule"].Select("Module='" + ((ObjMergeModule) ctlTreeView.SelectedNode.Tag).ModuleID + "'")[0]["Directory_"].ToString();
 					if (cm.RedirectDir.Length <= 0)
 						cm.RedirectDir = null;
 				}
@@ -564,7 +561,7 @@ namespace Cylerio.ObleNix.UI
 				{
 					cm.RedirectDir = null;
 				}
-				foreach (DataRow drToDelete in project.Tables["ASMergeModuleConfig"].Select("Module_='" + ((MERGEMODULE) ctlTreeView.SelectedNode.Tag).ModuleID + "'"))
+				foreach (DataRow drToDelete in project.Tables["ASMergeModuleConfig"].Select("Module_='" + ((ObjMergeModule) ctlTreeView.SelectedNode.Tag).ModuleID + "'"))
 				{
 					string val = null;
 					try
@@ -576,8 +573,8 @@ namespace Cylerio.ObleNix.UI
 				}
 				if (cm.ShowDialog(this) == DialogResult.OK)
 				{
-					project.Tables["ASMergeModule"].Select("Module='" + ((MERGEMODULE) ctlTreeView.SelectedNode.Tag).ModuleID + "'")[0]["Directory_"] = cm.RedirectDir;
-					foreach (DataRow drToDelete in project.Tables["ASMergeModuleConfig"].Select("Module_='" + ((MERGEMODULE) ctlTreeView.SelectedNode.Tag).ModuleID + "'"))
+					project.Tables["ASMergeModule"].Select("Module='" + ((ObjMergeModule) ctlTreeView.SelectedNode.Tag).ModuleID + "'")[0]["Directory_"] = cm.RedirectDir;
+					foreach (DataRow drToDelete in project.Tables["ASMergeModuleConfig"].Select("Module_='" + ((ObjMergeModule) ctlTreeView.SelectedNode.Tag).ModuleID + "'"))
 						drToDelete.Delete();
 					// Removes the deleted rows at once so the new rows for the same names are
 					// added to a clean set. This also commits every other pending change in this
@@ -592,7 +589,7 @@ namespace Cylerio.ObleNix.UI
 						}
 						catch (Exception) {}
 						// The value order is module ID, name, value.
-						project.Tables["ASMergeModuleConfig"].Rows.Add(new object[] {((MERGEMODULE) ctlTreeView.SelectedNode.Tag).ModuleID, key, val});
+						project.Tables["ASMergeModuleConfig"].Rows.Add(new object[] {((ObjMergeModule) ctlTreeView.SelectedNode.Tag).ModuleID, key, val});
 					}
 					SaveData();
 				}
@@ -701,8 +698,8 @@ namespace Cylerio.ObleNix.UI
 						dsASMergeModule.ReadXml(Application.StartupPath + "\\Installer\\MSMExt.xml", XmlReadMode.ReadSchema);
 						project.Merge(dsASMergeModule, true, MissingSchemaAction.Add);
 					}
-					MERGEMODULE pkg = (MERGEMODULE) e.Node.Tag;
-					string fullPath = ((MERGEMODULE) e.Node.Tag).FullPath;
+					ObjMergeModule pkg = (ObjMergeModule) e.Node.Tag;
+					string fullPath = ((ObjMergeModule) e.Node.Tag).FullPath;
 					Utility.AddModule(pkg.ModuleID, pkg.Language, pkg.Version, GetSelFeatures(null, ctlFeatTreeView.Nodes), pkg.Dependencies, fullPath);
 					SaveData();	// Do this before checking otherwise some lusey computers get recursion
 					DoChecking();
@@ -713,7 +710,7 @@ namespace Cylerio.ObleNix.UI
 					UncheckAllFeatures(ctlFeatTreeView.Nodes);
 					ctlFeatTreeView.Enabled = false;
 					cmpCMProperties.Enabled = false;
-					MERGEMODULE pkg = (MERGEMODULE) e.Node.Tag;
+					ObjMergeModule pkg = (ObjMergeModule) e.Node.Tag;
 					Utility.RemoveModule(pkg.ModuleID, pkg.Language, pkg.Version, true);
 					SaveData();	// Do this before checking otherwise some lusey computers get recursion
 					DoChecking();
@@ -741,7 +738,7 @@ namespace Cylerio.ObleNix.UI
 					return;
 				}
 
-				MERGEMODULE pkg = (MERGEMODULE) ctlTreeView.SelectedNode.Tag;
+				ObjMergeModule pkg = (ObjMergeModule) ctlTreeView.SelectedNode.Tag;
 				// The feature assignment is rewritten by removing the module and adding it again
 				// with the current checked features.
 				Utility.RemoveModule(pkg.ModuleID, pkg.Language, pkg.Version, false);

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Resources;
 using System.Diagnostics;
 using Cylerio.ObleNix.Library;
-using ObjectModel = NETXP.Library;
 using NETXP.Library;
 using Utility = Cylerio.ObleNix.Library.Utility;
 using NETXP.Controls.Bars;
@@ -77,9 +76,9 @@ namespace Cylerio.ObleNix.UI
 			InitializeComponent();
 
             // One case-insensitive text sorter for each of the three columns.
-            this.lvs = new ListViewSortManager(ctlListView, new Type[] { typeof(ObjectModel.ListViewTextCaseInsensitiveSort), 
-                                                                         typeof(ObjectModel.ListViewTextCaseInsensitiveSort), 
-                                                                         typeof(ObjectModel.ListViewTextCaseInsensitiveSort)});
+            this.lvs = new ListViewSortManager(ctlListView, new Type[] { typeof(ListViewTextCaseInsensitiveSort), 
+                                                                         typeof(ListViewTextCaseInsensitiveSort), 
+                                                                         typeof(ListViewTextCaseInsensitiveSort)});
 		}
 
 
