@@ -13,7 +13,7 @@ using Xunit;
 namespace ObleNix.Tests
 {
 	/// <summary>
-	/// The property-grid editors and converters of 002 and the Directory Editor's table helpers, on
+	/// The property-grid editors and converters of Cylerio.ObleNix.Converters and the Directory Editor's table helpers, on
 	/// a small project DataSet.
 	/// </summary>
 	[Collection("Project")]

@@ -12,7 +12,7 @@ using Xunit;
 namespace ObleNix.Tests
 {
 	/// <summary>
-	/// The format plugins (008) as the IDE runs them: File > New of each format, then Build, Batch
+	/// The format plugins (Cylerio.ObleNix.Formats) as the IDE runs them: File > New of each format, then Build, Batch
 	/// Build and Stop from the format's menu, with the results read back with msitools.
 	/// </summary>
 	[Collection("UI")]

@@ -35,7 +35,7 @@ namespace ObleNix.Tests
 
 		#region Project Explorer
 		/// <summary>
-		/// A tree page as 006 declares it: ShortName and Category.
+		/// A tree page as Cylerio.ObleNix.UI declares it: ShortName and Category.
 		/// </summary>
 		private class Page : IPlugin, ITreePlugin
 		{
@@ -101,7 +101,7 @@ namespace ObleNix.Tests
 		}
 
 		/// <summary>
-		/// A main form with every tree page 006 has loaded, in an order of its own.
+		/// A main form with every tree page Cylerio.ObleNix.UI has loaded, in an order of its own.
 		/// </summary>
 		private static MainForm WithAllPages()
 		{

@@ -1,4 +1,4 @@
-// Stand-in for the maker's SendMail web service (001_CylerioObleNixMain/src/SendMail/SendMail.cs
+// Stand-in for the maker's SendMail web service (Cylerio.ObleNix.Main/src/SendMail/SendMail.cs
 // is its generated client proxy). There is no mail service here: the proxy's Send hands its call
 // to Outbox.Invoke, which writes the message as a text file <time>.eml into the folder Outbox
 // beside the program. Also the proxy's own types that were generated with it and are missing

@@ -1,4 +1,4 @@
-// Writes the Installer and Support data files of 008 (DataSet XML with inline schema, or rows only)
+// Writes the Installer and Support data files of Cylerio.ObleNix.Formats (DataSet XML with inline schema, or rows only)
 // from tables.txt (table definitions in installer column notation) and files.txt (which tables and rows
 // go into which file). summary.py writes summary.b64 (the SummaryInformation.stream), blanks.py the
 // blank placeholder images. Run from this folder:
