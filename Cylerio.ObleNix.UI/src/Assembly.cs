@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Reflection;
 
 using NETXP.Library;
-using Cylerio.ObleNix.Forms;
 
 namespace Cylerio.ObleNix.UI
 {

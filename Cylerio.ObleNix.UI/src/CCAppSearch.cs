@@ -9,7 +9,6 @@ using System.Security.Cryptography;
 
 using Cylerio.ObleNix.Library;
 using Cylerio.ObleNix.Plugins;
-using Cylerio.ObleNix.UI.Forms;
 using NETXP.Controls.Bars;
 using NETXP.Controls.Docking;
 using NETXP.Library;

@@ -6,7 +6,6 @@ using System.Data;
 
 using Cylerio.ObleNix;
 using Cylerio.ObleNix.Library;
-using Cylerio.ObleNix.Obj;
 using Cylerio.ObleNix.Plugins;
 
 namespace Cylerio.ObleNix.UI

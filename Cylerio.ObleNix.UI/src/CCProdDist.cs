@@ -11,11 +11,9 @@ using NETXP.Library;
 using NETXP.Controls.Bars;
 using NETXP.Controls.Docking;
 using Cylerio.ObleNix.UI;
-using Cylerio.ObleNix.UI.TaskPane;
 using Cylerio.ObleNix.Library;
 using Cylerio.ObleNix.Plugins;
 using Cylerio.ObleNix.Formats;
-using Microsoft.Msm.Interop.MSMMERGETYPELib;
 
 namespace Cylerio.ObleNix.UI
 {

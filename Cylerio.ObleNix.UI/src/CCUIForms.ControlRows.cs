@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Collections;
 using System.Windows.Forms;
 using Cylerio.ObleNix.Library;
-using Cylerio.ObleNix.Data;
 using Cylerio.ObleNix.Plugins;
 using Cylerio.ObleNix.Converters;
 using NETXP.Controls;

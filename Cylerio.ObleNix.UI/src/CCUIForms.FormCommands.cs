@@ -16,7 +16,6 @@ using NETXP.Controls.TreeViewDragNDrop;
 using NETXP.Controls.Design;
 using Library=Cylerio.ObleNix.Library;
 using Cylerio.ObleNix.Library;
-using Cylerio.ObleNix.Library.Design;
 using NETXP.Controls;
 using NETXP.Controls.Bars;
 using NETXP.Library;

@@ -4,7 +4,6 @@ using System.ComponentModel.Design;
 using System.Drawing.Design;
 using System.Data;
 using System.Windows.Forms;
-using Cylerio.CC;
 using Cylerio.ObleNix.Library;
 using Cylerio.ObleNix.Plugins;
 using NETXP.Controls;

@@ -9,8 +9,6 @@ using NETXP.Library;
 using Utility = Cylerio.ObleNix.Library.Utility;
 using NETXP.Forms;
 using static NETXP.Win32.API;
-using Cylerio.ObleNix.Support.Converters;
-using Microsoft.Win32.Msm;
 using NETXP.Controls;
 using NETXP.Controls.Bars;
 using NETXP.Controls.TaskPane;

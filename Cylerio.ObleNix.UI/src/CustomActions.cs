@@ -4,7 +4,6 @@ using System.ComponentModel;
 using NETXP.Library;
 using NETXP.Controls.Docking;
 using NETXP.Controls.Bars;
-using Cylerio.ObleNix.Forms;
 
 namespace Cylerio.ObleNix.UI
 {

@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using System.ComponentModel;
 
-using Cylerio.ObleNix.Forms;
 
 using NETXP.Library;
 

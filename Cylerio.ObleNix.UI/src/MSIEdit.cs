@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 
 using Microsoft.Win32;
-using Cylerio.ObleNix.Forms;
 
 using NETXP.Library;
 using NETXP.Controls.Docking;

@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 
 using NETXP.Library;
-using Cylerio.ObleNix.Forms;
 
 namespace Cylerio.ObleNix.UI
 {

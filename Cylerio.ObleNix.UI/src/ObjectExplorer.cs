@@ -7,7 +7,6 @@ using System.ComponentModel;
 using System.ComponentModel.Design;
 using Cylerio.ObleNix;
 using Cylerio.ObleNix.Library;
-using Cylerio.ObleNix.Localisation;
 using Cylerio.ObleNix.Converters;
 
 namespace Cylerio.ObleNix.UI

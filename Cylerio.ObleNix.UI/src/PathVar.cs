@@ -1,5 +1,4 @@
 using NETXP.Library;
-using Cylerio.ObleNix.Forms;
 
 namespace Cylerio.ObleNix.UI
 {

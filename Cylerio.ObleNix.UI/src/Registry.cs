@@ -2,7 +2,6 @@ using Microsoft.Win32;
 using System.ComponentModel;
 
 using NETXP.Library;
-using Cylerio.ObleNix.Forms;
 
 namespace Cylerio.ObleNix.UI
 {

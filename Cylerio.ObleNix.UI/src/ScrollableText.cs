@@ -5,8 +5,6 @@ using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using System.ComponentModel.Design;
 using Cylerio.ObleNix;
-using Cylerio.ObleNix.Update;
-using Cylerio.ObleNix.Localisation;
 using Cylerio.ObleNix.UI;
 
 namespace Cylerio.ObleNix.UI

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.ComponentModel;
 
-using Cylerio.ObleNix.Forms;
 using NETXP.Library;
 using NETXP.Controls.Docking;
 using NETXP.Controls.Bars;
