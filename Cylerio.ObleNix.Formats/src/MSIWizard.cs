@@ -3098,7 +3098,7 @@ namespace Cylerio.ObleNix.Formats
 		/// </summary>
 		private void DoAllTheNastyBatchJobs()
 		{
-			Library.Progress wait = new Library.Progress();
+			Cylerio.Support.Progress wait = new Cylerio.Support.Progress();
 			wait.CancelButton.Enabled = false;
 			wait.Text = "Please Wait";
 			wait.Show();

@@ -274,7 +274,7 @@ namespace Cylerio.ObleNix.UI
 		// description :     adds the merge modules found in a folder to the tree view
 		// arguments :      searchPath		a string containing the name of the folder to search for merge modules
 
-		private void PopulatePath( Progress p, string searchPath, bool ignoreCache )
+		private void PopulatePath( Cylerio.Support.Progress p, string searchPath, bool ignoreCache )
 		{
 			// A missing or unreadable folder throws here; PopulateTree catches it per folder so
 			// the other folders still load.
@@ -355,7 +355,7 @@ namespace Cylerio.ObleNix.UI
 
 			Cursor = Cursors.WaitCursor;
 
-			Progress p = new Progress();
+			Cylerio.Support.Progress p = new Cylerio.Support.Progress();
 			p.Show();
 			p.Text = "Loading Merge Modules";
 			p.Status.Text = "Loading list of merge modules. Please wait...";

@@ -210,7 +210,7 @@ namespace Cylerio.ObleNix.UI
 			PopulateTree(ignoreCache);
 		}
 
-		private void PopulatePath(Cylerio.ObleNix.Library.Progress p, string searchPath, bool ignoreCache) {
+		private void PopulatePath(Cylerio.Support.Progress p, string searchPath, bool ignoreCache) {
 			System.IntPtr tptr;
 			TreeNode tn;
 			Cylerio.ObleNix.Library.ObjMergeModule tom;
@@ -271,7 +271,7 @@ namespace Cylerio.ObleNix.UI
 
 			Cursor = Cursors.WaitCursor;
 
-			Cylerio.ObleNix.Library.Progress p = new Cylerio.ObleNix.Library.Progress();
+			Cylerio.Support.Progress p = new Cylerio.Support.Progress();
 			p.Show();
 			p.Text = "Loading Merge Modules";
 			p.Status.Text = "Loading list of merge modules. Please wait...";

@@ -298,7 +298,7 @@ namespace Cylerio.ObleNix.UI
 			}
 		}
 
-		private void PopulatePath(Progress p, string searchPath, bool ignoreCache)
+		private void PopulatePath(Cylerio.Support.Progress p, string searchPath, bool ignoreCache)
 		{
 			string[] files = Directory.GetFiles(searchPath, "*.msm");
 			int i = 0;
@@ -358,7 +358,7 @@ namespace Cylerio.ObleNix.UI
 			ctlTreeView.BeginUpdate();
 			ctlTreeView.Nodes.Clear();
 			this.Cursor = Cursors.WaitCursor;
-			Progress p = new Progress();
+			Cylerio.Support.Progress p = new Cylerio.Support.Progress();
 			p.Show();
 			p.Text = "Loading Merge Modules";
 			p.Status.Text = "Loading list of merge modules. Please wait...";

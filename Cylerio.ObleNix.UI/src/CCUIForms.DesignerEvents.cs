@@ -16,7 +16,6 @@ namespace Cylerio.ObleNix.UI
 	using NETXP.Controls.Bars;
 	using NETXP.Controls.Docking;
 	using NETXP.Controls.TaskPane;
-	using Cylerio.ObleNix.Support;
 
 	public partial class CCUIForms : System.Windows.Forms.UserControl, Cylerio.ObleNix.Library.ICenterControl
 	{
@@ -250,7 +249,7 @@ namespace Cylerio.ObleNix.UI
 				{
 					string xmlPath = System.IO.Path.GetTempPath() + "ASPreview.xml";
 					string msiPath = System.IO.Path.GetTempPath() + "ASPreview.msi";
-					Cylerio.ObleNix.Library.Progress p = new Cylerio.ObleNix.Library.Progress();
+					Cylerio.Support.Progress p = new Cylerio.Support.Progress();
 					p.Show();
 					p.Text = "Please wait...";
 					p.Status.Text = "Exporting temporary MSI file...";

@@ -8,7 +8,6 @@ using System.Drawing.Design;
 using System.Windows.Forms;
 
 using Cylerio.ObleNix.Library;
-using Cylerio.ObleNix.Support;
 
 #endregion System Namespaces
 

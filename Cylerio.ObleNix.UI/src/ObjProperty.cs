@@ -4,7 +4,6 @@ namespace Cylerio.ObleNix.UI
 	using System.ComponentModel;
 
 	using Cylerio.ObleNix.Library;
-	using Cylerio.ObleNix.Support;
 	using Cylerio.ObleNix.Converters;
 
 	using System.Drawing.Design;

@@ -10,7 +10,6 @@ namespace Cylerio.ObleNix.UI
 	using System.Windows.Forms;
 
 	using Cylerio.ObleNix.Library;
-	using Cylerio.ObleNix.Support;
 	using Cylerio.ObleNix.Converters;
 
 	#endregion System Namespaces

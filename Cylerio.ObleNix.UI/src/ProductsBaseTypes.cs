@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using Cylerio.ObleNix.Library;
 using Cylerio.ObleNix.Converters;
-using Cylerio.ObleNix.Support;
 using NETXP.Components;
 using Microsoft.Win32;
 

@@ -229,7 +229,7 @@ namespace Cylerio.ObleNix.UI
                             // The download runs asynchronously, but this method waits for it by
                             // polling. Messages are pumped while polling so progress and the Cancel
                             // click arrive, and the Cancel click only sets dlCancel.
-                            Progress prog = new Progress();
+                            Cylerio.Support.Progress prog = new Cylerio.Support.Progress();
                             prog.Show();
                             prog.CancelButton.Enabled = true;
                             dlCancel = false;

@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Windows.Forms;
 
 using Cylerio.ObleNix.Library;
-using Cylerio.ObleNix.Support;
 using Cylerio.ObleNix.Plugins;
 
 namespace Cylerio.ObleNix.UI
