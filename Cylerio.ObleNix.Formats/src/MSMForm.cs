@@ -13,7 +13,6 @@ using NETXP.Controls.Docking;
 using Cylerio.ObleNix.Plugins;
 using Cylerio.ObleNix.Library;
 using Cylerio.ObleNix.Converters;
-// using Cylerio.ObleNix.Forms; (no such namespace is built)
 using System.Xml.XPath;
 
 using MSIXML;

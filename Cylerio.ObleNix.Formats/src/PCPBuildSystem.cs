@@ -9,7 +9,6 @@ using System.Runtime.InteropServices;
 using Cylerio.ObleNix.Library;
 using Cylerio.ObleNix.Plugins;
 using Cylerio.ObleNix.Converters;
-// using ICSharpCode.SharpZipLib; (nothing of it is used)
 using System.Data.Odbc;
 
 using NETXP.Library;

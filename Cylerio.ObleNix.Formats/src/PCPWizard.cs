@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using Cylerio.ObleNix.Library;
-// using Cylerio.ObleNix.Library.UI; (no such namespace is built)
 using Cylerio.ObleNix.Plugins;
 
 namespace Cylerio.ObleNix.Formats

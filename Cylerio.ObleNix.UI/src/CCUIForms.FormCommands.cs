@@ -8,9 +8,6 @@ using System.ComponentModel.Design.Serialization;
 using System.Drawing.Design;
 using System.Security.Cryptography;
 using Microsoft.Win32;
-#if OBSOLETE_ALIASES // names of an older layout that no longer exist and that nothing here uses
-using FormatInfo = Cylerio.ObleNix.Formats.FormatInfo;
-#endif
 using Cylerio.ObleNix.Plugins;
 using NETXP.Controls.TreeViewDragNDrop;
 using NETXP.Controls.Design;
@@ -20,33 +17,6 @@ using NETXP.Controls;
 using NETXP.Controls.Bars;
 using NETXP.Library;
 using NETXP.Forms.Design;
-#if OBSOLETE_ALIASES
-using SetupToolMsi = Cylerio.ObleNix.SetupToolMsi;
-using Cylerio.ObleNix.Domain;
-using ObjBMP=Cylerio.ObleNix.Library.Obj.Bmp;
-using ObjBBControl=Cylerio.ObleNix.Library.Obj.BBControl;
-using ObjCheckBox=Cylerio.ObleNix.Library.Obj.CheckBox;
-using ObjDlg=Cylerio.ObleNix.Library.Obj.Dialog;
-using ObjVDS=Cylerio.ObleNix.Library.Obj.VolumeSelectCombo;
-using ObjDDS=Cylerio.ObleNix.Library.Obj.DriveListBox;
-using ObjDC=Cylerio.ObleNix.Library.Obj.DirectoryCombo;
-using ObjDL=Cylerio.ObleNix.Library.Obj.DirectoryList;
-using ObjCD=Cylerio.ObleNix.Library.Obj.ControlCondition;
-using ObjCE=Cylerio.ObleNix.Library.Obj.ControlEvent;
-using ObjCtl=Cylerio.ObleNix.Library.Obj.Control;
-using ObjCombo=Cylerio.ObleNix.Library.Obj.ComboBox;
-using ObjListview=Cylerio.ObleNix.Library.Obj.ListView;
-using ObjEvtMap=Cylerio.ObleNix.Library.Obj.EventMapping;
-using ObjLine=Cylerio.ObleNix.Library.Obj.Line;
-using ObjList=Cylerio.ObleNix.Library.Obj.ListBox;
-using ObjHscroll=Cylerio.ObleNix.Library.Obj.HScrollBar;
-using ObjVscroll=Cylerio.ObleNix.Library.Obj.VScrollBar;
-using ObjProgBar=Cylerio.ObleNix.Library.Obj.ProgressBar;
-using ObjPushbutton=Cylerio.ObleNix.Library.Obj.PushButton;
-using ObjRadio=Cylerio.ObleNix.Library.Obj.RadioButtonGroup;
-using ObjSelectionTree=Cylerio.ObleNix.Library.Obj.SelectionTree;
-using ObjText=Cylerio.ObleNix.Library.Obj.Text;
-#endif
 
 namespace Cylerio.ObleNix.UI
 {
