@@ -83,15 +83,8 @@ namespace Cylerio.ObleNix.Plugins
 				PluginInfo info;
 				try
 				{
-					TextReader tr = new StreamReader(plugin_file);
-					try
-					{
+					using (TextReader tr = new StreamReader(plugin_file))
 						info = (PluginInfo)xs.Deserialize(tr);
-					}
-					finally
-					{
-						tr.Close();
-					}
 				}
 				catch
 				{

@@ -766,7 +766,7 @@ namespace Cylerio.ObleNix.UI
                 li.Tag = row;
                 // Bold marks the configuration named by ASConfig's DefaultBuildConfig row. Other
                 // handlers test Font.Bold to tell whether the selected item is the default.
-                selected = project.Tables["ASConfig"].Select("Name='DefaultBuildConfig' AND Value='" + Esc(li.Text) + "'");
+                selected = project.Tables["ASConfig"].Select("Name='DefaultBuildConfig' AND Value='" + EscapeFilterValue(li.Text) + "'");
                 if (selected != null && selected.Length > 0)
                 {
                     li.Font = new Font(li.Font, FontStyle.Bold);
@@ -1084,7 +1084,7 @@ namespace Cylerio.ObleNix.UI
 
                 // Each configuration is expected to have exactly one ASBootStrap row and one
                 // ASMedia row. A missing row throws and clears the grid in the handler below.
-                r = project.Tables["ASBootStrap"].Select("Config_='" + Esc(objbuildcfg.MainCfg.Name) + "'")[0];
+                r = project.Tables["ASBootStrap"].Select("Config_='" + EscapeFilterValue(objbuildcfg.MainCfg.Name) + "'")[0];
                 objbuildcfg.BootStrap.Enable = int.Parse(r["Enable"].ToString()) == 1;
                 if (r["CertFile"] != System.DBNull.Value && r["CertFile"] != null)
                     objbuildcfg.BootStrap.DigitalSignatureCert = r["CertFile"].ToString();
@@ -1113,7 +1113,7 @@ namespace Cylerio.ObleNix.UI
                 BootStrapString bss;
                 // Requirements are read in ascending ID order, which is the order CreateNew
                 // numbered them, so a rewrite keeps their order.
-                foreach (DataRow dr in project.Tables["ASBootStrapRequirements"].Select("Config_='" + Esc(objbuildcfg.MainCfg.Name) + "'", "ID ASC"))
+                foreach (DataRow dr in project.Tables["ASBootStrapRequirements"].Select("Config_='" + EscapeFilterValue(objbuildcfg.MainCfg.Name) + "'", "ID ASC"))
                 {
                     req = new Requirement();
                     req.FriendlyName = dr["FriendlyName"].ToString();
@@ -1128,7 +1128,7 @@ namespace Cylerio.ObleNix.UI
                     if (dr["RunParams"] != null && dr["RunParams"] != System.DBNull.Value)
                         req.RunParams = dr["RunParams"].ToString();
                     req.InfoURL = dr["InfoURL"].ToString();
-                    foreach (DataRow dr2 in project.Tables["ASBootStrapEnvVars"].Select("Config_='" + Esc(objbuildcfg.MainCfg.Name) + "' AND Req_='" + dr["ID"].ToString() + "'"))
+                    foreach (DataRow dr2 in project.Tables["ASBootStrapEnvVars"].Select("Config_='" + EscapeFilterValue(objbuildcfg.MainCfg.Name) + "' AND Req_='" + dr["ID"].ToString() + "'"))
                     {
                         reqev = new ReqEnvVar();
                         reqev.VarName = dr2["VarName"].ToString();
@@ -1139,7 +1139,7 @@ namespace Cylerio.ObleNix.UI
                     }
                     objbuildcfg.BootStrap.RequiredComponents.Add(req);
                 }
-                foreach (DataRow dr2 in project.Tables["ASBootStrapStrings"].Select("Config_='" + Esc(objbuildcfg.MainCfg.Name) + "'"))
+                foreach (DataRow dr2 in project.Tables["ASBootStrapStrings"].Select("Config_='" + EscapeFilterValue(objbuildcfg.MainCfg.Name) + "'"))
                 {
                     bss = new BootStrapString();
                     bss._id = dr2["ID"].ToString();
@@ -1157,7 +1157,7 @@ namespace Cylerio.ObleNix.UI
                     objbuildcfg.BootStrap.Strings.Add(bss);
                 }
 
-                r = project.Tables["ASMedia"].Select("Config_='" + Esc(objbuildcfg.MainCfg.Name) + "'")[0];
+                r = project.Tables["ASMedia"].Select("Config_='" + EscapeFilterValue(objbuildcfg.MainCfg.Name) + "'")[0];
                 objbuildcfg.Media.FileStorageMethod = (StorageMethod)int.Parse(r["FileStorageMethod"].ToString());
                 objbuildcfg.Media.CABCompressionType = (CompressionType)int.Parse(r["CABCompressionType"].ToString());
                 objbuildcfg.Media.DiskSizeLimit = int.Parse(r["DiskSizeLimit"].ToString());
@@ -1277,7 +1277,7 @@ namespace Cylerio.ObleNix.UI
             }
         }
 
-        private static string Esc(string s)
+        private static string EscapeFilterValue(string s)
         {
             return s.Replace("'", "''");
         }
@@ -1302,15 +1302,15 @@ namespace Cylerio.ObleNix.UI
         /// </summary>
         private void DeleteCfg(ObjBuildCfg o)
         {
-            foreach (DataRow dr in project.Tables["ASBootStrapRequirements"].Select("Config_='" + Esc(o.MainCfg.Name) + "'"))
+            foreach (DataRow dr in project.Tables["ASBootStrapRequirements"].Select("Config_='" + EscapeFilterValue(o.MainCfg.Name) + "'"))
             {
-                DeleteRows(project.Tables["ASBootStrapEnvVars"].Select("Config_='" + Esc(o.MainCfg.Name) + "' AND Req_='" + dr["ID"].ToString() + "'"));
+                DeleteRows(project.Tables["ASBootStrapEnvVars"].Select("Config_='" + EscapeFilterValue(o.MainCfg.Name) + "' AND Req_='" + dr["ID"].ToString() + "'"));
             }
-            DeleteRows(project.Tables["ASBuildConfig"].Select("Name='" + Esc(o.MainCfg.Name) + "'"));
-            DeleteRows(project.Tables["ASBootStrap"].Select("Config_='" + Esc(o.MainCfg.Name) + "'"));
-            DeleteRows(project.Tables["ASBootStrapRequirements"].Select("Config_='" + Esc(o.MainCfg.Name) + "'"));
-            DeleteRows(project.Tables["ASBootStrapStrings"].Select("Config_='" + Esc(o.MainCfg.Name) + "'"));
-            DeleteRows(project.Tables["ASMedia"].Select("Config_='" + Esc(o.MainCfg.Name) + "'"));
+            DeleteRows(project.Tables["ASBuildConfig"].Select("Name='" + EscapeFilterValue(o.MainCfg.Name) + "'"));
+            DeleteRows(project.Tables["ASBootStrap"].Select("Config_='" + EscapeFilterValue(o.MainCfg.Name) + "'"));
+            DeleteRows(project.Tables["ASBootStrapRequirements"].Select("Config_='" + EscapeFilterValue(o.MainCfg.Name) + "'"));
+            DeleteRows(project.Tables["ASBootStrapStrings"].Select("Config_='" + EscapeFilterValue(o.MainCfg.Name) + "'"));
+            DeleteRows(project.Tables["ASMedia"].Select("Config_='" + EscapeFilterValue(o.MainCfg.Name) + "'"));
             project.Tables["ASMedia"].AcceptChanges();
             project.Tables["ASBootStrapStrings"].AcceptChanges();
             project.Tables["ASBootStrapRequirements"].AcceptChanges();
@@ -1347,14 +1347,14 @@ namespace Cylerio.ObleNix.UI
                 {
                     // A duplicate name stops here, after the object has been given back its old
                     // name, so the grid keeps showing the old name and no rows are touched.
-                    if (project.Tables["ASBuildConfig"].Select("Name='" + Esc(s2) + "'").Length > 0)
+                    if (project.Tables["ASBuildConfig"].Select("Name='" + EscapeFilterValue(s2) + "'").Length > 0)
                     {
                         Msg.Notify(this, Application.ProductName, "Another configuration already exists with this name. Please specify another name.");
                         return;
                     }
                     // The default build configuration is stored by name in ASConfig, so its
                     // pointer must follow the rename or no configuration stays marked as default.
-                    DataRow[] defaults = project.Tables["ASConfig"].Select("Name='DefaultBuildConfig' AND Value='" + Esc(oldName) + "'");
+                    DataRow[] defaults = project.Tables["ASConfig"].Select("Name='DefaultBuildConfig' AND Value='" + EscapeFilterValue(oldName) + "'");
                     if (defaults.Length > 0)
                         defaults[0]["Value"] = s2;
                 }
@@ -1638,7 +1638,7 @@ namespace Cylerio.ObleNix.UI
                 return;
             string s = old.MainCfg.Name;
             string copyName = "CopyOf" + s;
-            while (project.Tables["ASBuildConfig"].Select("Name='" + Esc(copyName) + "'").Length > 0)
+            while (project.Tables["ASBuildConfig"].Select("Name='" + EscapeFilterValue(copyName) + "'").Length > 0)
                 copyName = "CopyOf" + copyName;
             old.MainCfg.Name = copyName;
             this.CreateNew(old, false);
