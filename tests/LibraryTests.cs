@@ -294,5 +294,72 @@ namespace ObleNix.Tests
 			Assert.Equal("Intel;1033", Utility.GetSummaryProperty(stream, PropertyIDs.PID_TEMPLATE));
 		}
 		#endregion
+
+		#region Project helpers
+		[Fact]
+		public void NewIds_SkipEveryTakenNumberWhateverTheRowOrder()
+		{
+			DataSet prj = new DataSet();
+			prj.Tables.Add("ASDataSrc").Columns.Add("ASDataSrc");
+			prj.Tables["ASDataSrc"].Rows.Add("Binary2");
+			prj.Tables["ASDataSrc"].Rows.Add("Binary1");
+			DataTable strings = prj.Tables.Add("ASString");
+			strings.Columns.Add("ASString");
+			strings.Columns.Add("Language", typeof(int));
+			strings.Columns.Add("Value");
+			strings.Rows.Add("IDS_DIALOG2", 1033, "b");
+			strings.Rows.Add("IDS_DIALOG1", 1033, "a");
+			DataTable config = prj.Tables.Add("ASConfig");
+			config.Columns.Add("Name");
+			config.Columns.Add("Value");
+			config.Rows.Add("DefaultLanguage", "1033");
+			Utility.CurrentProject = prj;
+			try
+			{
+				Assert.Equal("Binary3", Utility.NewBinaryID());
+				Utility.NewStringTbl("Dialog", "c");
+				Assert.Single(strings.Select("ASString='IDS_DIALOG3' AND Value='c'"));
+			}
+			finally
+			{
+				Utility.CurrentProject = null;
+			}
+		}
+
+		[Fact]
+		public void DosDate_RoundTripsADayWhoseFileTimeHasTheLowWordsTopBitSet()
+		{
+			int dosDate = (int)Utility.GetDOSDateField(new DateTime(2001, 1, 1, 12, 0, 0));
+			Assert.Equal(new DateTime(2001, 1, 1), Utility.GetDateTime(dosDate).ToUniversalTime());
+		}
+
+		[Fact]
+		public void ExtractAssemblyAttributes_NeutralAssembly_StoresCultureNeutral()
+		{
+			string asm = typeof(Utility).Assembly.Location;
+			DataSet prj = new DataSet();
+			prj.Tables.Add("MsiAssembly").Columns.Add("Component_");
+			prj.Tables["MsiAssembly"].Columns.Add("Attributes");
+			prj.Tables["MsiAssembly"].Rows.Add("Lib", "0");
+			DataTable names = prj.Tables.Add("MsiAssemblyName");
+			names.Columns.Add("Component_");
+			names.Columns.Add("Name");
+			names.Columns.Add("Value");
+			prj.Tables.Add("Component").Columns.Add("Component");
+			prj.Tables["Component"].Columns.Add("KeyPath");
+			prj.Tables["Component"].Rows.Add("Lib", "LibFile");
+			prj.Tables.Add("ASFileSrc").Columns.Add("File_");
+			prj.Tables["ASFileSrc"].Columns.Add("ASPathVar_");
+			prj.Tables["ASFileSrc"].Columns.Add("Name");
+			prj.Tables["ASFileSrc"].Rows.Add("LibFile", "Path1", Path.GetFileName(asm));
+			prj.Tables.Add("ASPathVar").Columns.Add("ASPathVar");
+			prj.Tables["ASPathVar"].Columns.Add("Value");
+			prj.Tables["ASPathVar"].Rows.Add("Path1", Path.GetDirectoryName(asm) + Path.DirectorySeparatorChar);
+
+			Utility.ExtractAssemblyAttributes(prj);
+			Assert.Single(names.Select("Name='Name' AND Value='Cylerio.ObleNix.Library'"));
+			Assert.Single(names.Select("Name='Culture' AND Value='neutral'"));
+		}
+		#endregion
 	}
 }

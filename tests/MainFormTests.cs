@@ -656,6 +656,97 @@ namespace ObleNix.Tests
 		}
 
 		[Fact]
+		public void Settings_WindowsDefaultStyle_IsStoredAndShownAgain()
+		{
+			Cylerio.ObleNix.Library.Settings settings = (Cylerio.ObleNix.Library.Settings)ide.Ui.Run(delegate { return ide.Form.SettingsObject; });
+			Cylerio.ObleNix.Library.VisualStyle before = settings.Style;
+			int shown = -1;
+			ide.Ui.Answers["Settings"] = delegate(Form f)
+			{
+				ComboBox style = (ComboBox)UiThread.Get(f, "ctlCBInterface");
+				shown = style.SelectedIndex;
+				style.SelectedIndex = 1;
+				((Button)UiThread.Get(f, "OKBtn")).PerformClick();
+				return true;
+			};
+			try
+			{
+				ide.Ui.Run(delegate { UiThread.Call(ide.Form, "cmpCMToolsSettings_Click", null, EventArgs.Empty); });
+				Assert.Equal(Cylerio.ObleNix.Library.VisualStyle.WindowsSE, settings.Style);
+				ide.Ui.Run(delegate { UiThread.Call(ide.Form, "cmpCMToolsSettings_Click", null, EventArgs.Empty); });
+				Assert.Equal(1, shown);
+			}
+			finally
+			{
+				ide.Ui.Run(delegate { settings.Style = before; UiThread.Call(ide.Form, "InitRenderers"); });
+			}
+		}
+
+		[Fact]
+		public void PluginSettings_EditingAFolderLabel_IsUndone()
+		{
+			bool undone = false;
+			ide.Ui.Answers["ConfigPlugins"] = delegate(Form f)
+			{
+				TreeView tree = (TreeView)UiThread.Get(f, "ctlTreeView");
+				// Folders are listed first; a folder node has no file behind it.
+				NodeLabelEditEventArgs edit = new NodeLabelEditEventArgs(tree.Nodes[0], "Renamed");
+				UiThread.Call(f, "ctlTreeView_AfterLabelEdit", tree, edit);
+				undone = edit.CancelEdit;
+				f.Close();
+				return true;
+			};
+			lock (ide.Ui.Seen) ide.Ui.Seen.Clear();
+			ide.Ui.Run(delegate { UiThread.Call(ide.Form, "cmpCMToolsPluginsettings_Click", null, EventArgs.Empty); });
+			Assert.True(undone);
+			lock (ide.Ui.Seen) Assert.Equal(1, ide.Ui.Seen.Count);
+		}
+
+		[Fact]
+		public void TransformWizard_WritesTheTransformAndAnEmptyOutputPathKeepsTheWizardOpen()
+		{
+			string dir = Path.Combine(ide.Work, "Transform");
+			foreach (string name in new string[] { "Old", "New" })
+			{
+				Directory.CreateDirectory(Path.Combine(dir, name));
+				File.WriteAllText(Path.Combine(dir, name, "Property.idt"), "Property\tValue\ns72\tl0\nProperty\tProperty\nProductName\t" + name + "\n");
+				Process.Start("sh", "-c \"cd '" + Path.Combine(dir, name) + "' && msibuild p.msi -s P Cylerio ';1033' '{22222222-2222-2222-2222-222222222222}' && msibuild p.msi -i Property.idt\"").WaitForExit();
+			}
+			string mst = Path.Combine(dir, "out.mst");
+			int temps = Directory.GetFiles(Path.GetTempPath(), "tmp*").Length;
+			Form wizard = null;
+			List<string> messages = new List<string>();
+			ide.Ui.Answers["TransformWiz"] = delegate(Form f)
+			{
+				wizard = f;
+				((Control)UiThread.Get(f, "ctlTxtSrc")).Text = Path.Combine(dir, "Old", "p.msi");
+				((Control)UiThread.Get(f, "ctlTxtUpd")).Text = Path.Combine(dir, "New", "p.msi");
+				Button next = (Button)UiThread.Get(f, "NextButton");
+				while (next.Text != "Finish")
+					next.PerformClick();
+				next.PerformClick();
+				return true;
+			};
+			ide.Ui.Answers["MessageBoxForm"] = delegate(Form f)
+			{
+				messages.Add((string)UiThread.Get(f, "msgbox_text"));
+				f.Close();
+				// The wizard stays open for the output path; Finish again once its closing was cancelled.
+				((Control)UiThread.Get(wizard, "ctlTxtXfrmLocationSave")).Text = mst;
+				System.Windows.Forms.Timer later = new System.Windows.Forms.Timer();
+				later.Interval = 300;
+				later.Tick += delegate { later.Stop(); ((Button)UiThread.Get(wizard, "NextButton")).PerformClick(); };
+				later.Start();
+				return true;
+			};
+			ide.Ui.Run(delegate { UiThread.Call(ide.Form, "cmpCMToolsTransform_Click", null, EventArgs.Empty); });
+			Assert.Equal(new string[] { "Could not write to transform. Make sure the output path exists." }, messages.ToArray());
+			Assert.True(File.Exists(mst));
+			Assert.Equal(temps, Directory.GetFiles(Path.GetTempPath(), "tmp*").Length);
+			lock (ide.Ui.Errors) Assert.Empty(ide.Ui.Errors);
+		}
+
+		[Fact]
 		public void ExitAndNextStart_KeepTheRecentProjectsTheTrialStartAndTheDockingLayout()
 		{
 			string file = ide.NewUpdProject("Kept");

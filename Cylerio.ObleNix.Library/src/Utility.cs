@@ -699,7 +699,7 @@ namespace Cylerio.ObleNix.Library
 			System.Runtime.InteropServices.ComTypes.FILETIME ft = new System.Runtime.InteropServices.ComTypes.FILETIME();
 			API.DosDateTimeToFileTime(dosDate, 0, ref ft);
 			long nLow = ft.dwHighDateTime;
-			long nHigh = ft.dwLowDateTime;
+			long nHigh = (uint)ft.dwLowDateTime;
 			System.Int64 nFileTime = (nLow << 32) + nHigh;
 			return System.DateTime.FromFileTime(nFileTime);
 		}
@@ -1023,7 +1023,8 @@ namespace Cylerio.ObleNix.Library
 							try
 							{
 								// When reading the culture fails, "neutral" is stored instead.
-								project.Tables["MsiAssemblyName"].Rows.Add(new object[]{cmp, "Culture", asmName.CultureInfo.ToString()});
+								// The invariant culture of a neutral assembly has an empty name.
+								project.Tables["MsiAssemblyName"].Rows.Add(new object[]{cmp, "Culture", (asmName.CultureInfo.Name.Length > 0) ? asmName.CultureInfo.ToString() : "neutral"});
 							}
 							catch(Exception)
 							{
@@ -1244,12 +1245,18 @@ namespace Cylerio.ObleNix.Library
 			{
 				int count = 1;
 				string newStr = "IDS_" + table.ToUpper() + count;
-				foreach(DataRow r in CurrentProject.Tables["ASString"].Select("Language=" + GetDefaultLCID()))
+				bool found = true;
+				while(found)
 				{
-					if(r["ASString"].ToString().Equals(newStr))
+					found = false;
+					foreach(DataRow r in CurrentProject.Tables["ASString"].Select("Language=" + GetDefaultLCID()))
 					{
-						count++;
-						newStr = "IDS_" + table.ToUpper() + count;
+						if(r["ASString"].ToString().Equals(newStr))
+						{
+							count++;
+							newStr = "IDS_" + table.ToUpper() + count;
+							found = true;
+						}
 					}
 				}
 
@@ -1619,18 +1626,24 @@ namespace Cylerio.ObleNix.Library
 		
 		#region NewBinary
 		/// <summary>
-		/// Returns the first free "BinaryN" from a single pass over ASDataSrc.
+		/// Returns the first free "BinaryN", passing over ASDataSrc until no row matches.
 		/// </summary>
 		public static string NewBinaryID()
 		{
 			int count = 1;
 			string newStr = "Binary" + count;
-			foreach(DataRow r in CurrentProject.Tables["ASDataSrc"].Select())
+			bool found = true;
+			while(found)
 			{
-				if(r["ASDataSrc"].ToString().Equals(newStr))
+				found = false;
+				foreach(DataRow r in CurrentProject.Tables["ASDataSrc"].Select())
 				{
-					count++;
-					newStr = "Binary" + count;
+					if(r["ASDataSrc"].ToString().Equals(newStr))
+					{
+						count++;
+						newStr = "Binary" + count;
+						found = true;
+					}
 				}
 			}
 			return newStr;

@@ -501,12 +501,14 @@ namespace Cylerio.ObleNix.Main
 		{
 			try
 			{
-				if (!e.CancelEdit && (e.Label != null))
+				// A folder node has no Tag and no file to rename, so its edit is undone.
+				if (e.Node.Tag == null)
+					e.CancelEdit = true;
+				else if (!e.CancelEdit && (e.Label != null))
 				{
-					// Tag is the full path, so any other occurrence of the old label in it is
-					// replaced as well, directory names included.
+					// Tag is the full path; only its file name is rebuilt from the new label.
 					string oldName = e.Node.Tag.ToString();
-					string newName = e.Node.Tag.ToString().Replace(e.Node.Text, e.Label);
+					string newName = Path.Combine(Path.GetDirectoryName(oldName), e.Label + ".plugin.xml");
 					// Tag is updated after the move, so if File.Move throws, the node keeps
 					// pointing at its own file.
 					File.Move(oldName, newName);

@@ -386,7 +386,10 @@ namespace Cylerio.ObleNix.Main
 		{
 			try
 			{
-				if (!e.CancelEdit && e.Label != null)
+				// A folder node has no Tag and no file to rename, so its edit is undone.
+				if (e.Node.Tag == null)
+					e.CancelEdit = true;
+				else if (!e.CancelEdit && e.Label != null)
 				{
 					string orignodename = e.Node.Tag.ToString();
 					// The new label becomes the file name, so the node tag and the file on disk

@@ -3910,6 +3910,7 @@ namespace Cylerio.ObleNix.Main
 		private void cmpCMToolsTransform_Click(object sender, EventArgs e)
 		{
 			TransformWiz frm = new TransformWiz();
+			frm.MainForm = this;
 			frm.ShowDialog(this);
 		}
 

@@ -597,12 +597,15 @@ namespace Cylerio.ObleNix.Main
 			Library.Settings set = (Library.Settings)MainForm.SettingsObject;
 
 			// Combo indexes follow the item order Office 2003, Windows Default, VS2008, VS2003. A
-			// style not matched here keeps index 0. Index 1 is never chosen from a stored style.
+			// style not matched here keeps index 0.
 			int visualStyleVal = 0;
 			switch(set.Style)
 			{
 				case Library.VisualStyle.Office2003:
 					visualStyleVal = 0;
+					break;
+				case Library.VisualStyle.WindowsSE:
+					visualStyleVal = 1;
 					break;
 				case Library.VisualStyle.VS2008:
 					visualStyleVal = 2;
@@ -760,9 +763,11 @@ namespace Cylerio.ObleNix.Main
 
 		private Library.VisualStyle GetVisualStyle()
 		{
-			// Index 1 and any other index fall through to VS2003.
+			// Index 3 and any other index fall through to VS2003.
 			if(ctlCBInterface.SelectedIndex == 0)
 				return Library.VisualStyle.Office2003;
+			else if(ctlCBInterface.SelectedIndex == 1)
+				return Library.VisualStyle.WindowsSE;
 			else if(ctlCBInterface.SelectedIndex == 2)
 				return Library.VisualStyle.VS2008;
 			else

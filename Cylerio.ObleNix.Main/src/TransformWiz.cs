@@ -1379,11 +1379,11 @@ namespace Cylerio.ObleNix.Main
 
 			try
 			{
-				// The copy overwrites an existing .mst without asking. Only IOException is caught
-				// here.
+				// The copy overwrites an existing .mst without asking. An empty or invalid path
+				// fails here as well.
 				System.IO.File.Copy(temp,this.ctlTxtXfrmLocationSave.Text,true);
 			}
-			catch(System.IO.IOException ex)
+			catch(Exception ex)
 			{
 				MainForm.HandleException(ex, Cylerio.ObleNix.Plugins.ErrorLevel.Error);
 				System.IO.File.Delete(temp);
@@ -1516,7 +1516,7 @@ namespace Cylerio.ObleNix.Main
 				// database handle is still open.
 				System.IO.File.Copy(temp,this.ctlTxtMSIFileSave.Text,true);
 			}
-			catch (System.IO.IOException ex)
+			catch (Exception ex)
 			{
 				MainForm.HandleException(ex, Cylerio.ObleNix.Plugins.ErrorLevel.Error);
 				System.IO.File.Delete(temp);

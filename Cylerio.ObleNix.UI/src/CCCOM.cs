@@ -1105,13 +1105,14 @@ namespace Cylerio.ObleNix.UI
 			{
 				if (e.ChangedItem.Label.Equals("CLSID"))
 				{
-					foreach (DataRow dr in this.project.Tables["Class"].Select("CLSID='" + e.OldValue.ToString() + "' AND Component_='" + this.ctlFilter.Component + "' AND Context='" + this.ctlTP1ListView.SelectedItems[0].SubItems[2].Text + "'"))
+					// The old and new CLSID go through Guid to get the braced upper-case stored form.
+					foreach (DataRow dr in this.project.Tables["Class"].Select("CLSID='" + new System.Guid(e.OldValue.ToString()).ToString("B").ToUpper() + "' AND Component_='" + this.ctlFilter.Component + "' AND Context='" + this.ctlTP1ListView.SelectedItems[0].SubItems[2].Text + "'"))
 					{
-						dr["CLSID"] = e.ChangedItem.Value.ToString();
+						dr["CLSID"] = new System.Guid(e.ChangedItem.Value.ToString()).ToString("B").ToUpper();
 					}
-					foreach (DataRow dr in this.project.Tables["ProgId"].Select("Class_='" + e.OldValue.ToString() + "'"))
+					foreach (DataRow dr in this.project.Tables["ProgId"].Select("Class_='" + new System.Guid(e.OldValue.ToString()).ToString("B").ToUpper() + "'"))
 					{
-						dr["Class_"] = e.ChangedItem.Value.ToString();
+						dr["Class_"] = new System.Guid(e.ChangedItem.Value.ToString()).ToString("B").ToUpper();
 					}
 					this.SaveData();
 					this.LoadData();

@@ -149,8 +149,8 @@ namespace Cylerio.ObleNix.UI
 				byte[] bInput = (byte[])Utility.MapMSIField(project, "_Streams", "Data", "Name", "\x0005SummaryInformation");
 				System.IO.MemoryStream input = new System.IO.MemoryStream(bInput);
 				string sTemplate = Utility.GetSummaryProperty(input, PropertyIDs.PID_TEMPLATE).ToString();
-				// Any template not containing "Intel64" is shown as Intel, so other platform names
-				// are read back as Intel and rewritten as Intel on the next save.
+				// Any template not containing "Intel64" is shown as Intel; SaveData keeps another
+				// stored platform name unless Intel64 is chosen.
 				obj.Platform = (sTemplate.IndexOf("Intel64") > -1) ? PlatformType.Intel64 : PlatformType.Intel;
 				input.Close();
 			}
@@ -243,6 +243,9 @@ namespace Cylerio.ObleNix.UI
 					int iSeparator = sTemplate.IndexOf(';');
 					if (iSeparator > -1)
 						sLanguages = sTemplate.Substring(iSeparator + 1);
+					// A stored platform other than Intel or Intel64 shows as Intel and is kept.
+					if (iSeparator > -1 && obj.Platform == PlatformType.Intel && sTemplate.IndexOf("Intel") < 0)
+						sPlatform = sTemplate.Substring(0, iSeparator + 1);
 				}
 				catch (System.Exception) {}
 				sPlatform += sLanguages;

@@ -129,7 +129,7 @@ namespace Cylerio.ObleNix.UI
 				object template = Utility.GetSummaryProperty(str, PropertyIDs.PID_TEMPLATE);
 				string templateText = template.ToString();
 				// Any template text holding "Intel64" maps to the 64-bit platform; all other text,
-				// including an empty template, maps to Intel.
+				// including an empty template, maps to Intel, and saving keeps another platform name.
 				if (templateText.IndexOf("Intel64") > -1) {
 					obj.Platform = PlatformType.Intel64;
 				} else {
@@ -222,6 +222,12 @@ namespace Cylerio.ObleNix.UI
 				byte[] oldSummary = ((byte[])Utility.MapMSIField(this.project, "_Streams", "Data", "Name", "\x05SummaryInformation"));
 				MemoryStream newSummary = new MemoryStream();
 				newSummary.Write(oldSummary, 0, oldSummary.Length);
+				newSummary.Seek(0, SeekOrigin.Begin);
+				// A stored platform other than Intel or Intel64 shows as Intel and is kept.
+				string stored = Convert.ToString(Utility.GetSummaryProperty(newSummary, PropertyIDs.PID_TEMPLATE));
+				if (obj.Platform == PlatformType.Intel && stored.IndexOf("Intel") < 0 && stored.IndexOf(';') > -1) {
+					templateText = stored.Substring(0, stored.IndexOf(';') + 1) + "1033";
+				}
 				newSummary.Seek(0, SeekOrigin.Begin);
 				Utility.SetSummaryProperty(newSummary, PropertyIDs.PID_TEMPLATE, templateText);
 				Utility.SetMSIField(this.project, "_Streams", "Data", "Name", "\x05SummaryInformation", newSummary.ToArray());

@@ -332,7 +332,7 @@ namespace Cylerio.ObleNix.UI
 				MemoryStream st = new MemoryStream(buff);
 				string s = Cylerio.ObleNix.Library.Utility.GetSummaryProperty(st, PropertyIDs.PID_TEMPLATE).ToString();
 				// Any template that contains "Intel64" is read back as Intel64, and everything
-				// else, including an unrecognised platform, is read as Intel.
+				// else, including an unrecognised platform, is read as Intel; saving keeps the latter.
 				obj.Platform = s.IndexOf("Intel64") > -1 ? PlatformType.Intel64 : PlatformType.Intel;
 				st.Close();
 			}
@@ -569,6 +569,11 @@ namespace Cylerio.ObleNix.UI
 				byte[] buff = (byte[])Cylerio.ObleNix.Library.Utility.MapMSIField(project, "_Streams", "Data", "Name", "\x0005SummaryInformation");
 				MemoryStream st = new MemoryStream();
 				st.Write(buff, 0, buff.Length);
+				st.Seek(0, SeekOrigin.Begin);
+				// A stored platform other than Intel or Intel64 shows as Intel and is kept.
+				string stored = Convert.ToString(Cylerio.ObleNix.Library.Utility.GetSummaryProperty(st, PropertyIDs.PID_TEMPLATE));
+				if(obj.Platform == PlatformType.Intel && stored.IndexOf("Intel") < 0 && stored.IndexOf(';') > -1)
+					platform = stored.Substring(0, stored.IndexOf(';') + 1) + 1033;
 				st.Seek(0, SeekOrigin.Begin);
 				Cylerio.ObleNix.Library.Utility.SetSummaryProperty(st, PropertyIDs.PID_TEMPLATE, platform);
 				Cylerio.ObleNix.Library.Utility.SetMSIField(project, "_Streams", "Data", "Name", "\x0005SummaryInformation", st.ToArray());

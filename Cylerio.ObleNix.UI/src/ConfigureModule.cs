@@ -382,8 +382,9 @@ namespace Cylerio.ObleNix.UI
 		private void ConfigureModule_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
 			if (this.DialogResult == DialogResult.OK) {
-				// Index -1, meaning no selection, makes SelectedItem null here.
-				RedirectDir = ((ctlCmbRedirectDir.SelectedIndex == 0)? null : ctlCmbRedirectDir.SelectedItem.ToString());
+				// Index -1, meaning no selection, keeps the saved RedirectDir.
+				if (ctlCmbRedirectDir.SelectedIndex >= 0)
+					RedirectDir = ((ctlCmbRedirectDir.SelectedIndex == 0)? null : ctlCmbRedirectDir.SelectedItem.ToString());
 
 				foreach (System.Windows.Forms.ListViewItem li in ctlPropertiesLV.CheckedItems) {
 					IMsmConfigurableItem CurrItem = (IMsmConfigurableItem)li.Tag;
