@@ -699,7 +699,7 @@ namespace ObleNix.Tests
 			lock (ide.Ui.Seen) ide.Ui.Seen.Clear();
 			ide.Ui.Run(delegate { UiThread.Call(ide.Form, "cmpCMToolsPluginsettings_Click", null, EventArgs.Empty); });
 			Assert.True(undone);
-			lock (ide.Ui.Seen) Assert.Equal(1, ide.Ui.Seen.Count);
+			lock (ide.Ui.Seen) Assert.Single(ide.Ui.Seen);
 		}
 
 		[Fact]
